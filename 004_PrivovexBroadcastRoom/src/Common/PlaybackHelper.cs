@@ -1,0 +1,156 @@
+using System;
+using System.Threading;
+using Privovex.BroadcastRoom.ViewModels;
+using Privovex.Log4net;
+
+namespace Privovex.BroadcastRoom.Common
+{
+    /// <summary>
+    /// Replays one recording on a worker thread. The reader is opened only in the constructor and
+    /// Free disposes it, so one helper gives one pass.
+    /// </summary>
+    public class PlaybackHelper
+    {
+        private readonly PlaybackFileReader fileReader;
+        private readonly RecordedFileViewModel recordedFileViewModel;
+        private ManualResetEvent stopEvent;
+        private Thread thread;
+
+        public PlaybackHelper(RecordedFileViewModel recordedFileViewModel)
+        {
+            this.recordedFileViewModel = recordedFileViewModel;
+            fileReader = new PlaybackFileReader(recordedFileViewModel.IndexFilePath, recordedFileViewModel.DataFilePath);
+        }
+
+        /// <summary>
+        /// Reading this has a side effect: once the thread has ended, it frees the thread, the
+        /// event and the reader.
+        /// </summary>
+        public bool IsRunning
+        {
+            get
+            {
+                if (thread != null)
+                {
+                    if (thread.Join(0) == false)
+                    {
+                        return true;
+                    }
+
+                    Free();
+                }
+
+                return false;
+            }
+        }
+
+        public event EventHandler PlayingFinished;
+
+        public void Start()
+        {
+            if (IsRunning)
+            {
+                return;
+            }
+
+            stopEvent = new ManualResetEvent(false);
+
+            thread = new Thread(WorkerThread);
+            thread.Start();
+        }
+
+        public void Stop()
+        {
+            // The event is set first so that a pending wait in WorkerThread returns. Join then
+            // waits for the thread before anything is freed.
+            SignalToStop();
+            if (thread != null)
+            {
+                thread.Abort();
+            }
+            WaitForStop();
+        }
+
+        public void SignalToStop()
+        {
+            if (thread != null)
+            {
+                stopEvent.Set();
+            }
+        }
+
+        private void WaitForStop()
+        {
+            if (thread != null)
+            {
+                thread.Join();
+                Free();
+            }
+        }
+
+        private void Free()
+        {
+            thread = null;
+
+            stopEvent.Close();
+            stopEvent = null;
+
+            fileReader.Dispose();
+        }
+
+        private void WorkerThread(object isOnce)
+        {
+            var drift = new TimeSpan(0);
+            while (stopEvent.WaitOne(0, false) == false)
+            {
+                var nowTime = DateTime.Now;
+                var tuple = fileReader.GetSynchronizationData();
+                if (tuple == null)
+                {
+                    break;
+                }
+                try
+                {
+                    var offset = tuple.Item1.Offset;
+                    // Drift is how long the previous iteration took, including its wait. The next
+                    // wait is shortened by it: an offset of 300 after a 120 ms iteration waits 180
+                    // ms. Zero or less sends at once.
+                    var realOffset = offset - (int) drift.TotalMilliseconds;
+
+                    if (realOffset > 0)
+                    {
+                        if (stopEvent.WaitOne(realOffset, false))
+                        {
+                            break;
+                        }
+                    }
+                    BroadcastInfo.GetInstance.SendReplayData(tuple.Item1.Type, tuple.Item2);
+                }
+                catch (ThreadAbortException)
+                {
+                    break;
+                }
+                catch (Exception ex)
+                {
+                    // A failed send is logged with its offset, and playback moves on to the next
+                    // record.
+                    Thread.Sleep(1);
+                    Log4NetLogger.GetInstance.Logger.Error(string.Format("回放文件({0})时，在{1}处发生错误:{2}。", recordedFileViewModel.FileName, tuple.Item1.Offset, ex.Message));
+                }
+                finally
+                {
+                    drift = DateTime.Now.Subtract(nowTime);
+                }
+            }
+
+            Free();
+
+            // Raised on the worker thread, whether the index ran out or a stop was signalled. UI
+            // handlers have to marshal the call themselves.
+            if (PlayingFinished != null)
+            {
+                PlayingFinished(this, new EventArgs());
+            }
+        }
+    }
+}

@@ -1,0 +1,193 @@
+using Privovex.DataApi.HttpRequest;
+using Privovex.Models.Forecast;
+using Privovex.Models.Other;
+using Privovex.Utilities.Common;
+using System.Collections.Generic;
+
+namespace Privovex.DataApi.Forecast
+{
+    /// <summary>
+    /// Thin wrappers over GenericApi. Each numeric code selects the server operation, so changing a
+    /// code sends the request to a different endpoint. Server rejections reach the caller as
+    /// exceptions thrown by GenericApi.
+    /// </summary>
+    public static class ForecastManager
+    {
+        public static void PublishForecast(PublishedForecast forecast)
+        {
+            GenericApi.RequestData(141014, forecast);
+        }
+
+        public static ForecastItem GetForecast(int id)
+        {
+            var result = GenericApi.GetResponse<IdInfo, ForecastItem>(141016, new IdInfo { Id = id });
+
+            // Only the first item is returned. An empty result list makes the indexer throw rather
+            // than return null.
+            return result[0];
+        }
+
+        /// <summary>
+        /// 获取所有预测的数量
+        /// </summary>
+        /// <returns></returns>
+        public static int GetForecastCount(RequestInfoList query)
+        {
+            var result = GenericApi.GetResponse<RequestInfoList, int>(141012, query);
+
+            // The count arrives as a one-element list, and an empty list throws here.
+            return result[0];
+        }
+
+        /// <summary>
+        /// 获取所有推荐的预测
+        /// </summary>
+        /// <returns></returns>
+        public static List<ForecastItem> GetForecasts(RequestInfoList query)
+        {
+            var result = GenericApi.GetResponse<RequestInfoList, ForecastItem>(141013, query);
+
+            // The list is returned exactly as GenericApi hands it over, with no check for an empty
+            // result.
+            return result;
+        }
+
+        /// <summary>
+        /// 预测形成评论
+        /// </summary>
+        /// <param name="comment"></param>
+        public static void CommentForecast(SubmittedForecastComment comment)
+        {
+            GenericApi.RequestData(141020, comment);
+        }
+
+        /// <summary>
+        /// 上传图片
+        /// </summary>
+        /// <param name="data"></param>
+        /// <returns></returns>
+        public static ResponseUploadImage UpdateForecastImage(UploadImage data)
+        {
+            var result = GenericApi.GetResponse<UploadImage,ResponseUploadImage>(141015, data);
+
+            // Only the first upload response is used, and any further items are dropped.
+            return result[0];
+        }
+
+        /// <summary>
+        /// 获取所有预测的评论数量
+        /// </summary>
+        /// <returns></returns>
+        public static int GetForecastCommentCount(RequestForecastComments query)
+        {
+            var result = GenericApi.GetResponse<RequestForecastComments, int>(141022, query);
+            return result[0];
+        }
+
+        /// <summary>
+        /// 获取所有预测的评论数据
+        /// </summary>
+        /// <param name="query"></param>
+        /// <returns></returns>
+        public static List<ForecastComment> GetForecastComments(RequestForecastComments query)
+        {
+            var result = GenericApi.GetResponse<RequestForecastComments, ForecastComment>(141023, query);
+            return result;
+        }
+
+        /// <summary>
+        /// 推荐和分享预测
+        /// </summary>
+        public static void PraiseOrShareForecast(ForecastPraiseOrShare operation)
+        {
+            GenericApi.RequestData(141025, operation);
+        }
+
+        /// <summary>
+        /// 删除预测，未发布的列表预测
+        /// </summary>
+        /// <param name="id"></param>
+        public static void DeleteForecast(int id)
+        {
+            // This uses the same code and payload type as DeletePublishedForecast, so both methods
+            // reach one server operation.
+            GenericApi.RequestData(141042, new IdInfo { Id = id });
+        }
+
+        /// <summary>
+        /// 创建收藏预测
+        /// </summary>
+        /// <param name="favorite"></param>
+        /// <returns></returns>
+        public static RequestTimestamp FavoriteForecast(ForecastFavorite favorite)
+        {
+            var result = GenericApi.GetResponse<ForecastFavorite, RequestTimestamp>(141032, favorite);
+
+            // An empty list throws here instead of returning null.
+            return result[0];
+        }
+        
+        public static List<ResponseFavoriteBriefForecast> GetFavoriteBriefForecasts(RequestTimestampWithUserId query)
+        {
+            var result = GenericApi.GetResponse<RequestTimestampWithUserId, ResponseFavoriteBriefForecast>(141033, query);
+
+            return result;
+        }
+
+        /// <summary>
+        /// 获取数据收藏数量
+        /// </summary>
+        /// <param name="query"></param>
+        /// <returns></returns>
+        public static int GetForecastFavoriteCount(RequestUserInfo query)
+        {
+            var result = GenericApi.GetResponse<RequestUserInfo, int>(141029, query);
+            // Same single-item rule as the other counts: an empty list throws.
+            return result[0];
+        }
+
+        /// <summary>
+        /// 获取预测列表
+        /// </summary>
+        /// <param name="query"></param>
+        /// <returns></returns>
+        public static List<ForecastItem> GetFavoriteForecasts(RequestUserInfo query)
+        {
+            var result = GenericApi.GetResponse<RequestUserInfo, ForecastItem>(141030, query);
+            return result;
+        }
+
+        /// <summary>
+        /// 获取发布的预测列表数量
+        /// </summary>
+        /// <param name="query"></param>
+        /// <returns></returns>
+        public static int GetPublishedForecastCount(RequestUserInfo query)
+        {
+            var result = GenericApi.GetResponse<RequestUserInfo, int>(141040, query);
+            return result[0];
+        }
+
+        /// <summary>
+        /// 获取已发布的预测列表
+        /// </summary>
+        /// <param name="query"></param>
+        /// <returns></returns>
+        public static List<ForecastItem> GetPublishedForecastList(RequestUserInfo query)
+        {
+            var result = GenericApi.GetResponse<RequestUserInfo, ForecastItem>(141041, query);
+            return result;
+        }
+
+        /// <summary>
+        /// 删除发布的预测
+        /// </summary>
+        /// <param name="data"></param>
+        public static void DeletePublishedForecast(IdInfo data)
+        {
+            // This shares code 141042 with DeleteForecast, but here the caller builds the IdInfo
+            // itself.
+            GenericApi.RequestData(141042, data);
+        }
+    }
+}
