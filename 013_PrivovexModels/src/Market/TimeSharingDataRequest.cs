@@ -150,6 +150,6 @@ namespace Privovex.Models.Market
         /// <summary>
         /// 分时线明细
         /// </summary>
-        public System.Collections.Generic.List<TimeSharingDetail> DetailList { get; set; }
+        public global::System.Collections.Generic.List<TimeSharingDetail> DetailList { get; set; }
     }
 }
