@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media;
 
 namespace Privovex.Utilities.Common
 {
@@ -15,6 +18,42 @@ namespace Privovex.Utilities.Common
             }
 
             return list[0];
+        }
+
+        /// <summary>
+        /// 去掉换行符；trim 为 true 时同时去掉首尾空白
+        /// </summary>
+        public static string RemoveNewLine(this string text, bool trim)
+        {
+            if (text == null)
+            {
+                return string.Empty;
+            }
+
+            var result = text.Replace("\r", string.Empty).Replace("\n", string.Empty);
+            return trim ? result.Trim() : result;
+        }
+
+        /// <summary>
+        /// 保留两位小数
+        /// </summary>
+        public static float TrimDecimal(float value)
+        {
+            return (float)Math.Round(value, 2, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// 沿可视树向上找到第一个 T 类型的父控件
+        /// </summary>
+        public static T GetParentControl<T>(this DependencyObject control) where T : class
+        {
+            var parent = control == null ? null : VisualTreeHelper.GetParent(control);
+            while (parent != null && !(parent is T))
+            {
+                parent = VisualTreeHelper.GetParent(parent);
+            }
+
+            return parent as T;
         }
     }
 }
