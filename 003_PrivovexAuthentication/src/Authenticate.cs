@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Privovex.DataApi;
+using Privovex.DataApi.HttpRequest;
 using Privovex.DataApi.User;
 using Privovex.Models.User;
 using Privovex.DataHub.User;
@@ -94,6 +95,7 @@ namespace Privovex.Authentication
             // never reached and CurrentUser is left as it was.
             UserBaseInfo user=UserInfoManager.Login(loginInfor);
             CurrentUser.GetInstance.LoginUser(user);
+            HttpHelper.Token = user.Token;
         }
 
         public void Logout()

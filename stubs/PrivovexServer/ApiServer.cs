@@ -23,6 +23,8 @@ namespace PrivovexServer
         {
             LivePort = livePort;
             RegisterAccountCommands();
+            RegisterFixedDataCommands();
+            RegisterFavoriteCommands();
         }
 
         public int HttpPort { get; private set; }
@@ -74,14 +76,23 @@ namespace PrivovexServer
             {
                 return;
             }
-            string body;
-            using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+            string reply;
+            if (context.Request.HttpMethod == "GET")
             {
-                body = reader.ReadToEnd();
+                // 更新服务器：只有更新清单
+                context.Response.StatusCode = context.Request.Url.AbsolutePath == "/update/update_c.xml" ? 200 : 404;
+                reply = context.Response.StatusCode == 200 ? UpdateManifest : "";
+                context.Response.ContentType = "text/xml; charset=utf-8";
             }
-            var reply = Handle(body);
-            var bytes = Encoding.UTF8.GetBytes(reply.ToJsonString());
-            context.Response.ContentType = "application/json; charset=utf-8";
+            else
+            {
+                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                {
+                    reply = Handle(reader.ReadToEnd()).ToJsonString();
+                }
+                context.Response.ContentType = "application/json; charset=utf-8";
+            }
+            var bytes = Encoding.UTF8.GetBytes(reply);
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();

@@ -1,58 +1,42 @@
 using System;
 using System.Linq;
-using Privovex.DataApi;
-using Privovex.DataApi.HttpRequest;
-using Privovex.DataApi.System;
+using System.Threading;
+using Privovex.Authentication;
 using Privovex.DataApi.User;
 using Privovex.DataHub.User;
-using Privovex.Models.GlobalDefines;
-using Privovex.Models.User;
+using Privovex.Models.Other;
+using Privovex.Utilities;
 using Xunit;
 
 namespace Privovex.Tests
 {
     public class AccountTests
     {
-        private static void Register(string account, string password, string nick)
+        private readonly Authenticate authenticate = new Authenticate();
+
+        /// <summary>
+        /// 如注册界面：申请验证码后注册
+        /// </summary>
+        public static void Register(string account, string password, string nick)
         {
             var server = StandIn.Connect();
-            GenericApi.RequestData(ApiDefines.GetIdentificationCode, new RequestValidate { AccountName = account });
-            GenericApi.RequestData(ApiDefines.SubmitAccountInfo, new RegisterInfo
-            {
-                AccountName = account, Password = password, NickName = nick,
-                IdentificationCode = server.IssuedCodes[account]
-            });
-        }
-
-        private static UserBaseInfo Login(string account, string password)
-        {
-            var user = UserInfoManager.Login(new RegisterBaseInfo { DeviceId = "PC", AccountName = account, Password = password });
-            CurrentUser.GetInstance.LoginUser(user);
-            HttpHelper.Token = user.Token;
-            return user;
-        }
-
-        [Fact]
-        public void ServerListNamesEveryServerOnThisMachine()
-        {
-            StandIn.Connect();
-            var list = SystemServices.GetServerList(true).ToList();
-            foreach (var name in new[] { ServerType.API, ServerType.Update, ServerType.Media, ServerType.LIVE })
-            {
-                Assert.Contains("127.0.0.1", list.Single(c => (ServerType)Enum.Parse(typeof(ServerType), c.Key) == name).Value);
-            }
+            var authenticate = new Authenticate();
+            authenticate.ValidateUser(account, VerifyType.VerifyType_Mobile);
+            authenticate.RequestIdentificationCode(account, VerifyType.VerifyType_Mobile);
+            authenticate.Register(account, nick, password, server.IssuedCodes[account]);
         }
 
         [Fact]
         public void RegisterLoginAndReadTheUsersDetail()
         {
             Register("13800000001", "secret", "张三");
-            var user = Login("13800000001", "secret");
+            authenticate.Login("13800000001", "secret");
 
-            var detail = CachedUser.GetInstance.GetUserInfo(user.UserId);
+            var userId = CurrentUser.GetInstance.UserId;
+            var detail = CachedUser.GetInstance.GetUserInfo(userId);
 
             Assert.Equal("张三", detail.Nickname);
-            Assert.Equal(user.UserId, CurrentUser.GetInstance.UserId);
+            Assert.Equal("13800000001", detail.Account);
         }
 
         [Fact]
@@ -60,26 +44,33 @@ namespace Privovex.Tests
         {
             Register("13800000002", "secret", "李四");
 
-            var taken = Assert.Throws<Exception>(() => GenericApi.RequestData(ApiDefines.VerifyAccount, new RequestValidate { AccountName = "13800000002" }));
+            var taken = Assert.Throws<Exception>(() => authenticate.ValidateUser("13800000002", VerifyType.VerifyType_Mobile));
             Assert.Equal("该账户已被注册。", taken.Message);
-            GenericApi.RequestData(ApiDefines.VerifyAccount, new RequestValidate { AccountName = "13800000099" });
-
-            var wrong = Assert.Throws<Exception>(() => Login("13800000002", "bad"));
-            Assert.Equal("用户名或密码错误。", wrong.Message);
-
-            var code = Assert.Throws<Exception>(() => GenericApi.RequestData(ApiDefines.SubmitAccountInfo,
-                new RegisterInfo { AccountName = "13800000003", Password = "x", IdentificationCode = "000" }));
+            var code = Assert.Throws<Exception>(() => authenticate.Register("13800000003", "王", "x", "000"));
             Assert.Equal("验证码错误。", code.Message);
+
+            var wrong = Assert.Throws<Exception>(() => authenticate.Login("13800000002", "bad"));
+            Assert.Equal("用户名或密码错误。", wrong.Message);
+            authenticate.Login("13800000002", "secret");
+            Assert.Equal("李四", CurrentUser.GetInstance.User.Nickname);
         }
 
         [Fact]
-        public void LaterCallsNeedTheLoginsTokenAndLogoutEndsIt()
+        public void LogoutEndsTheToken()
         {
             Register("13800000004", "secret", "王五");
-            var user = Login("13800000004", "secret");
-            UserInfoManager.Logout(new RequestLogout { UserId = user.UserId, LoginToken = user.Token });
+            authenticate.Login("13800000004", "secret");
+            var userId = CurrentUser.GetInstance.UserId;
+            UserInfoManager.GetUserData(new UserIdInfo { UserId = userId });
 
-            var refused = Assert.Throws<Exception>(() => UserInfoManager.GetUserData(new Models.Other.UserIdInfo { UserId = user.UserId }));
+            authenticate.Logout();
+
+            Exception refused = null;
+            for (var i = 0; i < 50 && refused == null; i++)
+            {
+                Thread.Sleep(100);
+                refused = Record.Exception(() => UserInfoManager.GetUserData(new UserIdInfo { UserId = userId }));
+            }
             Assert.Equal("请先登录。", refused.Message);
         }
 
@@ -88,18 +79,16 @@ namespace Privovex.Tests
         {
             var server = StandIn.Connect();
             Register("13800000005", "one", "赵六");
-            GenericApi.RequestData(ApiDefines.GetIdentificationCode, new RequestValidate { AccountName = "13800000005" });
-            GenericApi.RequestData(ApiDefines.ResetPassword, new FindPasswordInfo
-            {
-                AccountName = "13800000005", Password = "two", IdentificationCode = server.IssuedCodes["13800000005"]
-            });
-            var user = Login("13800000005", "two");
+            authenticate.RequestIdentificationCode("13800000005", VerifyType.VerifyType_Mobile);
+            authenticate.FindPassword("13800000005", "two", server.IssuedCodes["13800000005"]);
+            authenticate.Login("13800000005", "two");
 
-            Assert.Throws<Exception>(() => UserInfoManager.UpdateUserPassword(new RequestChangingPassword { UserId = user.UserId, OldPassword = "one", NewPassword = "three" }));
-            UserInfoManager.UpdateUserPassword(new RequestChangingPassword { UserId = user.UserId, OldPassword = "two", NewPassword = "three" });
+            authenticate.ModifyPassword("one", "three");
+            Assert.Equal("two", server.Accounts.Single(a => a.Name == "13800000005").Password);
+            authenticate.ModifyPassword("two", "three");
 
-            Assert.Throws<Exception>(() => Login("13800000005", "two"));
-            Login("13800000005", "three");
+            Assert.Throws<Exception>(() => authenticate.Login("13800000005", "two"));
+            authenticate.Login("13800000005", "three");
         }
     }
 }

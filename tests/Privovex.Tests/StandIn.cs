@@ -1,9 +1,7 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Runtime.CompilerServices;
-using Privovex.DataApi;
-using Privovex.DataApi.System;
+using Privovex.Client;
 using PrivovexServer;
 using Xunit;
 
@@ -37,9 +35,8 @@ namespace Privovex.Tests
         /// </summary>
         public static ApiServer Connect()
         {
-            var s = Server;
-            ApiDefines.SysVersionConfig = SystemServices.GetServerList(true).First(c => c.Key == "API").Value;
-            return s;
+            ClientStartup.LoadServerList();
+            return Server;
         }
     }
 }

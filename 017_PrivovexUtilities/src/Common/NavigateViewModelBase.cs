@@ -11,7 +11,7 @@ namespace Privovex.Utilities.Common
     /// 按名称管理一组视图的界面模型：收到 T 类型的导航消息时切换当前视图，
     /// 记住来路以便返回，并把消息的 State 交给目标视图的 IView.Activated。
     /// </summary>
-    public abstract class NavigateViewModelBase<T> : ViewModelBase where T : NavigateMessage, new()
+    public abstract class NavigateViewModelBase<T> : ViewModelBase where T : NavigateMessage
     {
         private readonly Dictionary<string, FrameworkElement> views = new Dictionary<string, FrameworkElement>();
         private readonly Dictionary<string, object> viewModels = new Dictionary<string, object>();

@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using Privovex.DataApi;
+using Privovex.DataApi.Broadcast;
+using Privovex.DataApi.Forecast;
+using Privovex.DataApi.System;
+using Privovex.DataHub.General;
+using Privovex.DataHub.User;
+using Privovex.Models.GlobalDefines;
+using Privovex.Models.Other;
+using Privovex.Services;
+
+namespace Privovex.Client
+{
+    /// <summary>
+    /// 启动时和登录后加载的数据
+    /// </summary>
+    public static class ClientStartup
+    {
+        /// <summary>
+        /// 取服务器列表，接口地址取其中的 API 项
+        /// </summary>
+        public static void LoadServerList()
+        {
+            foreach (var server in SystemServices.GetServerList(true))
+            {
+                ServerType type;
+                if (Enum.TryParse(server.Key, out type))
+                {
+                    GlobalData.ServerList[type] = server.Value;
+                }
+            }
+
+            ApiDefines.SysVersionConfig = GlobalData.ServerList[ServerType.API];
+        }
+
+        /// <summary>
+        /// 证券类型、股票列表（及其自动完成词条）和主菜单
+        /// </summary>
+        public static void LoadSystemData()
+        {
+            GlobalData.StockTypes = SystemServices.GetStockTypeInfos(0).ToDictionary(type => type.Id);
+            GlobalData.BriefStocks = SystemServices.GetAllStockInfos(0).ToDictionary(stock => stock.Code);
+            GlobalData.MainMenuItems = SystemServices.GetMainMenuItems(0).ToDictionary(item => item.Id);
+            GlobalData.AutoCompleteEntryList = GlobalData.BriefStocks.Values.Select(stock => new AutoCompleteEntry(stock.BriefName, stock.Code,
+                GlobalData.StockTypes.ContainsKey(stock.StockType) ? GlobalData.StockTypes[stock.StockType].BriefName : "", stock.Letter)).ToList();
+        }
+
+        /// <summary>
+        /// 登录后：用户资料、订阅的房间和收藏的操盘建议
+        /// </summary>
+        public static void LoadUserData()
+        {
+            var userId = CurrentUser.GetInstance.UserId;
+            CachedUser.GetInstance.GetUserInfo(userId);
+
+            var query = new RequestTimestampWithUserId { UserId = userId };
+            GlobalData.SubscribedRooms.Clear();
+            BroadcastRoomService.UpdateSubscribedRooms(Room.GetSubscribedRoomBriefList(query)
+                .Where(room => room.Flag == 1).Select(room => room.RoomId).ToList());
+            GlobalData.FavoriteForecasts.Clear();
+            FavoriteForecastService.UpdateFavoriteForecasts(ForecastManager.GetFavoriteBriefForecasts(query)
+                .Where(item => item.Flag == 1).Select(item => item.Itemid).ToList());
+        }
+    }
+}
