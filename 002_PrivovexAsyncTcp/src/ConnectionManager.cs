@@ -44,6 +44,13 @@ namespace Privovex.AsyncTcp
             {
                 if ((data != null) && (data.Length != 0))
                 {
+                    // The heads (0x18 bytes) may arrive split over two reads: wait for the rest.
+                    if (data.Length < 0x18)
+                    {
+                        this.needAnalyzeData = data;
+                        this.StartAnalyzeTimer();
+                        return;
+                    }
                     Tuple<PacketHead, PacketBusinessHead> tuple = this.analysis.UnPackWholePacketHead(data);
                     int num = 0xf + tuple.Item1.TotalLength;
                     if (num > data.Length)
@@ -79,6 +86,8 @@ namespace Privovex.AsyncTcp
             catch (Exception exception)
             {
                 Log4NetLogger.GetInstance.Logger.Error(string.Format("解包发生异常：{0}", exception.Message));
+                // The bad data is dropped; later packets are still analyzed.
+                this.StartAnalyzeTimer();
             }
         }
 

@@ -986,7 +986,7 @@ namespace Privovex.AsyncTcp
         /// <param name="toId">群接受者的Id</param>
         /// <param name="message">信息Json数据</param>
         /// <returns>通讯数据包</returns>
-        public byte[] RequestLetter(int fromId, int toId, SystemPersonalMessage message)
+        public byte[] RequestLetter(int fromId, int toId, EntityMmsChatInfo message)
         {
             var idFromBytes = this.PackString(IntType.Two, fromId.ToString());
             var toIdToBytes = this.PackString(IntType.Two, toId.ToString());

@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
+using Privovex.AsyncTcp;
 using Privovex.DataApi;
 using Privovex.DataApi.Broadcast;
 using Privovex.DataApi.Forecast;
 using Privovex.DataApi.System;
 using Privovex.DataHub.General;
+using Privovex.DataHub.Stock;
 using Privovex.DataHub.User;
 using Privovex.Models.GlobalDefines;
 using Privovex.Models.Other;
@@ -17,6 +19,9 @@ namespace Privovex.Client
     /// </summary>
     public static class ClientStartup
     {
+        private static ConnectionManager liveConnection;
+        private static ConnectionManager marketConnection;
+
         /// <summary>
         /// 取服务器列表，接口地址取其中的 API 项
         /// </summary>
@@ -61,6 +66,49 @@ namespace Privovex.Client
             GlobalData.FavoriteForecasts.Clear();
             FavoriteForecastService.UpdateFavoriteForecasts(ForecastManager.GetFavoriteBriefForecasts(query)
                 .Where(item => item.Flag == 1).Select(item => item.Itemid).ToList());
+        }
+
+        /// <summary>
+        /// 登录后：连接直播服务器和行情服务器，行情推送交给 MarketData
+        /// </summary>
+        public static void StartLinks()
+        {
+            StopLinks();
+            liveConnection = Connect(RequestDataLive.GetInstance, ServerType.LIVE, "直播服务器");
+            marketConnection = Connect(RequestData.GetInstance, ServerType.Market, "行情服务器");
+
+            var market = RequestData.GetInstance;
+            market.LiveMarketDataReaded -= MarketData.GetInstance.OnLiveMarketDataReaded;
+            market.LiveMarketDataReaded += MarketData.GetInstance.OnLiveMarketDataReaded;
+            market.LiveIndexMarketDataReaded -= MarketData.GetInstance.OnLiveIndexMarketDataReaded;
+            market.LiveIndexMarketDataReaded += MarketData.GetInstance.OnLiveIndexMarketDataReaded;
+            market.DealStreamsDataReaded -= MarketData.GetInstance.OnDealStreamsDataReaded;
+            market.DealStreamsDataReaded += MarketData.GetInstance.OnDealStreamsDataReaded;
+        }
+
+        /// <summary>
+        /// 注销时断开两条连接
+        /// </summary>
+        public static void StopLinks()
+        {
+            foreach (var connection in new[] { liveConnection, marketConnection })
+            {
+                if (connection != null)
+                {
+                    connection.Dispose();
+                }
+            }
+
+            liveConnection = marketConnection = null;
+            RequestDataLive.GetInstance.Connected = false;
+            RequestData.GetInstance.Connected = false;
+        }
+
+        private static ConnectionManager Connect(RequestDataBase requestData, ServerType server, string name)
+        {
+            requestData.LoginUserId = CurrentUser.GetInstance.UserId;
+            requestData.TcpClient = new AsyncTcpClient(GlobalData.ServerList[server]);
+            return new ConnectionManager(requestData, requestData.TcpClient, requestData.Analysis, name);
         }
     }
 }

@@ -70,7 +70,8 @@ namespace PrivovexServer
                     new[] {"API", "接口服务器", Url},
                     new[] {"Update", "更新服务器", Url + "update"},
                     new[] {"Media", "媒体服务器", "127.0.0.1:" + LivePort},
-                    new[] {"LIVE", "直播服务器", "127.0.0.1:" + LivePort}
+                    new[] {"LIVE", "直播服务器", "127.0.0.1:" + LivePort},
+                    new[] {"Market", "行情服务器", "127.0.0.1:" + MarketPort}
                 })
                 {
                     list.Add(new JsonObject { ["Description"] = server[1], ["Key"] = server[0], ["Value"] = server[2] });

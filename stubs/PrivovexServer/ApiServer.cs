@@ -19,29 +19,31 @@ namespace PrivovexServer
         private readonly object sync = new object();
         private HttpListener listener;
 
-        public ApiServer(int livePort = 0)
+        public ApiServer()
         {
-            LivePort = livePort;
             RegisterAccountCommands();
             RegisterFixedDataCommands();
             RegisterFavoriteCommands();
         }
 
         public int HttpPort { get; private set; }
-        public int LivePort { get; set; }
+        public int LivePort { get; private set; }
+        public int MarketPort { get; private set; }
         public string Url { get { return "http://127.0.0.1:" + HttpPort + "/"; } }
         public Action<string> Log { get; set; } = s => { };
 
         /// <summary>
-        /// 端口为0时取一个空闲端口
+        /// 启动接口、直播和行情服务器；端口为0时取一个空闲端口
         /// </summary>
-        public void Start(int port = 0)
+        public void Start(int httpPort = 0, int livePort = 0, int marketPort = 0)
         {
-            HttpPort = port == 0 ? FreePort() : port;
+            HttpPort = httpPort == 0 ? FreePort() : httpPort;
             listener = new HttpListener();
             listener.Prefixes.Add(Url);
             listener.Start();
             listener.BeginGetContext(OnContext, null);
+            LivePort = StartLinks(livePort, OnLivePacket, OnLiveClosed);
+            MarketPort = StartLinks(marketPort, OnMarketPacket, link => { });
         }
 
         public static int FreePort()
@@ -56,6 +58,7 @@ namespace PrivovexServer
         public void Dispose()
         {
             if (listener != null) listener.Close();
+            foreach (var tcpListener in tcpListeners) tcpListener.Stop();
         }
 
         private void On(int cmd, Func<JsonNode, Session, JsonObject> handler, bool isPublic = false)

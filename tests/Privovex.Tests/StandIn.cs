@@ -22,7 +22,7 @@ namespace Privovex.Tests
         [ModuleInitializer]
         public static void Start()
         {
-            Server = new ApiServer(ApiServer.FreePort());
+            Server = new ApiServer();
             Server.Start();
             var config = Path.Combine(Path.GetTempPath(), "Privovex.Tests." + Server.HttpPort + ".config");
             File.WriteAllText(config, "<?xml version=\"1.0\"?><configuration><appSettings>" +

@@ -11,6 +11,7 @@ namespace Privovex.Models.GlobalDefines
         API,
         Update,
         Media,
-        LIVE
+        LIVE,
+        Market
     }
 }

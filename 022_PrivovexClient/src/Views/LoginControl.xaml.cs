@@ -77,6 +77,7 @@ namespace Privovex.Client.Views
             {
                 authenticate.Login(account, password);
                 ClientStartup.LoadUserData();
+                ClientStartup.StartLinks();
             }, error =>
             {
                 LoginButton.IsEnabled = true;

@@ -41,6 +41,7 @@ namespace Privovex.Client.Views
         private void LogoutButton_OnClick(object sender, RoutedEventArgs e)
         {
             new Authenticate().Logout();
+            ClientStartup.StopLinks();
             new LoginWindow().Show();
             Close();
         }
