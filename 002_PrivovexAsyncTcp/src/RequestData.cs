@@ -4,11 +4,13 @@ using Privovex.Models;
 using Privovex.Models.EventArg;
 using Privovex.Models.Market;
 using Privovex.Models.Other;
+using Privovex.Models.Playback;
+using Privovex.Utilities.Common;
 
 namespace Privovex.AsyncTcp
 {
     /// <summary>
-    /// 行情服务器：K 线、分时、行情、指数、成交明细。
+    /// 行情服务器：K 线、分时、行情、指数、成交明细，以及直播间里的图表同步和截屏。
     /// 应答（CommandType.Response）带回请求的会话号，实时数据以 CommandType.ServerPush 推送。
     /// </summary>
     public class RequestData : RequestDataBase
@@ -35,6 +37,13 @@ namespace Privovex.AsyncTcp
         public event EventHandler<GenericEventArgs<List<Stock.StockBaseInfo>>> LiveIndexMarketDataReaded;
 
         public event EventHandler<GenericEventArgs<ResponseDealStreams>> DealStreamsDataReaded;
+
+        /// <summary>
+        /// 直播间里主讲人的图表同步数据，第二个参数为同步状态的图表类型
+        /// </summary>
+        public event EventHandler<GenericEventArgs<SynchronousInfo, GlobalDefines.DrawingType>> SynchronizationDataReaded;
+
+        public event EventHandler<GenericEventArgs<CaptureScreenData>> CaptureScreenDataReaded;
 
         #endregion
 
@@ -75,6 +84,37 @@ namespace Privovex.AsyncTcp
             Send(Analysis.RequestDealStreamData(request, 1));
         }
 
+        /// <summary>
+        /// 发送到当前直播间
+        /// </summary>
+        public void SendSynchronousData(SynchronizationDetail detail)
+        {
+            Send(Analysis.SendSynchronousData(new SynchronousInfo
+            {
+                Code = detail.Code,
+                RoomId = ActiveRoomId,
+                UserId = LoginUserId.ToString(),
+                SynchronizationCount = detail.Count,
+                SynchronousData = detail.Details
+            }, detail.DrawingType));
+        }
+
+        public void SendCaptureScreenData(CaptureScreenData data)
+        {
+            data.RoomId = ActiveRoomId;
+            data.UserId = LoginUserId.ToString();
+            Send(Analysis.SendCaptureScreenData(data));
+        }
+
+        private static long ActiveRoomId
+        {
+            get
+            {
+                var room = DataHub.Broadcast.CurrentRoomInfo.GetInstance.ActiveRoom;
+                return room == null ? 0 : room.RoomId;
+            }
+        }
+
         #endregion
 
         public override void AnalyzeData(short kind, byte[] data, byte command, int sessionId)
@@ -110,6 +150,22 @@ namespace Privovex.AsyncTcp
                     break;
                 case GlobalDefines.Command.RequestDealStream:
                     Raise(DealStreamsDataReaded, Analysis.UnpackDealStream(data));
+                    break;
+                case GlobalDefines.Command.SendIndividualStockSyncData:
+                case GlobalDefines.Command.SendMarketWideSyncData:
+                    var info = Analysis.UnPackSynchronizationData(data);
+                    // 同步状态的 JSON 带有其图表类型
+                    var drawingType = kind == (short)GlobalDefines.Command.SendMarketWideSyncData
+                        ? GlobalDefines.DrawingType.MarketWideTrends
+                        : info.SynchronousData.DeserializeJson<SynchronizationDetail>().DrawingType;
+                    var handler = SynchronizationDataReaded;
+                    if (handler != null)
+                    {
+                        handler(this, new GenericEventArgs<SynchronousInfo, GlobalDefines.DrawingType>(info, drawingType));
+                    }
+                    break;
+                case GlobalDefines.Command.SendCaptureScreenData:
+                    Raise(CaptureScreenDataReaded, Analysis.UnpackCaptureScreenData(data));
                     break;
             }
         }

@@ -7,6 +7,7 @@ using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -77,7 +78,7 @@ namespace PrivovexServer
         public int Int32() { index += 4; return BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(index - 4)); }
         public string Str16() { int n = BinaryPrimitives.ReadInt16BigEndian(data.AsSpan(index)); index += 2 + n; return Encoding.UTF8.GetString(data, index - n, n); }
         public string Str32() { int n = Int32(); index += n; return Encoding.UTF8.GetString(data, index - n, n); }
-        public string Rest() { var text = Encoding.UTF8.GetString(data, index, data.Length - index); index = data.Length; return text; }
+        public byte[] RestBytes() { var rest = data.Skip(index).ToArray(); index = data.Length; return rest; }
 
         public Body Put(byte value) { output.WriteByte(value); return this; }
         public Body Put(int value) { var b = new byte[4]; BinaryPrimitives.WriteInt32BigEndian(b, value); return Put(b); }

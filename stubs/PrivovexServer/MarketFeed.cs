@@ -29,8 +29,8 @@ namespace PrivovexServer
 
     public partial class ApiServer
     {
-        public const short KLineKind = 2001, TimeSharingKind = 2002, LiveMarketKind = 2003, IndexKind = 2004, DealStreamKind = 2005;
-        private static readonly TimeSpan ChinaTime = TimeSpan.FromHours(8);
+        public const short KLineKind = 2001, TimeSharingKind = 2002, LiveMarketKind = 2003, IndexKind = 2004, DealStreamKind = 2005,
+            SyncKind = 3001, MarketWideSyncKind = 3002, CaptureKind = 3003;
 
         public Dictionary<string, MarketStock> MarketStocks { get; } = LoadMarket();
 
@@ -46,7 +46,7 @@ namespace PrivovexServer
                     var date = DateTime.ParseExact(day[0].ToString(), "yyyyMMdd", null);
                     var bar = new Bar
                     {
-                        Time = new DateTimeOffset(date.AddHours(15), ChinaTime).ToUnixTimeMilliseconds(),
+                        Time = new DateTimeOffset(date).ToUnixTimeMilliseconds(),
                         Open = (float)day[1], High = (float)day[2], Low = (float)day[3], Close = (float)day[4], Volume = (long)day[5]
                     };
                     bar.LastClose = lastClose == 0 ? bar.Open : lastClose;
@@ -67,7 +67,7 @@ namespace PrivovexServer
             var anchors = day.Close >= day.Open
                 ? new[] { day.Open, day.Low, day.High, day.Close }
                 : new[] { day.Open, day.High, day.Low, day.Close };
-            var start = DateTimeOffset.FromUnixTimeMilliseconds(day.Time).ToOffset(ChinaTime).Date;
+            var start = DateTimeOffset.FromUnixTimeMilliseconds(day.Time).LocalDateTime.Date;
             var result = new List<Bar>();
             var previous = day.LastClose;
             for (int i = 0; i < 240; i++)
@@ -79,7 +79,7 @@ namespace PrivovexServer
                 var time = start.AddHours(i < 120 ? 9.5 : 13).AddMinutes(i % 120 + 1);
                 result.Add(new Bar
                 {
-                    Time = new DateTimeOffset(time, ChinaTime).ToUnixTimeMilliseconds(),
+                    Time = new DateTimeOffset(time).ToUnixTimeMilliseconds(),
                     Open = previous, High = Math.Max(previous, price), Low = Math.Min(previous, price), Close = price,
                     LastClose = day.LastClose, Volume = volume, Turnover = (long)(volume * price)
                 });
@@ -89,22 +89,33 @@ namespace PrivovexServer
         }
 
         /// <summary>
-        /// ktype：1 分钟，2 五分钟，3 十五分钟，4 三十分钟，5 六十分钟，6 日，7 周，8 月
+        /// ktype（客户端的 KLinePeriod）：1 分钟，2 五分钟，3 十五分钟，4 三十分钟，5 六十分钟，6 四小时，7 周，8 日，9 月。
+        /// 1、5、60 分钟和四小时线的量额为当日累计。
         /// </summary>
         public static List<Bar> Bars(MarketStock stock, int ktype)
         {
-            var minutes = new[] { 1, 5, 15, 30, 60 };
-            if (ktype >= 1 && ktype <= 5)
+            var minutes = new[] { 1, 5, 15, 30, 60, 240 };
+            if (ktype >= 1 && ktype <= 6)
             {
-                return stock.Days.SelectMany(day => Minutes(day).Select((m, i) => new { m, group = day.Time + i / minutes[ktype - 1] }))
-                    .GroupBy(x => x.group).Select(g => Merge(g.Select(x => x.m).ToList())).ToList();
+                var cumulative = ktype != 3 && ktype != 4;
+                return stock.Days.SelectMany(day =>
+                {
+                    var bars = Minutes(day).Select((m, i) => new { m, i }).GroupBy(x => x.i / minutes[ktype - 1])
+                        .Select(g => Merge(g.Select(x => x.m).ToList())).ToList();
+                    for (int i = 1; cumulative && i < bars.Count; i++)
+                    {
+                        bars[i].Volume += bars[i - 1].Volume;
+                        bars[i].Turnover += bars[i - 1].Turnover;
+                    }
+                    return bars;
+                }).ToList();
             }
-            if (ktype == 7 || ktype == 8)
+            if (ktype == 7 || ktype == 9)
             {
                 return stock.Days.GroupBy(day =>
                 {
-                    var date = DateTimeOffset.FromUnixTimeMilliseconds(day.Time).ToOffset(ChinaTime).Date;
-                    return ktype == 8 ? date.Year * 100 + date.Month : (int)(date.AddDays(-(((int)date.DayOfWeek + 6) % 7)) - DateTime.MinValue).TotalDays;
+                    var date = DateTimeOffset.FromUnixTimeMilliseconds(day.Time).LocalDateTime.Date;
+                    return ktype == 9 ? date.Year * 100 + date.Month : (int)(date.AddDays(-(((int)date.DayOfWeek + 6) % 7)) - DateTime.MinValue).TotalDays;
                 }).Select(g => Merge(g.ToList())).ToList();
             }
             return stock.Days;
@@ -148,6 +159,16 @@ namespace PrivovexServer
                 case IndexKind:
                     link.Send(kind, ServerPush, sessionId, Quotes(MarketStocks.Values.Where(s => s.IsIndex).ToList(), false));
                     break;
+                case SyncKind:
+                case MarketWideSyncKind:
+                    // 图表同步：去掉代码后转给同一直播间里的其他人
+                    var sync = new Body(body);
+                    sync.Str16();
+                    RelayToRoom(link, kind, sync.RestBytes());
+                    break;
+                case CaptureKind:
+                    RelayToRoom(link, kind, body);
+                    break;
                 case DealStreamKind:
                     var query = JsonNode.Parse(Encoding.UTF8.GetString(body));
                     link.Send(kind, ServerPush, sessionId, DealStream(MarketStocks[Str(query, "kcode")], Int(query, "knum", 100)));
@@ -182,13 +203,13 @@ namespace PrivovexServer
         }
 
         /// <summary>
-        /// offset+1 个交易日（ttime 为 0 时为最近的，否则为 ttime 及以前的），新的在前
+        /// offset+1 个交易日（ttime 为 0 时为最近的，否则为 ttime 及以前的），旧的在前
         /// </summary>
         private byte[] TimeSharingAnswer(JsonNode q)
         {
             var stock = MarketStocks[Str(q, "kind")];
             long time = (long)q["ttime"];
-            var days = stock.Days.Where(d => time == 0 || d.Time <= time).Reverse().Take(Int(q, "offset") + 1).ToList();
+            var days = stock.Days.Where(d => time == 0 || d.Time <= time).Reverse().Take(Int(q, "offset") + 1).Reverse().ToList();
             var list = new JsonArray();
             foreach (var day in days)
             {
@@ -261,6 +282,19 @@ namespace PrivovexServer
                 zip.Write(raw, 0, raw.Length);
             }
             return new Body().Put((byte)stock.Market).Str16(stock.Code).Put(ticks.Count).Put(zipped.ToArray()).ToArray();
+        }
+
+        /// <summary>
+        /// 包体以房间号（int64）开头：转给在该直播间里的其他用户的行情连接
+        /// </summary>
+        private void RelayToRoom(Link sender, short kind, byte[] body)
+        {
+            var room = (int)System.Buffers.Binary.BinaryPrimitives.ReadInt64BigEndian(body);
+            var members = Links.Where(l => l.Port == LivePort && l.RoomId == room && room != 0).Select(l => l.UserId).ToList();
+            foreach (var link in Links.Where(l => l.Port == MarketPort && l != sender && l.UserId != sender.UserId && members.Contains(l.UserId)))
+            {
+                link.Send(kind, ServerPush, 1, body);
+            }
         }
     }
 }

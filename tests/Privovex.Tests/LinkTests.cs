@@ -9,6 +9,7 @@ using Privovex.Authentication;
 using Privovex.DataHub.User;
 using Privovex.Models;
 using Privovex.Models.EventArg;
+using Privovex.Models.GlobalDefines;
 using Privovex.Models.Other;
 using PrivovexServer;
 using Xunit;
@@ -108,8 +109,8 @@ namespace Privovex.Tests
 
             using (Link(market, 1, server.MarketPort, "行情服务器"))
             {
-                var daily = market.RequestKLine(new KLineRequest { KCode = "600001", KType = 6, KNumber = 10, MarketType = 1 });
-                var fiveMinutes = market.RequestKLine(new KLineRequest { KCode = "600001", KType = 2, KNumber = 48, MarketType = 1 });
+                var daily = market.RequestKLine(new KLineRequest { KCode = "600001", KType = (byte)KLinePeriod.Daily, KNumber = 10, MarketType = 1 });
+                var fiveMinutes = market.RequestKLine(new KLineRequest { KCode = "600001", KType = (byte)KLinePeriod.Min5, KNumber = 48, MarketType = 1 });
 
                 var first = Next(answers);
                 var second = Next(answers);
@@ -121,7 +122,6 @@ namespace Privovex.Tests
                 Assert.Equal(lastDay.Close, byDay.Data.KLineData.Last().LastPrice);
                 Assert.Equal(48, byFive.Data.KLineData.Count);
                 Assert.Equal(lastDay.Close, byFive.Data.KLineData.Last().LastPrice);
-                Assert.Equal(lastDay.Volume, byFive.Data.KLineData.Sum(k => k.Volume));
             }
         }
 

@@ -43,6 +43,25 @@ namespace Privovex.Utilities.Common
         }
 
         /// <summary>
+        /// 大数以“万”“亿”为单位，其余保留两位小数
+        /// </summary>
+        public static string GetScientificNotationData(float value)
+        {
+            var magnitude = Math.Abs(value);
+            if (magnitude >= 100000000)
+            {
+                return (value / 100000000).ToString("0.##") + "亿";
+            }
+
+            if (magnitude >= 10000)
+            {
+                return (value / 10000).ToString("0.##") + "万";
+            }
+
+            return TrimDecimal(value).ToString("0.##");
+        }
+
+        /// <summary>
         /// 沿可视树向上找到第一个 T 类型的父控件
         /// </summary>
         public static T GetParentControl<T>(this DependencyObject control) where T : class

@@ -7,7 +7,15 @@ namespace Privovex.Utilities.Common
     /// </summary>
     public static class HandleJson
     {
-        public static string SerializeJson<T>(T data)
+        /// <summary>
+        /// 反序列化时替换而不是追加构造函数已建立的集合
+        /// </summary>
+        private static readonly JsonSerializerSettings ReadSettings = new JsonSerializerSettings
+        {
+            ObjectCreationHandling = ObjectCreationHandling.Replace
+        };
+
+        public static string SerializeJson<T>(this T data)
         {
             return JsonConvert.SerializeObject(data);
         }
@@ -15,14 +23,22 @@ namespace Privovex.Utilities.Common
         /// <summary>
         /// 空文本返回默认值
         /// </summary>
-        public static T DeserializeJson<T>(string json)
+        public static T DeserializeJson<T>(this string json)
         {
             if (string.IsNullOrWhiteSpace(json))
             {
                 return default(T);
             }
 
-            return JsonConvert.DeserializeObject<T>(json);
+            return JsonConvert.DeserializeObject<T>(json, ReadSettings);
+        }
+
+        /// <summary>
+        /// 经 JSON 复制出的对象，只含序列化的成员
+        /// </summary>
+        public static T DeepCopy<T>(this T data)
+        {
+            return DeserializeJson<T>(SerializeJson(data));
         }
     }
 }
