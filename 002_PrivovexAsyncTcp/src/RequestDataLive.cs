@@ -149,7 +149,11 @@ namespace Privovex.AsyncTcp
                     }
                     break;
                 case (short)GlobalDefines.Command.RequestLetter:
-                    Raise(LetterReaded, Analysis.UnpackLetter(data));
+                    // 发信的应答只有一个状态字节，收到的私信是服务器推送
+                    if (command == (byte)GlobalDefines.CommandType.ServerPush)
+                    {
+                        Raise(LetterReaded, Analysis.UnpackLetter(data));
+                    }
                     break;
                 case (short)GlobalDefines.Command.RequestGroupMessage:
                     Raise(GroupMessageReaded, Analysis.UnpackGroupMessage(data));

@@ -1,4 +1,3 @@
-using Privovex.AsyncTcp;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -21,17 +20,30 @@ namespace Privovex.ChatRoom
 
         private void SendMessageButton_Click(object sender, RoutedEventArgs e)
         {
-            string messageText = ChatContenTextBox.Text;
-            // Only null or empty text is skipped. Whitespace-only text is still sent.
-            if (string.IsNullOrEmpty(messageText))
+            if (!chatRoomViewModel.SendMessage(ChatContenTextBox.Text))
             {
                 return;
             }
-            RequestDataLive.GetInstance.Chat(messageText);
             // Cleared only after Chat returns. Focus goes back so the next message can be typed at
             // once.
             ChatContenTextBox.Text = "";
             ChatContenTextBox.Focus();
+        }
+
+        /// <summary>
+        /// 进入直播间前由房间界面调用（在 RequestDataLive.OperateRoom(Join, ...) 之前），以收到进入后的聊天记录
+        /// </summary>
+        public void EnterRoom()
+        {
+            chatRoomViewModel.EnterRoom();
+        }
+
+        /// <summary>
+        /// 离开直播间时由房间界面调用
+        /// </summary>
+        public void LeaveRoom()
+        {
+            chatRoomViewModel.LeaveRoom();
         }
 
         private void ChatRoom_OnUnloaded(object sender, RoutedEventArgs e)

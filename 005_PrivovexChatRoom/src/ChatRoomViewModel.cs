@@ -23,6 +23,45 @@ namespace Privovex.ChatRoom
 
         public ObservableCollectionEx<ChatMessageModel> ChatMessages { get; private set; }
         public ChatRoom CurrentWindow { get; set; }
+
+        /// <summary>
+        /// 请求进入直播间之前调用：清空列表，接收进入后的聊天记录（一次）和此后的每条聊天
+        /// </summary>
+        public void EnterRoom()
+        {
+            ClearMessages();
+            LeaveRoom();
+            RequestDataLive.GetInstance.ReceivedRoomChatListHandler += OnGetChatList;
+            RequestDataLive.GetInstance.ReceivedChatInfoHandler += OnReceivedChatInfo;
+        }
+
+        /// <summary>
+        /// 离开直播间时调用：不再接收聊天
+        /// </summary>
+        public void LeaveRoom()
+        {
+            RequestDataLive.GetInstance.ReceivedRoomChatListHandler -= OnGetChatList;
+            RequestDataLive.GetInstance.ReceivedChatInfoHandler -= OnReceivedChatInfo;
+        }
+
+        /// <summary>
+        /// 向直播间发送聊天；只有 null 或空文本不发送并返回 false，只含空白的文本照样发送
+        /// </summary>
+        public bool SendMessage(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return false;
+            }
+            RequestDataLive.GetInstance.Chat(text);
+            return true;
+        }
+
+        protected override void OnDispose()
+        {
+            LeaveRoom();
+        }
+
         public void ClearMessages()
         {
             ChatMessages.Clear();
@@ -51,22 +90,29 @@ namespace Privovex.ChatRoom
             {
                 return;
             }
-            List<ChatInfo> chatList = list.chart_records;
-            // Oldest first by chartTime. OrderBy is stable, so records with equal times keep their
-            // server order.
-            chatList = chatList.OrderBy((ChatInfo chatInfo) => chatInfo.chartTime).ToList();
-            List<ChatMessageModel> chatMsgList = chatList.Select((ChatInfo chat) => new
-            {
-                Chat = chat,
-                item = new ChatMessageModel(new Message.Message(chat))
-            }).Select(e => e.item).ToList();
-            foreach (ChatMessageModel chat in chatMsgList)
+            foreach (ChatMessageModel chat in SortChats(list))
             {
                 // Each item is queued separately at Background priority, so input stays
                 // responsive. Items with the same priority run in queue order, so the sorted order
                 // is kept in ChatMessages.
                 CurrentWindow.Dispatcher.BeginInvoke(DispatcherPriority.Background, new ParameterizedThreadStart(AddItem), chat);
             }
+        }
+
+        /// <summary>
+        /// 聊天记录按时间先后转为列表项
+        /// </summary>
+        public static List<ChatMessageModel> SortChats(ChatInfoList list)
+        {
+            List<ChatInfo> chatList = list.chart_records;
+            // Oldest first by chartTime. OrderBy is stable, so records with equal times keep their
+            // server order.
+            chatList = chatList.OrderBy((ChatInfo chatInfo) => chatInfo.chartTime).ToList();
+            return chatList.Select((ChatInfo chat) => new
+            {
+                Chat = chat,
+                item = new ChatMessageModel(new Message.Message(chat))
+            }).Select(e => e.item).ToList();
         }
 
         private void AddItem(object item)

@@ -236,7 +236,7 @@ namespace Privovex.KLine
                     }
                     else
                     {
-                        state = new TimeSharingState(CurrentCode);
+                        state = new TimeSharingState(code);
                         sessionId = RequestTimeSharingData(code, 0, RequestTimeSharingExtraCount);
                     }
 
@@ -254,12 +254,10 @@ namespace Privovex.KLine
             {
                 CurrentDrawingType = type;
 
+                // 从旧图表退订，SwitchView 建好新图表后再订阅
                 if (CurrentDrawingCanvas.CurrentDrawingChart != null)
                 {
-                    // Removing before adding keeps at most one subscription when the same chart is
-                    // seen again.
                     CurrentDrawingCanvas.CurrentDrawingChart.RerequestAddtionalDataHandler -= OnRerequestData;
-                    CurrentDrawingCanvas.CurrentDrawingChart.RerequestAddtionalDataHandler += OnRerequestData;
                 }
 
                 // Invoke blocks until the view is switched. This call can come from the
@@ -277,6 +275,11 @@ namespace Privovex.KLine
                     }
 
                 }));
+
+                if (CurrentDrawingCanvas.CurrentDrawingChart != null)
+                {
+                    CurrentDrawingCanvas.CurrentDrawingChart.RerequestAddtionalDataHandler += OnRerequestData;
+                }
 
                 ManageAllControls(!isSynchronous);
             }
@@ -309,7 +312,7 @@ namespace Privovex.KLine
                 CurrentDrawingCanvas.CurrentDrawingChart.DrawingOperationQueue.AddOperation(new OperateCanvasState
                     {
                         DrawingType = DrawingType.KLineChart,
-                        Operation = (requestState.Position == DataPosition.Left ? DrawingOperation.AddItemsToLeft : DrawingOperation.AddItemsToRight),
+                        Operation = (requestState.Position == DataPosition.Left ? DrawingOperation.AddItems : DrawingOperation.AddSnapshotItems),
                         KLineState = state
                     }
                     );
@@ -824,6 +827,39 @@ namespace Privovex.KLine
         private void DeleteAllGraphicsCommand(object sender, ExecutedRoutedEventArgs e)
         {
             HelperFunctions.DeleteGraphics(CurrentDrawingCanvas, GraphicsType.UserPaint, true);
+        }
+
+        /// <summary>
+        /// 画线保存为 XML 文件
+        /// </summary>
+        private void SaveDrawingsButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            var dialog = new Microsoft.Win32.SaveFileDialog { Filter = "画线文件|*.xml", FileName = CurrentCode };
+            if (dialog.ShowDialog() == true)
+            {
+                OperateDrawingsFile(() => CurrentDrawingCanvas.Save(dialog.FileName));
+            }
+        }
+
+        private void LoadDrawingsButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = "画线文件|*.xml" };
+            if (dialog.ShowDialog() == true)
+            {
+                OperateDrawingsFile(() => CurrentDrawingCanvas.Load(dialog.FileName));
+            }
+        }
+
+        private static void OperateDrawingsFile(Action operation)
+        {
+            try
+            {
+                operation();
+            }
+            catch (DrawingCanvasException ex)
+            {
+                MessageBox.Show("画线文件操作失败：" + ex.Message);
+            }
         }
 
         /// <summary>

@@ -118,6 +118,17 @@ namespace Privovex.Message.ViewModels
             }    
             if (info == null)
                 return;
+            GoToOriginalTopic(info);
+        }
+
+        /// <summary>
+        /// 发送转到 info 所在主题的三级导航消息：主界面、交易界面的视图、详情页（带主题的 PId）；
+        /// 没有主题信息的项不发送
+        /// </summary>
+        public static void GoToOriginalTopic(CommentInfo info)
+        {
+            if (info.MainTopic == null)
+                return;
             // An original post by the current user opens under MyTopic. Anyone else's opens under
             // TopicDetail.
             var naviType = info.MainTopic.UserId == CurrentUser.GetInstance.UserId
@@ -190,7 +201,7 @@ namespace Privovex.Message.ViewModels
                                                                   UserId = CurrentUser.GetInstance.UserId
                                                               };
                                         var commentInfos = CommentMessageManager.GetCommentMessageList(requestInfo, viewType,
-                                                                                           ref total);
+                                                                                           out total);
                                         CurrentGridPagingControl.Dispatcher.BeginInvoke(new Action(() =>
                                                                                                {
                                                                                                    // The action runs off the UI thread, so the bar is
@@ -202,29 +213,7 @@ namespace Privovex.Message.ViewModels
                                         // fetch leaves the page index and the list unchanged.
                                         CurrentPageIndex = pageIndex;
                                         CommentMessages.Clear();
-                                        foreach (var item in commentInfos)
-                                        {
-                                            // Items without RelateInfos are still listed, but
-                                            // MainTopic and QuoteComment stay unset.
-                                            if (item.RelateInfos == null)
-                                                continue;
-                                            foreach (var str in item.RelateInfos)
-                                            {
-                                                str.Content = CommonFuntions.RemoveNewLine(str.Content, false);
-                                                // IsTopic 1 marks the original post and 0 a quoted
-                                                // comment. Other values are ignored, and if several
-                                                // entries match, the last one wins.
-                                                if (str.IsTopic == 1)
-                                                {
-                                                    item.MainTopic = str;
-                                                }
-                                                else if (str.IsTopic == 0)
-                                                {
-                                                    item.QuoteComment = str;
-                                                }
-                                            }
-                                        }
-                                        
+                                        SplitRelateInfos(commentInfos);
                                         CommentMessages.AddRange(commentInfos);
                                     }
                                     catch (Exception ex)
@@ -237,6 +226,34 @@ namespace Privovex.Message.ViewModels
             var backGround = new ThreadableItemViewModel() { TaskAction = action };
             backGround.Run();
             return true;
+        }
+
+        /// <summary>
+        /// 把每项的 RelateInfos 分为主题（MainTopic）和被引用的评论（QuoteComment），并去掉换行
+        /// </summary>
+        public static void SplitRelateInfos(IEnumerable<CommentInfo> commentInfos)
+        {
+            foreach (var item in commentInfos)
+            {
+                // Items without RelateInfos are still listed, but MainTopic and QuoteComment stay
+                // unset.
+                if (item.RelateInfos == null)
+                    continue;
+                foreach (var str in item.RelateInfos)
+                {
+                    str.Content = CommonFuntions.RemoveNewLine(str.Content, false);
+                    // IsTopic 1 marks the original post and 0 a quoted comment. Other values are
+                    // ignored, and if several entries match, the last one wins.
+                    if (str.IsTopic == 1)
+                    {
+                        item.MainTopic = str;
+                    }
+                    else if (str.IsTopic == 0)
+                    {
+                        item.QuoteComment = str;
+                    }
+                }
+            }
         }
     }
 }

@@ -8,6 +8,8 @@ using Privovex.DataApi.System;
 using Privovex.DataHub.General;
 using Privovex.DataHub.Stock;
 using Privovex.DataHub.User;
+using Privovex.Market.Others;
+using Privovex.Models.EventArg;
 using Privovex.Models.GlobalDefines;
 using Privovex.Models.Other;
 using Privovex.Services;
@@ -19,6 +21,11 @@ namespace Privovex.Client
     /// </summary>
     public static class ClientStartup
     {
+        /// <summary>
+        /// 行情服务器连上（包括重新连上）时
+        /// </summary>
+        public static event EventHandler<GenericEventArgs<bool>> MarketConnected = (sender, e) => { };
+
         private static ConnectionManager liveConnection;
         private static ConnectionManager marketConnection;
 
@@ -52,7 +59,7 @@ namespace Privovex.Client
         }
 
         /// <summary>
-        /// 登录后：用户资料、订阅的房间和收藏的操盘建议
+        /// 登录后：用户资料、订阅的房间、收藏的操盘建议和自选股
         /// </summary>
         public static void LoadUserData()
         {
@@ -66,6 +73,7 @@ namespace Privovex.Client
             GlobalData.FavoriteForecasts.Clear();
             FavoriteForecastService.UpdateFavoriteForecasts(ForecastManager.GetFavoriteBriefForecasts(query)
                 .Where(item => item.Flag == 1).Select(item => item.Itemid).ToList());
+            CustomStockService.LoadCustomedStocks();
         }
 
         /// <summary>
@@ -77,6 +85,7 @@ namespace Privovex.Client
             liveConnection = Connect(RequestDataLive.GetInstance, ServerType.LIVE, "直播服务器");
             marketConnection = Connect(RequestData.GetInstance, ServerType.Market, "行情服务器");
 
+            marketConnection.connectServerHandler += (sender, e) => MarketConnected(sender, e);
             var market = RequestData.GetInstance;
             market.LiveMarketDataReaded -= MarketData.GetInstance.OnLiveMarketDataReaded;
             market.LiveMarketDataReaded += MarketData.GetInstance.OnLiveMarketDataReaded;

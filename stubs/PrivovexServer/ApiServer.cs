@@ -24,6 +24,9 @@ namespace PrivovexServer
             RegisterAccountCommands();
             RegisterFixedDataCommands();
             RegisterFavoriteCommands();
+            RegisterForecastCommands();
+            RegisterUserCenterCommands();
+            RegisterCommentCommands();
         }
 
         public int HttpPort { get; private set; }

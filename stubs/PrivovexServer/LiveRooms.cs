@@ -1,6 +1,7 @@
 // Stand-in for the platform's live server: room sessions (kind 10005, LiveSessionManagement JSON
 // whose SendCommand tells the request or push apart), room chat, group messages and letters,
-// kept in memory and relayed to the room's members or the receiver. Not the real server.
+// kept in memory and relayed to the room's members or the receiver (a letter to a receiver who is
+// not linked waits for its login). Not the real server.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +36,11 @@ namespace PrivovexServer
 
         public Dictionary<int, LiveRoom> LiveRooms { get; } = new Dictionary<int, LiveRoom>();
 
+        /// <summary>
+        /// 收信人不在线时留下的私信包体，按收信人Id，在其登录时送出
+        /// </summary>
+        public Dictionary<string, List<byte[]>> PendingLetters { get; } = new Dictionary<string, List<byte[]>>();
+
         private void OnLivePacket(Link link, short kind, byte command, int sessionId, byte[] body)
         {
             if (kind == LoginKind)
@@ -42,6 +48,11 @@ namespace PrivovexServer
                 int userId;
                 int.TryParse(new Body(body).Str32(), out userId);
                 link.UserId = userId;
+                List<byte[]> letters;
+                if (PendingLetters.Remove(userId.ToString(), out letters))
+                {
+                    foreach (var letter in letters) link.Send(LetterKind, ServerPush, 1, letter);
+                }
             }
             else if (kind == LiveSessionKind && body.Length > 0)
             {
@@ -49,9 +60,15 @@ namespace PrivovexServer
             }
             else if (kind == LetterKind)
             {
-                // 私信：转给收信人的所有连接，并回复发送状态（1 为已送达）
-                var receivers = Links.Where(l => l.Port == LivePort && l.UserId.ToString() == ToId(body)).ToList();
+                // 私信：转给收信人的所有连接（不在线时留到其登录），并回复发送状态（1 为已送达）
+                var toId = ToId(body);
+                var receivers = Links.Where(l => l.Port == LivePort && l.UserId.ToString() == toId).ToList();
                 foreach (var receiver in receivers) receiver.Send(LetterKind, ServerPush, 1, body);
+                if (receivers.Count == 0)
+                {
+                    if (!PendingLetters.ContainsKey(toId)) PendingLetters[toId] = new List<byte[]>();
+                    PendingLetters[toId].Add(body);
+                }
                 link.Send(LetterKind, Response, sessionId, new[] { (byte)(receivers.Count > 0 ? 1 : 0) });
             }
             else if (kind == GroupMessageKind)

@@ -23,7 +23,7 @@ namespace Privovex.Tests
         /// <summary>
         /// 如程序登录后一样，为用户建立一条连接并等它连上
         /// </summary>
-        private static ConnectionManager Link(RequestDataBase requestData, int userId, int port, string name)
+        internal static ConnectionManager Link(RequestDataBase requestData, int userId, int port, string name)
         {
             requestData.LoginUserId = userId;
             requestData.TcpClient = new AsyncTcpClient("127.0.0.1:" + port);
@@ -39,7 +39,7 @@ namespace Privovex.Tests
             return CurrentUser.GetInstance.UserId;
         }
 
-        private static T Next<T>(BlockingCollection<T> received)
+        internal static T Next<T>(BlockingCollection<T> received)
         {
             T item;
             Assert.True(received.TryTake(out item, Wait), "没有收到");

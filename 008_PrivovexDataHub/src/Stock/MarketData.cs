@@ -155,9 +155,9 @@ namespace Privovex.DataHub.Stock
 
             foreach (var stockInfo in list)
             {
-                // Matching relies on StockInfo equality. An incoming item that matches nothing is
-                // appended; otherwise it replaces the stored entry in place.
-                var index = current.IndexOf(stockInfo);
+                // Matching is by code. An incoming item that matches nothing is appended;
+                // otherwise it replaces the stored entry in place.
+                var index = current.FindIndex(item => item.Code == stockInfo.Code);
                 if (index < 0)
                 {
                     StockItemList.Add(stockInfo);

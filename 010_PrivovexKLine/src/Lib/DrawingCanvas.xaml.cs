@@ -451,6 +451,18 @@ namespace Privovex.KLine.Lib
             var moveToBackMenu = new MenuItem { Header = "置后", Tag = ContextMenuCommand.MoveToBack };
             moveToBackMenu.Click += contextMenuItem_Click;
             contextMenu.Items.Add(moveToBackMenu);
+
+            var undoMenu = new MenuItem { Header = "撤销", Tag = ContextMenuCommand.Undo };
+            undoMenu.Click += contextMenuItem_Click;
+            contextMenu.Items.Add(undoMenu);
+
+            var redoMenu = new MenuItem { Header = "重做", Tag = ContextMenuCommand.Redo };
+            redoMenu.Click += contextMenuItem_Click;
+            contextMenu.Items.Add(redoMenu);
+
+            var propertiesMenu = new MenuItem { Header = "属性", Tag = ContextMenuCommand.SerProperties };
+            propertiesMenu.Click += contextMenuItem_Click;
+            contextMenu.Items.Add(propertiesMenu);
         }
 
         /// <summary>

@@ -120,7 +120,8 @@ namespace Privovex.KLine.Lib
             // Stored before any early return, so the arrow keys always use the latest position.
             CurrentMousePosition = e.GetPosition(this);
 
-            if (tools[(int)Tool] == null)
+            // 第一个图表建立之前没有可操作的对象
+            if (tools[(int)Tool] == null || CurrentDrawingChart == null)
             {
                 return;
             }
@@ -132,7 +133,7 @@ namespace Privovex.KLine.Lib
             }
             else if (e.RightButton == MouseButtonState.Pressed && isRightButtonPressed)
             {
-                if (CurrentDrawingChart.CurrentCrossLine != null)
+                if (HasCrossLine())
                 {
                     CurrentDrawingChart.MoveCrossLine(CurrentMousePosition);
                 }
@@ -163,7 +164,7 @@ namespace Privovex.KLine.Lib
             // The tool sees moves only while neither the middle nor the right button is held.
             if (e.MiddleButton == MouseButtonState.Released && e.RightButton == MouseButtonState.Released)
             {
-                if (CurrentDrawingChart.CurrentCrossLine != null)
+                if (HasCrossLine())
                 {
                     CurrentDrawingChart.MoveCrossLine(CurrentMousePosition);
                 }
@@ -172,6 +173,15 @@ namespace Privovex.KLine.Lib
 
                 UpdateState();
             }          
+        }
+
+        /// <summary>
+        /// 键盘移动十字线越过画面边缘时，图表只记下目标位置而还没有画出十字线
+        /// </summary>
+        private bool HasCrossLine()
+        {
+            var crossLine = CurrentDrawingChart.CurrentCrossLine;
+            return crossLine != null && crossLine.HorizontalLine != null;
         }
 
         private void DrawingCanvas_MouseUp(object sender, MouseButtonEventArgs e)
@@ -206,6 +216,11 @@ namespace Privovex.KLine.Lib
                 CancelCurrentOperation();
                 UpdateState();
                 e.Handled = true;
+            }
+
+            if (CurrentDrawingChart == null)
+            {
+                return;
             }
 
             if (e.Key == Key.Right)

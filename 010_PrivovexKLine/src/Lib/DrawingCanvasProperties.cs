@@ -112,9 +112,9 @@ namespace Privovex.KLine.Lib
 
             // The event bubbles to ancestors under the name registered here.
             IsDirtyChangedEvent = EventManager.RegisterRoutedEvent(
-                "IsDirtyChangedChanged",
+                "IsDirtyChanged",
                 RoutingStrategy.Bubble,
-                typeof(DependencyPropertyChangedEventHandler),
+                typeof(RoutedEventHandler),
                 typeof(DrawingCanvas));
         }
 

@@ -276,7 +276,7 @@ namespace Privovex.KLine.Lib
                 }
                 else
                 {
-                    // 1、删除画布上的所有绘制的图形（除背景图形、x轴、y轴）
+                    // 1、删除画布上的所有图形（包括坐标系，下面重画）
                     HelperFunctions.DeleteGraphics(CurrentDrawingCanvas, GraphicsType.All);
 
                     // 2、绘制K线图坐标系
@@ -1399,7 +1399,7 @@ namespace Privovex.KLine.Lib
                     && cycle != (int)KLinePeriod.Min30
                     && cycle != (int)KLinePeriod.Day)
                 {
-                    if (index > 1)
+                    if (index > 0)
                     {
                         var time = Time.UnixLongToDateTime(kLines[forCount].Timestamp);
                         var previous = Time.UnixLongToDateTime(GetKLineInfoByIndex(index - 1).Timestamp);

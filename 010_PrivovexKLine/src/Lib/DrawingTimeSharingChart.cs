@@ -338,7 +338,7 @@ namespace Privovex.KLine.Lib
                     lastInfo.DetailList.Add(realtimeInfo.DetailList[0]);
                 }
                 //根据时间戳中的小时数相互减相差超过 10 小时则表示新开一天
-                int timeDiff = Time.UnixLongToDateTime(realtimeInfo.Timestamp).Subtract(Time.UnixLongToDateTime(lastInfo.Timestamp)).Hours;
+                double timeDiff = Time.UnixLongToDateTime(realtimeInfo.Timestamp).Subtract(Time.UnixLongToDateTime(lastInfo.Timestamp)).TotalHours;
                 // A gap of more than 10 hours starts a new day at index 0.
                 if (timeDiff > 10)
                 {
@@ -661,7 +661,7 @@ namespace Privovex.KLine.Lib
         /// <param name="mode">缩放模式。</param>
         public void ZoomGraphics(ScaleMode mode)
         {
-            if (mode == ScaleMode.Null)
+            if (mode == ScaleMode.None)
             {
                 return;
             }
@@ -1159,7 +1159,7 @@ namespace Privovex.KLine.Lib
             {
                 currentPosition += yCoordinateGap;
                 double thickness = 1;
-                if (screenFirstIndex == 0 && i == (middleCount + 1) / 2)
+                if (screenFirstIndex == 1 && i == (middleCount + 1) / 2)
                 {
                     thickness *= 2;
                 }

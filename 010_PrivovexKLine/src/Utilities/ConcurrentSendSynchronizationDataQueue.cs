@@ -25,23 +25,17 @@ namespace Privovex.KLine.Utilities{
         }
 
         /// <summary>
-        /// Setting both events ends any wait the worker is in before the events are closed and the
-        /// thread is aborted.
+        /// 先停下工作线程，再关闭它等待的事件
         /// </summary>
         public void Dispose() {
+            StopWork();
             if (stopOperationEvent != null) {
-                stopOperationEvent.Set();
                 stopOperationEvent.Close();
                 stopOperationEvent = null;
             }
             if (stopWorkEvent != null) {
-                stopWorkEvent.Set();
                 stopWorkEvent.Close();
                 stopWorkEvent = null;
-            }
-            if (thread != null) {
-                thread.Abort();
-                thread = null;
             }
         }
 
@@ -66,7 +60,7 @@ namespace Privovex.KLine.Utilities{
                 // AddOperation starts a fresh thread.
                 stopOperationEvent.Reset();
                 stopWorkEvent.Reset();
-                thread = new Thread(WorkerThread);
+                thread = new Thread(WorkerThread) { IsBackground = true };
                 thread.Start();
             }
         }
@@ -96,8 +90,6 @@ namespace Privovex.KLine.Utilities{
         }
 
         private SynchronizationState OperatePreviousState(SynchronizationState state, bool needWait) {
-            // Dispose and StopWork abort the worker. The abort is caught here, but the runtime
-            // raises it again at the end of the catch block.
             try {
                 if (state.Type == DrawingType.Drawing_Undefine) {
                     return state;
@@ -148,6 +140,9 @@ namespace Privovex.KLine.Utilities{
             return newState;
         }
 
+        /// <summary>
+        /// 置位两个事件结束工作线程的等待与循环，并等它退出
+        /// </summary>
         public void StopWork() {
             if (stopOperationEvent != null) {
                 stopOperationEvent.Set();
@@ -156,7 +151,7 @@ namespace Privovex.KLine.Utilities{
                 stopWorkEvent.Set();
             }
             if (thread != null) {
-                thread.Abort();
+                thread.Join();
                 thread = null;
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Windows;
 using Privovex.KLine.Lib;
 using ChartChangeMode = Privovex.Models.GlobalDefines.ChartChangeMode;
 using DrawingType = Privovex.Models.GlobalDefines.DrawingType;
@@ -17,6 +18,7 @@ namespace Privovex.KLine.Utilities{
     public abstract class SynchronizationStateBase {
         [NonSerialized]
         public Dictionary<int, GraphicsBase> DrawnGraphicsList;
+        [DataMember]
         public DrawingType DrawingType { get; set; }
         [NonSerialized]
         public Dictionary<int, IGraphicsBase> SynchronousGraphicsList;
@@ -113,6 +115,19 @@ namespace Privovex.KLine.Utilities{
             return new Dictionary<ChartChangeMode, List<ISynchronousGraphics>> {
                 { ChartChangeMode.DrawText, TextList != null ? new List<ISynchronousGraphics>(TextList) : null },
             };
+        }
+
+        /// <summary>
+        /// 收到的状态在反序列化后重建图形字典；图形是 WPF 对象，须在界面线程上创建
+        /// </summary>
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context) {
+            var application = Application.Current;
+            if (application != null && !application.Dispatcher.CheckAccess()) {
+                application.Dispatcher.Invoke(new Action(InitGraphicsList));
+            } else {
+                InitGraphicsList();
+            }
         }
 
         public void InitState() {

@@ -5,6 +5,7 @@ namespace Privovex.Models.Finance
     /// </summary>
     public enum CredentialsType
     {
+        身份证 = 1
     }
 
     /// <summary>
@@ -12,6 +13,7 @@ namespace Privovex.Models.Finance
     /// </summary>
     public enum WithdrawMode
     {
+        银行卡 = 1
     }
 
     /// <summary>
@@ -19,6 +21,7 @@ namespace Privovex.Models.Finance
     /// </summary>
     public enum CashMode
     {
+        提现 = 1
     }
 
     /// <summary>
@@ -26,6 +29,7 @@ namespace Privovex.Models.Finance
     /// </summary>
     public enum CashDirection
     {
+        支出 = 1
     }
 
     /// <summary>
@@ -33,5 +37,6 @@ namespace Privovex.Models.Finance
     /// </summary>
     public enum VerifyWithdrawingStatus
     {
+        审核中 = 0
     }
 }

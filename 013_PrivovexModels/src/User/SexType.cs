@@ -5,5 +5,8 @@ namespace Privovex.Models.User
     /// </summary>
     public enum SexType
     {
+        保密 = 0,
+        男 = 1,
+        女 = 2
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows;
 using Privovex.Authentication;
+using Privovex.Message.Others;
 using Privovex.Models.EventArg;
 
 namespace Privovex.Client.Views
@@ -73,6 +74,8 @@ namespace Privovex.Client.Views
             var autoLogin = AutoLoginBox.IsChecked;
             LoginButton.IsEnabled = false;
             ErrorText.Text = "正在登录…";
+            // 私信在登录后即到达：会话列表须在界面线程上建立
+            MessageManager.GetInstance.Clear();
             UiTask.Run(() =>
             {
                 authenticate.Login(account, password);

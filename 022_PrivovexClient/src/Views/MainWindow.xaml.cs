@@ -3,7 +3,12 @@ using System.Windows;
 using System.Windows.Input;
 using Privovex.Authentication;
 using Privovex.Client.ViewModels;
+using GalaSoft.MvvmLight.Messaging;
 using Privovex.DataHub.User;
+using Privovex.Message.Others;
+using Privovex.Models.EventArg;
+using Privovex.Models.Interfaces;
+using Privovex.Models.Other;
 using Privovex.Services;
 
 namespace Privovex.Client.Views
@@ -21,6 +26,42 @@ namespace Privovex.Client.Views
             DataContext = viewModel;
             var user = CurrentUser.GetInstance.User;
             UserText.Text = user == null ? "" : user.Nickname;
+            MarketService.NavigateToStockInfoView = code => Messenger.Default.Send(new MainViewNavigateMessage(MainWindowViewModel.MarketView, code));
+            ClientStartup.MarketConnected += OnMarketConnected;
+            MessageManager.GetInstance.ChangeUnreadMessageAmountHandler += OnUnreadMessageChanged;
+            OnUnreadMessageChanged(this, null);
+        }
+
+        /// <summary>
+        /// 行情服务器重新连上后，当前视图重新请求数据
+        /// </summary>
+        private void OnMarketConnected(object sender, GenericEventArgs<bool> e)
+        {
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                var view = viewModel.CurrentView as IUpdateCurrentView;
+                if (view != null)
+                {
+                    view.UpdateAllData(null);
+                }
+            }));
+        }
+
+        private void ViewButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            Messenger.Default.Send(new MainViewNavigateMessage((string)((FrameworkElement)sender).Tag, null));
+        }
+
+        /// <summary>
+        /// 未读私信数
+        /// </summary>
+        private void OnUnreadMessageChanged(object sender, GenericEventArgs<int> e)
+        {
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                var unread = MessageManager.GetInstance.UnreadMessageAmount;
+                MessageButton.Content = unread > 0 ? "消息(" + unread + ")" : "消息";
+            }));
         }
 
         /// <summary>
@@ -34,6 +75,8 @@ namespace Privovex.Client.Views
 
         protected override void OnClosed(EventArgs e)
         {
+            ClientStartup.MarketConnected -= OnMarketConnected;
+            MessageManager.GetInstance.ChangeUnreadMessageAmountHandler -= OnUnreadMessageChanged;
             viewModel.Dispose();
             base.OnClosed(e);
         }
@@ -42,6 +85,7 @@ namespace Privovex.Client.Views
         {
             new Authenticate().Logout();
             ClientStartup.StopLinks();
+            MessageManager.GetInstance.Clear();
             new LoginWindow().Show();
             Close();
         }

@@ -129,19 +129,11 @@ namespace Privovex.UserCenter.ViewModels.Account
                     {
                         entityList.Add(new OrderSummaryInfo() {OrderSummaryType = OrderSummaryType.待支付});
                     }
-                    else
-                    {
-                        entityList.Add(entity);
-                    }
                     //加载 充值中 统计
                     entity = entityList.FirstOrDefault(o => o.OrderSummaryType == OrderSummaryType.充值中);
                     if (entity == null)
                     {
                         entityList.Add(new OrderSummaryInfo() { OrderSummaryType = OrderSummaryType.充值中 });
-                    }
-                    else
-                    {
-                        entityList.Add(entity);
                     }
 
                     //添加所有的订单集合，用于显示
@@ -230,8 +222,8 @@ namespace Privovex.UserCenter.ViewModels.Account
                 {
                     //查询交易记录列表
                     var condition = new QueryUserCondition { PageSize =  pageSize, PageIndex = pageIndex,UserId = CurrentUser.GetInstance.UserId};
-                    // The API writes the total record count into the total field through ref.
-                    var entityList = WithdrawApi.GetTradeRecords(condition, ref total);
+                    // The API writes the total record count into the total field through out.
+                    var entityList = WithdrawApi.GetTradeRecords(condition, out total);
                     // The paging control is a WPF element, so its properties are set through its
                     // Dispatcher.
                     CurrentGridPagingControl.Dispatcher.Invoke(new Action(() =>

@@ -329,7 +329,7 @@ namespace Privovex.UserCenter.ViewModels.UserProfile
             }
             catch (Exception ex)
             {
-                string msg = "修改头像时，发生错误：" + ex.Message;
+                string msg = "修改背景图片时，发生错误：" + ex.Message;
                 Log4NetLogger.GetInstance.Logger.Error(msg);
                 MessageBox.Show(msg);
             }

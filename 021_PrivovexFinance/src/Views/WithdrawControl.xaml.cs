@@ -1,0 +1,12 @@
+using Privovex.Utilities.Others;
+
+namespace Privovex.Finance.Views
+{
+    public partial class WithdrawControl : NavigateControlBase
+    {
+        public WithdrawControl()
+        {
+            InitializeComponent();
+        }
+    }
+}
