@@ -56,18 +56,8 @@ namespace PrivovexServer
         {
             On(136010, (q, s) => Mark(Subscriptions, "roomid", Int(q, "roomid"), s.User.Id, Int(q, "flag"), "subtime"));
             On(136013, (q, s) => Since(Subscriptions, q, "subtime"));
-            On(141032, (q, s) =>
-            {
-                var reply = Mark(Favorites, "itemid", Int(q, "itemid"), s.User.Id, Int(q, "flag"), "opertime",
-                    new JsonObject { ["category"] = Int(q, "category") });
-                // 操盘建议的收藏数
-                var forecast = Forecasts.FirstOrDefault(f => Int(f, "id") == Int(q, "itemid"));
-                if (forecast != null)
-                {
-                    forecast["collect"] = Favorites.Count(f => Int(f, "itemid") == Int(q, "itemid") && Int(f, "flag") == 1);
-                }
-                return reply;
-            });
+            On(141032, (q, s) => Mark(Favorites, "itemid", Int(q, "itemid"), s.User.Id, Int(q, "flag"), "opertime",
+                new JsonObject { ["category"] = Int(q, "category") }));
             On(141033, (q, s) => Since(Favorites, q, "opertime"));
         }
     }

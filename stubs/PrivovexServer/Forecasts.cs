@@ -36,6 +36,21 @@ namespace PrivovexServer
             return forecast;
         }
 
+        /// <summary>
+        /// 返回给请求者的副本：collect 为请求者是否已收藏（0、1），reviews 为评论及回复数
+        /// </summary>
+        private JsonNode[] ForUser(JsonNode query, IEnumerable<JsonObject> forecasts, Session s)
+        {
+            var favorites = FavoriteForecasts(s.User.Id).Select(f => Int(f, "id")).ToList();
+            var page = query == null ? forecasts.Select(f => (JsonNode)f.DeepClone()).ToArray() : Slice(query, forecasts);
+            foreach (var forecast in page)
+            {
+                forecast["collect"] = favorites.Contains(Int(forecast, "id")) ? 1 : 0;
+                forecast["reviews"] = ForecastComments(Int(forecast, "id")).Count;
+            }
+            return page;
+        }
+
         private IEnumerable<JsonObject> FavoriteForecasts(int userId)
         {
             var ids = Favorites.Where(f => Int(f, "userid") == userId && Int(f, "flag") == 1).Select(f => Int(f, "itemid")).ToList();
@@ -93,14 +108,14 @@ namespace PrivovexServer
         private void RegisterForecastCommands()
         {
             On(141014, PublishForecast);
-            On(141016, (q, s) => Ok(Forecast(Int(q, "id")).DeepClone()));
+            On(141016, (q, s) => Ok(ForUser(null, new[] { Forecast(Int(q, "id")) }, s)));
             // 所有操盘建议都在栏目 0204 下
             On(141012, (q, s) => Ok(Forecasts.Count));
-            On(141013, (q, s) => Ok(Slice(q, Forecasts)));
+            On(141013, (q, s) => Ok(ForUser(q, Forecasts, s)));
             On(141040, (q, s) => Ok(PublishedForecasts(Int(q, "userid")).Count()));
-            On(141041, (q, s) => Ok(Slice(q, PublishedForecasts(Int(q, "userid")))));
+            On(141041, (q, s) => Ok(ForUser(q, PublishedForecasts(Int(q, "userid")), s)));
             On(141029, (q, s) => Ok(FavoriteForecasts(Int(q, "userid")).Count()));
-            On(141030, (q, s) => Ok(Slice(q, FavoriteForecasts(Int(q, "userid")))));
+            On(141030, (q, s) => Ok(ForUser(q, FavoriteForecasts(Int(q, "userid")), s)));
 
             On(141042, (q, s) =>
             {
@@ -128,7 +143,6 @@ namespace PrivovexServer
                 var forecast = Forecast(Int(q, "pid"));
                 if (Str(q, "content").Trim() == "") return Fail("评论内容不能为空。");
                 AddComment(1, Int(forecast, "id"), Int(forecast, "addid"), Str(forecast, "title"), s.User, Str(q, "content"));
-                forecast["reviews"] = ForecastComments(Int(forecast, "id")).Count;
                 return Ok();
             });
             On(141022, (q, s) => Ok(ForecastComments(Int(q, "pid")).Count));

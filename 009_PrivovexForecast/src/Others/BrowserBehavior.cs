@@ -56,7 +56,6 @@ namespace Privovex.Forecast.Others
             var webBrowser = sender as WebBrowser;
             if (webBrowser != null)
             {
-                var hdoc = webBrowser.Document as mshtml.HTMLDocument;
                 webBrowser.LoadCompleted -= WebBrowserOnLoadCompleted;
             }
         }

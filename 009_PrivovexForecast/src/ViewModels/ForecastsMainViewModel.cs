@@ -75,6 +75,12 @@ namespace Privovex.Forecast.ViewModels
                 case "操盘建议详情":
                     this.SetupView(viewName, new CommentForecastControl());
                     break;
+                case "我收藏的操盘建议":
+                    var favorites = new ForecastListControl(ForecastType.我收藏的, "");
+                    // 取消收藏时从列表中移除
+                    favorites.CurrentForecastListViewModel.NeedUpdateList = true;
+                    this.SetupView(viewName, favorites);
+                    break;
                 default:
                     break;
             }
@@ -107,7 +113,7 @@ namespace Privovex.Forecast.ViewModels
             }
             else
             {
-                state = new ForecastNavigateMessage(forecastview);
+                state = new ForecastNavigateMessage(forecastview, null);
             }
             
             base.Activated(state);
@@ -161,6 +167,10 @@ namespace Privovex.Forecast.ViewModels
                     new MainMenuItem
                     {
                         Title = ForecastsViewType.发布操盘建议.ToString()
+                    },
+                    new MainMenuItem
+                    {
+                        Title = ForecastsViewType.我收藏的操盘建议.ToString()
                     }
                 };
             }

@@ -9,6 +9,7 @@ namespace Privovex.Forecast.ViewModels
         None,
         我的操盘建议,
         发布操盘建议,
-        操盘建议详情
+        操盘建议详情,
+        我收藏的操盘建议
     }
 }

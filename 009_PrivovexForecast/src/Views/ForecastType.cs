@@ -6,6 +6,7 @@ namespace Privovex.Forecast.Views
     public enum ForecastType
     {
         我收藏的,
+        收藏的 = 我收藏的,
         我发布的,
         其他
     }

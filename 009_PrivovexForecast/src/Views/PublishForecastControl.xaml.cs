@@ -1,4 +1,5 @@
 using System;
+using Privovex.DataHub.General;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -40,8 +41,21 @@ namespace Privovex.Forecast.Views
         {
             DisplayName = ForecastViewType.发布操盘建议.ToString();
             InitializeComponent();
+            ContentAssistSource = GlobalData.AutoCompleteEntryList;
             
             HtmlEditorControl.Focus();
+        }
+
+        /// <summary>
+        /// 插入选中股票的标记，如“$示例银行(600001)^”
+        /// </summary>
+        private void InsertStockButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            var entry = StockComboBox.SelectedItem as AutoCompleteEntry;
+            if (entry != null)
+            {
+                HtmlEditorControl.InsertText(entry.DisplayName());
+            }
         }
 
         public List<AutoCompleteEntry> ContentAssistSource

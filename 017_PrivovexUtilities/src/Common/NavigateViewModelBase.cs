@@ -9,7 +9,7 @@ namespace Privovex.Utilities.Common
 {
     /// <summary>
     /// 按名称管理一组视图的界面模型：收到 T 类型的导航消息时切换当前视图，
-    /// 记住来路以便返回，并把消息的 State 交给目标视图的 IView.Activated。
+    /// 记住来路以便返回，并把消息的 State 交给目标视图的 IView.Activated；当前视图为 ICleanView 时可拒绝离开。
     /// </summary>
     public abstract class NavigateViewModelBase<T> : ViewModelBase where T : NavigateMessage
     {
@@ -106,6 +106,19 @@ namespace Privovex.Utilities.Common
             if (string.IsNullOrEmpty(target))
             {
                 return;
+            }
+
+            // 当前视图可以拒绝离开（如有未保存的输入）
+            FrameworkElement current;
+            if (target != CurrentViewName && CurrentViewName != null && views.TryGetValue(CurrentViewName, out current))
+            {
+                object currentViewModel;
+                viewModels.TryGetValue(CurrentViewName, out currentViewModel);
+                var clean = (currentViewModel ?? current.DataContext) as ICleanView;
+                if (clean != null && !clean.IsNeedClean())
+                {
+                    return;
+                }
             }
 
             if (!views.ContainsKey(target))

@@ -1,4 +1,6 @@
 using Privovex.Controls.Others;
+using Privovex.Forecast.ViewModels;
+using Privovex.Models.GlobalDefines;
 using Privovex.Market.Views;
 using Privovex.Message.ViewModels;
 using Privovex.UserCenter.ViewModels.Account;
@@ -24,6 +26,11 @@ namespace Privovex.Client.ViewModels
 
         public const string ProfileView = "设置";
 
+        /// <summary>
+        /// 操盘建议模块
+        /// </summary>
+        public static readonly string ForecastView = DashboardViewType.操盘建议.ToString();
+
         protected override void CreateView(string viewName)
         {
             switch (viewName)
@@ -40,11 +47,25 @@ namespace Privovex.Client.ViewModels
                 case ProfileView:
                     SetupView(viewName, new NavigateMainControlBase(), new UserProfileMainViewModel());
                     break;
+                default:
+                    if (viewName == ForecastView)
+                    {
+                        SetupView(viewName, new NavigateMainControlBase(), new ForecastsMainViewModel());
+                    }
+                    break;
             }
         }
 
         protected override void OnNavigate(MainViewNavigateMessage message)
         {
+            // 我的或他人的主题：State 为 NavigateMessage(模块, NavigateMessage(详情, id))，转到该模块
+            var topic = message.State as NavigateMessage;
+            if ((message.TargetView == MainViewType.MyTopic.ToString() || message.TargetView == MainViewType.TopicDetail.ToString()) && topic != null)
+            {
+                OnNavigate(new MainViewNavigateMessage(topic.TargetView, topic.State));
+                return;
+            }
+
             base.OnNavigate(message);
             var market = CurrentView as MarketControl;
             if (market != null && message.TargetView == MarketView)

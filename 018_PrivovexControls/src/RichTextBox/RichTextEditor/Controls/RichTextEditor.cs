@@ -99,6 +99,15 @@ namespace Privovex.Controls.RichTextBox.RichTextEditor.Controls
         /// <summary>
         /// 清空内容及图片
         /// </summary>
+        /// <summary>
+        /// 在光标处插入文字
+        /// </summary>
+        public void InsertText(string text)
+        {
+            editorBox.CaretPosition.InsertTextInRun(text);
+            editorBox.Focus();
+        }
+
         public void ClearContent()
         {
             editorBox.Document.Blocks.Clear();
