@@ -284,19 +284,11 @@ namespace Privovex.Dashboard.ViewModels
                     {
                         responseOrderInfo.Add(new OrderSummaryInfo { OrderSummaryType = OrderSummaryType.NewOrder });
                     }
-                    else
-                    {
-                        responseOrderInfo.Add(newOrderSummaryInfo);
-                    }
                     newOrderSummaryInfo = responseOrderInfo.FirstOrDefault(o => o.OrderSummaryType == OrderSummaryType.BusinessOrder);
                     // The same rule applies to BusinessOrder.
                     if (newOrderSummaryInfo == null)
                     {
                         responseOrderInfo.Add(new OrderSummaryInfo { OrderSummaryType = OrderSummaryType.BusinessOrder });
-                    }
-                    else
-                    {
-                        responseOrderInfo.Add(newOrderSummaryInfo);
                     }
                     // The list is replaced only after both summary types are settled, so a failed
                     // call never leaves it half cleared.
@@ -325,6 +317,25 @@ namespace Privovex.Dashboard.ViewModels
             };
             var userAccountTask = new ThreadableItemViewModel { TaskAction = task4 };
             userAccountTask.Run();
+
+            // 我的计划的股票，价格随行情推送更新
+            new ThreadableItemViewModel { TaskAction = () => {
+                try
+                {
+                    int total;
+                    var plans = WealthPlanManager.GetStockListOfPlans(new QueryUserCondition { UserId = CurrentUser.GetInstance.UserId }, out total);
+                    PlanList.Clear();
+                    PlanList.AddRange(plans.Select(plan => new StockListOfPlans(plan)));
+                }
+                catch (Exception ex)
+                {
+                    Log4NetLogger.GetInstance.Logger.Error("获取我的计划的股票时，发生错误：" + ex.Message);
+                }
+            } }.Run();
+
+            // 最近会话取自私信会话
+            Conversations.Clear();
+            Conversations.AddRange(MessageManager.GetInstance.Conversations);
         }
         #endregion
 
@@ -430,7 +441,7 @@ namespace Privovex.Dashboard.ViewModels
                 BroadcastInfo.GetInstance.RequestEnterRoom();
                 return;
             }
-            Messenger.Default.Send(new DashboardViewNavigateMessage(DashboardViewType.直播管理.ToString()));
+            Messenger.Default.Send(new DashboardViewNavigateMessage(DashboardViewType.直播管理.ToString(), null));
         }
 
         private void OnPublishPlan(object para)
@@ -450,12 +461,12 @@ namespace Privovex.Dashboard.ViewModels
             {
                 return;
             }
-            Messenger.Default.Send(new DashboardViewNavigateMessage(DashboardViewType.走势预测.ToString(), new NavigateMessage(ForecastsViewType.发布.ToString(), null, false)));
+            Messenger.Default.Send(new DashboardViewNavigateMessage(DashboardViewType.走势预测.ToString(), new NavigateMessage(ForecastsViewType.发布操盘建议.ToString(), null, false)));
         }
 
         private void OnWithdraw(object obj)
         {
-            Messenger.Default.Send(new DashboardViewNavigateMessage(DashboardViewType.解盘.ToString()));
+            Messenger.Default.Send(new DashboardViewNavigateMessage(DashboardViewType.账户中心.ToString(), new NavigateMessage(Finance.ViewModels.AccountViewType.提现.ToString())));
         }
 
         private void OnOpenConversation(object para)
@@ -522,6 +533,8 @@ namespace Privovex.Dashboard.ViewModels
         }
         private void OnReceiveMessage(object sender, MessageConversationEventArgs e)
         {
+            Conversations.Remove(e.Conversation);
+            Conversations.Add(e.Conversation);
         }
 
         #region 分页相关逻辑

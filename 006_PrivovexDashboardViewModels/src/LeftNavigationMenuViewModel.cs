@@ -30,6 +30,8 @@ namespace Privovex.Dashboard.ViewModels
         {
             MessageManager.GetInstance.ChangeUnreadMessageAmountHandler += OnChangeUnreadMessageAmount;
             UnreadMessageAmount = MessageManager.GetInstance.UnreadMessageAmount;
+            CurrentUser.GetInstance.UserInfoChangedHandler += UpdateUserProfile;
+            UpdateUserInfo();
         }
 
 
@@ -185,6 +187,7 @@ namespace Privovex.Dashboard.ViewModels
         protected override void OnDispose()
         {
             MessageManager.GetInstance.ChangeUnreadMessageAmountHandler -= OnChangeUnreadMessageAmount;
+            CurrentUser.GetInstance.UserInfoChangedHandler -= UpdateUserProfile;
         }
     }
 }

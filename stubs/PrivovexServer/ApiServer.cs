@@ -27,6 +27,9 @@ namespace PrivovexServer
             RegisterForecastCommands();
             RegisterUserCenterCommands();
             RegisterCommentCommands();
+            RegisterWealthPlanCommands();
+            RegisterOrderCommands();
+            RegisterCertificationCommands();
         }
 
         public int HttpPort { get; private set; }

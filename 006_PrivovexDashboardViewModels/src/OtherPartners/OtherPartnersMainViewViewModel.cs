@@ -31,7 +31,7 @@ namespace Privovex.Dashboard.ViewModels.OtherPartners
                 case OtherPartnersViewType.交易预告:
                 {
                     SetupView(viewName, new NavigateMainControlBase(),
-                              new ForecastsMainViewModel(MainViewType.OtherPartners));
+                              new ForecastsMainViewModel(MainViewType.首页));
                     break;
                 }
                 case OtherPartnersViewType.广播室:
@@ -42,7 +42,7 @@ namespace Privovex.Dashboard.ViewModels.OtherPartners
                 case OtherPartnersViewType.财富计划:
                 {
                     SetupView(viewName, new NavigateMainControlBase(),
-                              new WealthPlanMainViewModel(MainViewType.OtherPartners));
+                              new WealthPlanMainViewModel(MainViewType.Standalone));
                     break;
                 }
             }
@@ -52,7 +52,7 @@ namespace Privovex.Dashboard.ViewModels.OtherPartners
         {
             if (CurrentViewName == BroadcastRoomMainViewModel.ViewName)
             {
-                Messenger.Default.Send(new BroadcastRoomShuttingDownMessage(MainViewType.OtherPartners, CloseRoomMode.正常退出房间));
+                Messenger.Default.Send(new BroadcastRoomShuttingDownMessage(MainViewType.OtherPartners, CloseRoomMode.Quit));
             }
 
             base.OnNavigate(message);

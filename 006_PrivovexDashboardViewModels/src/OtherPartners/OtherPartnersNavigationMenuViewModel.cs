@@ -36,7 +36,7 @@ namespace Privovex.Dashboard.ViewModels.OtherPartners
         {
             return new List<List<MainMenuItem>>
 			       	{
-			       		new List<MainMenuItem> {CreateMainMenuItem(OtherPartnersViewType.交易预告), CreateMainMenuItem(OtherPartnersViewType.广播室)},
+			       		new List<MainMenuItem> {CreateMainMenuItem(OtherPartnersViewType.交易预告), CreateMainMenuItem(OtherPartnersViewType.广播室), CreateMainMenuItem(OtherPartnersViewType.财富计划)},
 					};
         }
 

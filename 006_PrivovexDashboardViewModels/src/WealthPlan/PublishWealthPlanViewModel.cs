@@ -307,6 +307,7 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan
                 {
                     Id = Id,
                     Title = Title,
+                    ExpectProfit = ExpectProfit,
                     StartDay = Time.DateTimeToUnixLong(StartDay),
                     Periods = actualPeriods,
                     Property = (int) ChargeType,

@@ -119,15 +119,15 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan
                 try
                 {
                     List<WealthPlanInfo> items;
-                    if (WealthPlanListViewType == WealthPlanType.我的订阅)
+                    if (WealthPlanListViewType != WealthPlanType.全部)
                     {
                         items = WealthPlanManager.GetMyWealthPlans(
-                                new QueryUserCondition { UserId = CurrentUser.GetInstance.UserId }, ref total);
+                                new QueryUserCondition { UserId = CurrentUser.GetInstance.UserId, PageIndex = pageIndex, PageSize = pageSize }, out total);
                     }
                     else
                     {
                         var condition = new RequestWealthPlanList {PageSize = PageSize, PageIndex = pageIndex};
-                        items = WealthPlanManager.GetWealthPlanList(condition, ref total);
+                        items = WealthPlanManager.GetWealthPlanList(condition, out total);
                     }
 
                     CurrentPageIndex = pageIndex;

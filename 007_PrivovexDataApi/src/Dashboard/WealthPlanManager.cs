@@ -22,6 +22,14 @@ namespace Privovex.DataApi.Dashboard
         }
 
         /// <summary>
+        /// 管理计划：暂停/开通/删除
+        /// </summary>
+        public static void ManageWealthPlan(ManageWealthPlanInfo data)
+        {
+            GenericApi.RequestData(ApiDefines.ManageWealthPlan, data);
+        }
+
+        /// <summary>
         /// 获取计划
         /// </summary>
         public static List<WealthPlanInfo> GetWealthPlan(IdInfo data)

@@ -79,7 +79,9 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan.WealthPlanDetails
                 var list = WealthPlanManager.GetWealthPlanBuyRecords(new QueryCommonCondition
                 {
                     Query =
-                        HandleJson.SerializeJson(new RecommendedDealingQuery(PlanSerialId))
+                        HandleJson.SerializeJson(new RecommendedDealingQuery(PlanSerialId)),
+                    PageIndex = pageIndex,
+                    PageSize = pageSize
                 }, out totalCount);
                 CurrentGridPagingControl.TotalCount = totalCount;
                 CurrentPageIndex = pageIndex;

@@ -190,7 +190,9 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan.WealthPlanDetails
                 int totalCount;
                 var list = WealthPlanManager.GetWealthPlanComments(new QueryWealthPlanComment
                 {
-                    Id = PlanId
+                    Id = PlanId,
+                    PageIndex = index,
+                    PageSize = size
                 }, out totalCount);
                 CurrentGridPagingControl.TotalCount = totalCount;
                 CurrentPageIndex = index;
