@@ -9,12 +9,8 @@ using Privovex.Dashboard.ViewModels.UserCertification;
 using Privovex.Dashboard.ViewModels.WealthPlan;
 using Privovex.Dashboard.Views;
 using Privovex.Dashboard.Others;
-using Privovex.Forecast.ViewModels;
-using Privovex.Message.ViewModels;
 using Privovex.Models.GlobalDefines;
 using Privovex.Models.Other;
-using Privovex.UserCenter.ViewModels.Account;
-using Privovex.UserCenter.ViewModels.UserProfile;
 using Privovex.Utilities.Common;
 using GalaSoft.MvvmLight.Messaging;
 
@@ -23,6 +19,7 @@ namespace Privovex.Dashboard.ViewModels
     /// <summary>
     /// 仪表盘：按 DashboardViewNavigateMessage 的目标（DashboardViewType 的名称）显示各模块的主界面，消息的 State 交给其 Activated；
     /// 当前页面可拒绝离开（ICleanView），离开的页面即释放，下次进入时重建。左侧主菜单随之标出当前页面。
+    /// 主窗口已有的模块（账户中心、设置、操盘建议、私信）由主窗口显示，这里不建。
     /// </summary>
     public class DashboardMainViewModel : NavigateViewModelBase<DashboardViewNavigateMessage>
     {
@@ -64,21 +61,8 @@ namespace Privovex.Dashboard.ViewModels
                 case DashboardViewType.财富计划:
                     SetupView(viewName, new NavigateMainControlBase(), new WealthPlanMainViewModel());
                     break;
-                case DashboardViewType.私信:
-                    SetupView(viewName, new NavigateMainControlBase(), new MessageMainViewModel());
-                    break;
                 case DashboardViewType.订单管理:
                     SetupView(viewName, new NavigateMainControlBase(), new PlanOrderMainViewModel());
-                    break;
-                case DashboardViewType.账户中心:
-                case DashboardViewType.我的账户:
-                    SetupView(viewName, new NavigateMainControlBase(), new AccountMainViewModel());
-                    break;
-                case DashboardViewType.设置:
-                    SetupView(viewName, new NavigateMainControlBase(), new UserProfileMainViewModel());
-                    break;
-                case DashboardViewType.操盘建议:
-                    SetupView(viewName, new NavigateMainControlBase(), new ForecastsMainViewModel());
                     break;
             }
         }

@@ -213,7 +213,7 @@ namespace Privovex.Dashboard.ViewModels
 
         #region public methods
         /// <summary>
-        /// Starts four independent loads. Their completion order is not fixed, and a failure in one
+        /// Starts five independent loads. Their completion order is not fixed, and a failure in one
         /// does not stop the others.
         /// </summary>
         public void Activated(object state)

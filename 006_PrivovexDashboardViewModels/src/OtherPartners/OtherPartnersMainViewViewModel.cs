@@ -52,7 +52,7 @@ namespace Privovex.Dashboard.ViewModels.OtherPartners
         {
             if (CurrentViewName == BroadcastRoomMainViewModel.ViewName)
             {
-                Messenger.Default.Send(new BroadcastRoomShuttingDownMessage(MainViewType.OtherPartners, CloseRoomMode.Quit));
+                Messenger.Default.Send(new BroadcastRoomShuttingDownMessage(MainViewType.OtherPartners, CloseRoomMode.正常退出房间));
             }
 
             base.OnNavigate(message);
