@@ -31,6 +31,7 @@ namespace Privovex.Dashboard.ViewModels
             MessageManager.GetInstance.ChangeUnreadMessageAmountHandler += OnChangeUnreadMessageAmount;
             UnreadMessageAmount = MessageManager.GetInstance.UnreadMessageAmount;
             CurrentUser.GetInstance.UserInfoChangedHandler += UpdateUserProfile;
+            BroadcastInfo.GetInstance.EnterRoomHandler += OnEnterRoom;
             UpdateUserInfo();
         }
 
@@ -188,6 +189,7 @@ namespace Privovex.Dashboard.ViewModels
         {
             MessageManager.GetInstance.ChangeUnreadMessageAmountHandler -= OnChangeUnreadMessageAmount;
             CurrentUser.GetInstance.UserInfoChangedHandler -= UpdateUserProfile;
+            BroadcastInfo.GetInstance.EnterRoomHandler -= OnEnterRoom;
         }
     }
 }

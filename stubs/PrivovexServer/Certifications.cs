@@ -1,6 +1,7 @@
 // Stand-in for the platform's advisor-certification service (116140 submit, 116143 read): keeps each user's last
 // submission (UserCertificationResult keys) in memory, waiting for audit. Not the real server.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace PrivovexServer
@@ -8,9 +9,9 @@ namespace PrivovexServer
     public partial class ApiServer
     {
         /// <summary>
-        /// 各用户的投顾认证（UserCertificationResult 的键）；isaudit 为 0 时待审核
+        /// 各用户的投顾认证（UserCertificationResult 的键），每人一条；isaudit 为 0 时待审核
         /// </summary>
-        public Dictionary<int, JsonObject> Certifications { get; } = new Dictionary<int, JsonObject>();
+        public List<JsonObject> Certifications { get; } = new List<JsonObject>();
 
         private void RegisterCertificationCommands()
         {
@@ -26,15 +27,12 @@ namespace PrivovexServer
                 certification["isaudit"] = 0;
                 certification["auditflag"] = 0;
                 certification["auditremark"] = "";
-                Certifications[s.User.Id] = certification;
+                Certifications.RemoveAll(c => Int(c, "userid") == s.User.Id);
+                Certifications.Add(certification);
                 return Details(1, "已提交，等待审核。", certification.DeepClone());
             });
 
-            On(116143, (q, s) =>
-            {
-                JsonObject certification;
-                return Certifications.TryGetValue(Int(q, "userid"), out certification) ? Details(1, "", certification.DeepClone()) : Details(1, "");
-            });
+            On(116143, (q, s) => Details(1, "", Certifications.Where(c => Int(c, "userid") == Int(q, "userid")).Select(c => c.DeepClone()).ToArray()));
         }
     }
 }

@@ -52,8 +52,7 @@ namespace PrivovexServer
         private JsonArray PlanUser(int userId)
         {
             var user = FindUser(userId);
-            JsonObject certification;
-            Certifications.TryGetValue(userId, out certification);
+            var certification = Certifications.FirstOrDefault(c => Int(c, "userid") == userId);
             return new JsonArray(new JsonObject
             {
                 ["userid"] = userId, ["nickname"] = user == null ? "" : Str(user.Profile, "nickname"),
