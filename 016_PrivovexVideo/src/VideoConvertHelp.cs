@@ -30,10 +30,6 @@ namespace Privovex.Video
 
             // -y overwrites destFile without prompting; quotes keep paths with spaces intact.
             string options = string.Format(CultureInfo.InvariantCulture, "-y -i \"{0}\" {1} \"{2}\"", srcFile, param, destFile);
-            // This run blocks the caller until its progress loop ends; only then is the background
-            // run queued.
-            ffmpeg(options);
-
             Task t = new Task(() => ffmpeg(options));
             // With no continuation options, the event fires after the background run whether it
             // completed or faulted, on a thread-pool thread.

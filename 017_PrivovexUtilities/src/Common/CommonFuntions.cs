@@ -74,5 +74,16 @@ namespace Privovex.Utilities.Common
 
             return parent as T;
         }
+
+        /// <summary>
+        /// 屏幕坐标（物理像素）按主窗口的 DPI 换算为 WPF 坐标；没有主窗口时原样返回。
+        /// isAdjustGPUResolution 所指的显卡分辨率校正无从得知，调用方都传 false，未做
+        /// </summary>
+        public static Point GetDpiSafeLocation(Point location, bool isAdjustGPUResolution)
+        {
+            var window = Application.Current == null ? null : Application.Current.MainWindow;
+            var source = window == null ? null : PresentationSource.FromVisual(window);
+            return source == null ? location : source.CompositionTarget.TransformFromDevice.Transform(location);
+        }
     }
 }
