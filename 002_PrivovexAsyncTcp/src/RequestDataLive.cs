@@ -57,6 +57,11 @@ namespace Privovex.AsyncTcp
 
         public event EventHandler<GenericEventArgs<CourseNoticeInfo>> CourseNoticeHandler;
 
+        /// <summary>
+        /// 直播间的点赞或分享
+        /// </summary>
+        public event EventHandler<GenericEventArgs<RaisePraise>> RaisePraiseHandler;
+
         public event EventHandler<GenericEventArgs<LetterDownward>> LetterReaded;
 
         public event EventHandler<GenericEventArgs<PacketMessageInfo>> GroupMessageReaded;
@@ -182,6 +187,9 @@ namespace Privovex.AsyncTcp
                     break;
                 case PacketEnum.SendCommand.RoomMessage:
                     Raise(ReceivedChatInfoHandler, HandleJson.DeserializeJson<ChatInfoList>(session.Json));
+                    break;
+                case PacketEnum.SendCommand.PraisesSharesed:
+                    Raise(RaisePraiseHandler, HandleJson.DeserializeJson<RaisePraise>(session.Json));
                     break;
                 case PacketEnum.SendCommand.SendToOne:
                     Raise(CourseNoticeHandler, HandleJson.DeserializeJson<CourseNoticeInfo>(session.Json));

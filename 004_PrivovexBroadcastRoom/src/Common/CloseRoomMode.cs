@@ -7,6 +7,7 @@ namespace Privovex.BroadcastRoom.Common
         /// </summary>
         None,
         Quit,//退出
+        正常退出房间 = Quit,
         Close//关闭
     }
 }

@@ -23,8 +23,8 @@ namespace Privovex.BroadcastRoom.Common
         }
 
         /// <summary>
-        /// Reading this has a side effect: once the thread has ended, it frees the thread, the
-        /// event and the reader.
+        /// Reading this has a side effect: once the thread has ended, it frees the thread and the
+        /// reader.
         /// </summary>
         public bool IsRunning
         {
@@ -61,13 +61,9 @@ namespace Privovex.BroadcastRoom.Common
 
         public void Stop()
         {
-            // The event is set first so that a pending wait in WorkerThread returns. Join then
-            // waits for the thread before anything is freed.
+            // The event is set so that a pending wait in WorkerThread returns. Join then waits for
+            // the thread, which frees everything itself.
             SignalToStop();
-            if (thread != null)
-            {
-                thread.Abort();
-            }
             WaitForStop();
         }
 
@@ -81,19 +77,16 @@ namespace Privovex.BroadcastRoom.Common
 
         private void WaitForStop()
         {
-            if (thread != null)
+            var worker = thread;
+            if (worker != null)
             {
-                thread.Join();
-                Free();
+                worker.Join();
             }
         }
 
         private void Free()
         {
             thread = null;
-
-            stopEvent.Close();
-            stopEvent = null;
 
             fileReader.Dispose();
         }

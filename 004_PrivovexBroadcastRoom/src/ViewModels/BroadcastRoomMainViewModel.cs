@@ -13,9 +13,9 @@ namespace Privovex.BroadcastRoom.ViewModels
     public class BroadcastRoomMainViewModel : NavigateViewModelBase<BroadcastRoomNavigateMessage>, IView
     {
         /// <summary>
-        /// Name of this view, taken from the BroadcastRoom member of OtherPartnersViewType.
+        /// Name of this view, taken from the 广播室 member of OtherPartnersViewType.
         /// </summary>
-        public static readonly string ViewName = OtherPartnersViewType.BroadcastRoom.ToString();
+        public static readonly string ViewName = OtherPartnersViewType.广播室.ToString();
 
         private RelayCommand goBackCommand;
         private bool isShowBack;

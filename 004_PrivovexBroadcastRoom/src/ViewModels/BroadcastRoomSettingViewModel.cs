@@ -117,7 +117,7 @@ namespace Privovex.BroadcastRoom.ViewModels
                 {
                     // Until saved, RoomHeadImage holds the file path from the dialog. Here it is
                     // replaced by the encoded image data.
-                    var image = Image.FromFile(room.RoomHeadImage);
+                    var image = System.IO.File.ReadAllBytes(room.RoomHeadImage);
                     room.RoomHeadImage = ImageHelper.GetUrlEncodeImage(image);
                 }
                 else

@@ -9,7 +9,6 @@ using Privovex.Services;
 using Privovex.Utilities.Common;
 using MsgBox = System.Windows.MessageBox;
 using System.Windows.Input;
-using Privovex.Models.UserDynamic;
 using Privovex.DataHub;
 using Privovex.DataHub.User;
 using Privovex.AsyncTcp;

@@ -217,6 +217,7 @@ namespace Privovex.BroadcastRoom.ViewModels
             try
             {
                 playbackHelper = new PlaybackHelper(PlayingFileViewModel);
+                playbackHelper.PlayingFinished += PlayFinished;
                 PrepareToPlayAudio(SelectedRecordedFileViewModel.AudioFilePath);
 
                 if (AudioManager.startMusicPlay())

@@ -79,7 +79,7 @@ namespace Privovex.BroadcastRoom.ViewModels
                 return;
             }
             int plyerId = (int)player.Account;
-            if (plyerId == User.CurrentUser.GetInstance.UserId) {
+            if (plyerId == DataHub.User.CurrentUser.GetInstance.UserId) {
                 System.Windows.MessageBox.Show("不能剔自己本人。");
                 return;
             }

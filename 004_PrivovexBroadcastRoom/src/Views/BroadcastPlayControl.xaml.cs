@@ -643,7 +643,7 @@ namespace Privovex.BroadcastRoom.Views
         private void RecommendDealingButton_OnClick(object sender, RoutedEventArgs e)
         {
             // Uses MyRoom, not ActiveRoom, for the room id.
-            var recommendDealingWindow = new RecommendDealingWindow(null) { Owner = Application.Current.MainWindow, RoomId = CurrentRoomInfo.GetInstance.MyRoom.RoomId };
+            var recommendDealingWindow = new RecommendDealingWindow(null) { Owner = Application.Current.MainWindow, RoomId = CurrentRoomInfo.GetInstance.MyRoom.Id };
             recommendDealingWindow.ShowDialog();
         }
         #endregion

@@ -71,6 +71,11 @@ namespace Privovex.KLine.Utilities
         /// </summary>
         public event EventHandler<GenericEventArgs<DrawingType>> ChangeDrawingTypeHandler;
 
+        /// <summary>
+        /// 已发出同步绘图信息（录制回放时保存）
+        /// </summary>
+        public event EventHandler<GenericEventArgs<SynchronizationDetail>> SynchronizationDataSent;
+
         #endregion
 
         #region 字段
@@ -209,13 +214,16 @@ namespace Privovex.KLine.Utilities
             }
 
             // Pre-increment, so the counter always equals the Count of the last detail sent.
-            RequestData.GetInstance.SendSynchronousData(new SynchronizationDetail
+            var detail = new SynchronizationDetail
                 {
                     Code = jsonCode,
                     Count = ++SynchronizeCount,
                     Details = jsonDetails,
                     DrawingType = state.Type
-                });
+                };
+            RequestData.GetInstance.SendSynchronousData(detail);
+            var sent = SynchronizationDataSent;
+            if (sent != null) sent(this, new GenericEventArgs<SynchronizationDetail>(detail));
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 namespace Privovex.Models.GlobalDefines
 {
     /// <summary>
-    /// 直播状态；直播间与图表对同一状态使用的不同名称取同一值
+    /// 直播状态；直播间、回放与图表对同一状态使用的不同名称取同一值（本机回放时即是房间的回放状态 PLAY）
     /// </summary>
     public enum BroadcastState
     {
@@ -18,7 +18,7 @@ namespace Privovex.Models.GlobalDefines
         PAUSE = Observer,
         PREPARE_PLAY = 5,
         正在启动回放 = PREPARE_PLAY,
-        PlaybackPlaying = 6,
+        PlaybackPlaying = ListenerWithNewPackage,
         正在回放 = PlaybackPlaying
     }
 }
