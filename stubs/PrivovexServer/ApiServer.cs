@@ -27,6 +27,7 @@ namespace PrivovexServer
             RegisterForecastCommands();
             RegisterUserCenterCommands();
             RegisterCommentCommands();
+            RegisterRoomCommands();
         }
 
         public int HttpPort { get; private set; }

@@ -1,5 +1,6 @@
 // Stand-in for the platform's live server: room sessions (kind 10005, LiveSessionManagement JSON
-// whose SendCommand tells the request or push apart), room chat, group messages and letters,
+// whose SendCommand tells the request or push apart: join, leave, chat, live operations, praise and
+// the owner kicking a member out), room chat, group messages and letters,
 // kept in memory and relayed to the room's members or the receiver (a letter to a receiver who is
 // not linked waits for its login). Not the real server.
 using System;
@@ -28,7 +29,10 @@ namespace PrivovexServer
 
         // PacketEnum.SendCommand of the client
         private const int Join = 3, Joined = 4, Leave = 5, SendToOne = 6, SendToAll = 7, UpdateState = 9,
-            OpeLive = 10, OpeLived = 11, SendChatList = 12, PraisesShares = 16, RoomMessage = 18, RoomUsersList = 19;
+            OpeLive = 10, OpeLived = 11, SendChatList = 12, PraisesShares = 16, PraisesSharesed = 17, RoomMessage = 18, RoomUsersList = 19;
+
+        // AudienceUserInfo.status of the client: joined, left, kicked out
+        private const int UserJoined = 101, UserLeft = 107, UserKicked = 110;
 
         // OperateBroadcastType and RoomStatus of the client
         private const int DataInit = 1, Speaker = 2, Play = 3, Stop = 5, UserOutBrocast = 7, Replay = 8, StopReplay = 9;
@@ -128,19 +132,22 @@ namespace PrivovexServer
             };
         }
 
-        private JsonObject UserList(int room)
+        /// <summary>
+        /// 名单的变化：这些用户及其状态（进入、离开、被踢出）
+        /// </summary>
+        private JsonObject UserList(int room, IEnumerable<int> ids, int status)
         {
             var users = new JsonArray();
-            foreach (var id in Members(room).Select(l => l.UserId).Distinct())
+            foreach (var id in ids.Distinct())
             {
                 var user = FindUser(id);
                 users.Add(new JsonObject
                 {
-                    ["account"] = id, ["nickname"] = user == null ? "" : Str(user.Profile, "nickname"),
+                    ["account"] = id, ["status"] = status, ["nickname"] = user == null ? "" : Str(user.Profile, "nickname"),
                     ["headimg"] = user == null ? "" : Str(user.Profile, "headImg"), ["identity"] = user == null ? 0 : Int(user.Profile, "identity")
                 });
             }
-            return new JsonObject { ["count"] = users.Count, ["line_users"] = users };
+            return new JsonObject { ["count"] = Members(room).Count(), ["line_users"] = users };
         }
 
         private void OnSession(Link link, JsonNode q)
@@ -155,7 +162,7 @@ namespace PrivovexServer
                     link.Send(LiveSessionKind, Response, 1, Session(Joined, room.Number, RoomState(room)));
                     link.Send(LiveSessionKind, ServerPush, 1, Session(SendChatList, room.Number,
                         new JsonObject { ["count"] = room.Chats.Count, ["chart_records"] = new JsonArray(room.Chats.Select(c => c.DeepClone()).ToArray()) }));
-                    Push(Members(room.Number), Session(RoomUsersList, room.Number, UserList(room.Number)));
+                    Push(Members(room.Number), Session(RoomUsersList, room.Number, UserList(room.Number, Members(room.Number).Select(l => l.UserId), UserJoined)));
                     Push(Members(room.Number), Session(UpdateState, room.Number, RoomState(room)));
                     break;
                 case Leave:
@@ -181,6 +188,19 @@ namespace PrivovexServer
                     if (room == null) return;
                     room.Praises++;
                     Push(Members(room.Number), Session(UpdateState, room.Number, RoomState(room)));
+                    Push(Members(room.Number), Session(PraisesSharesed, room.Number,
+                        new JsonObject { ["count"] = room.Praises, ["operatorId"] = link.UserId, ["opttime"] = Now(), ["opttype"] = Int(q, "Code") }));
+                    break;
+                case UpdateState:
+                    // 踢出（Data 为用户号）：只有房主可以；被踢出的人也收到名单的变化
+                    int kicked;
+                    if (room == null || !int.TryParse(Str(q, "Data"), out kicked)
+                        || !Rooms.Any(r => Int(r, "livesoundroomid") == room.Number && Int(r, "analystId") == link.UserId)) return;
+                    foreach (var member in Members(room.Number).Where(l => l.UserId == kicked))
+                    {
+                        LeaveRoom(member, UserKicked);
+                        member.Send(LiveSessionKind, ServerPush, 1, Session(RoomUsersList, room.Number, UserList(room.Number, new[] { kicked }, UserKicked)));
+                    }
                     break;
             }
         }
@@ -230,7 +250,7 @@ namespace PrivovexServer
             Push(Members(room.Number), Session(UpdateState, room.Number, RoomState(room)));
         }
 
-        private void LeaveRoom(Link link)
+        private void LeaveRoom(Link link, int status = UserLeft)
         {
             var number = link.RoomId;
             if (number == 0) return;
@@ -240,7 +260,7 @@ namespace PrivovexServer
             {
                 OperateLive(link, room, UserOutBrocast, 0);
             }
-            Push(Members(number), Session(RoomUsersList, number, UserList(number)));
+            Push(Members(number), Session(RoomUsersList, number, UserList(number, new[] { link.UserId }, status)));
         }
     }
 }

@@ -134,6 +134,8 @@ namespace PrivovexServer
         {
             if (kind == LoginKind || body.Length == 0)
             {
+                // 登录时记下用户，图表同步按用户转给同一直播间里的人
+                if (kind == LoginKind) int.TryParse(new Body(body).Str32(), out link.UserId);
                 return;
             }
             switch (kind)

@@ -1,3 +1,5 @@
+using Privovex.BroadcastRoom.ViewModels;
+using Privovex.BroadcastRoom.Views;
 using Privovex.Controls.Others;
 using Privovex.Forecast.ViewModels;
 using Privovex.Models.GlobalDefines;
@@ -26,6 +28,8 @@ namespace Privovex.Client.ViewModels
 
         public const string ProfileView = "设置";
 
+        public const string RoomSettingView = "直播间设置";
+
         /// <summary>
         /// 操盘建议模块
         /// </summary>
@@ -47,10 +51,17 @@ namespace Privovex.Client.ViewModels
                 case ProfileView:
                     SetupView(viewName, new NavigateMainControlBase(), new UserProfileMainViewModel());
                     break;
+                case RoomSettingView:
+                    SetupView(viewName, new NavigateMainControlBase(), new RoomSettingMainViewModel());
+                    break;
                 default:
                     if (viewName == ForecastView)
                     {
                         SetupView(viewName, new NavigateMainControlBase(), new ForecastsMainViewModel());
+                    }
+                    else if (viewName == BroadcastRoomMainViewModel.ViewName)
+                    {
+                        SetupView(viewName, new BroadcastRoomMainControl(), new BroadcastRoomMainViewModel());
                     }
                     break;
             }

@@ -30,6 +30,18 @@ namespace Privovex.Client.Views
             ClientStartup.MarketConnected += OnMarketConnected;
             MessageManager.GetInstance.ChangeUnreadMessageAmountHandler += OnUnreadMessageChanged;
             OnUnreadMessageChanged(this, null);
+            Messenger.Default.Register<MainNoticeNavigateMessage>(this, OnMainNotice);
+        }
+
+        /// <summary>
+        /// 被禁言的通知（未在直播间里时收到）
+        /// </summary>
+        private void OnMainNotice(MainNoticeNavigateMessage message)
+        {
+            if (message.TargetView == "ForbiddenNotice")
+            {
+                Dispatcher.BeginInvoke(new Action(() => MessageBox.Show(this, "您已被禁言。")));
+            }
         }
 
         /// <summary>
@@ -77,6 +89,7 @@ namespace Privovex.Client.Views
         {
             ClientStartup.MarketConnected -= OnMarketConnected;
             MessageManager.GetInstance.ChangeUnreadMessageAmountHandler -= OnUnreadMessageChanged;
+            Messenger.Default.Unregister(this);
             viewModel.Dispose();
             base.OnClosed(e);
         }
