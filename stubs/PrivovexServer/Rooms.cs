@@ -1,5 +1,5 @@
-// Stand-in for the platform's broadcast-room service (rooms 136002/136014/171058, courses 136003/136004,
-// certification 116143): keeps the rooms that users create (one each) and their courses in memory and
+// Stand-in for the platform's broadcast-room service (rooms 136002/136014/171058, courses 136003/136004):
+// keeps the rooms that users create (one each) and their courses in memory and
 // answers from them; a room's praises, audience and state come from its live session, its subscribers
 // from the subscription records. Not the real server.
 using System.Collections.Generic;
@@ -19,11 +19,6 @@ namespace PrivovexServer
         /// 课程（CourseInfo 的键）
         /// </summary>
         public List<JsonObject> Courses { get; } = new List<JsonObject>();
-
-        /// <summary>
-        /// 用户的认证（UserCertificationResult 的键）
-        /// </summary>
-        public List<JsonObject> Certifications { get; } = new List<JsonObject>();
 
         /// <summary>
         /// 返回的 RoomDetail：点赞、在线人数和状态取自直播服务器，订阅数取自订阅记录
@@ -93,8 +88,6 @@ namespace PrivovexServer
             // 类型为 0 时不限
             On(136004, (q, s) => Page(q, Courses.Where(c => Int(c, "roomid") == Int(q, "roomid")
                 && (Int(q["query"], "category") == 0 || Int(c, "category") == Int(q["query"], "category"))).Select(c => (JsonNode)c).ToList()));
-
-            On(116143, (q, s) => Details(1, "", Certifications.Where(c => Int(c, "userid") == Int(q, "userid")).Select(c => c.DeepClone()).ToArray()));
         }
     }
 }

@@ -1,4 +1,8 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.IO.Compression;
 using System.Text;
 using GalaSoft.MvvmLight.Messaging;
 using Privovex.AsyncTcp;
@@ -101,12 +105,13 @@ namespace Privovex.BroadcastRoom.Common
             CurrentBroadcastRoomControl.Dispatcher.BeginInvoke(new Action(() =>
             {
                 CurrentBroadcastRoomControl.SetupRoom(MyRoomManager);
-                Messenger.Default.Send(new BroadcastRoomNavigateMessage(BroadcastRoomViewType.直播间详情.ToString(), null, false));
+                // 先让仪表盘打开直播间模块（它会显示列表），再转到房间详情
                 var handler = EnterRoomHandler;
                 if (handler != null)
                 {
                     handler(this, new GenericEventArgs<bool>(MyRoomManager.IsSwitchRoom));
                 }
+                Messenger.Default.Send(new BroadcastRoomNavigateMessage(BroadcastRoomViewType.直播间详情.ToString(), null, false));
             }));
         }
 
@@ -179,6 +184,27 @@ namespace Privovex.BroadcastRoom.Common
         private void OnSynchronizationDataSent(object sender, GenericEventArgs<SynchronizationDetail> e)
         {
             PlaybackFileSaverService.GetInstance.WriteSynchronousData(Encoding.UTF8.GetBytes(HandleJson.SerializeJson(e.Data)), Synchronization.SynchronizationDetail);
+        }
+
+        /// <summary>
+        /// 截图直播的一帧（在截图线程上）：直播时压缩后发到直播间，录制时也保存
+        /// </summary>
+        public void OnCaptureImage(object sender, ref Bitmap bitmap)
+        {
+            if (!IsInBroadcast)
+            {
+                return;
+            }
+            using (var stream = new MemoryStream())
+            {
+                using (var zip = new GZipStream(stream, CompressionLevel.Fastest, true))
+                {
+                    bitmap.Save(zip, ImageFormat.Jpeg);
+                }
+                var data = stream.ToArray();
+                RequestData.GetInstance.SendCaptureScreenData(new CaptureScreenData { BufferSize = data.Length, ImageBytes = data });
+                PlaybackFileSaverService.GetInstance.WriteSynchronousData(data, Synchronization.CaptureScreenImage);
+            }
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using Privovex.Models;
 using Privovex.Models.EventArg;
 using Privovex.Models.GlobalDefines;
 using Privovex.Services;
+using Privovex.Video;
 
 namespace Privovex.BroadcastRoom.Views
 {
@@ -42,7 +43,7 @@ namespace Privovex.BroadcastRoom.Views
         }
 
         /// <summary>
-        /// 放入另一个模块之前，先从原来的位置取下
+        /// 放入另一个模块之前，先从原来的位置取下（保留原位置的绑定）
         /// </summary>
         public void SetCurrentParentModule(MainViewType module)
         {
@@ -50,7 +51,7 @@ namespace Privovex.BroadcastRoom.Views
             var host = Parent as ContentControl;
             if (host != null)
             {
-                host.Content = null;
+                host.SetCurrentValue(ContentControl.ContentProperty, null);
             }
         }
 
@@ -92,13 +93,22 @@ namespace Privovex.BroadcastRoom.Views
             Dispatcher.BeginInvoke(new Action(() => Chart.ManageBroadcastState(e.Data, Chart.CurrentDrawingType)));
         }
 
+        /// <summary>
+        /// K线：回到图表；截图：选择屏幕区域，把它的截图发到直播间
+        /// </summary>
         private void OnSwitchBroadcastType(object sender, GenericEventArgs<BroadcastMode> e)
         {
             PlayControl.SetBroadcastMode(e.Data);
             if (e.Data == BroadcastMode.KLINE)
             {
                 Chart.SwitchChart(Chart.CurrentCode, DrawingType.KLineChart);
+                return;
             }
+            var capture = new CaptureWindow();
+            capture.SetCaptureMode(CaptureMode.ScreenShot);
+            capture.ShowCaptureImage += BroadcastInfo.GetInstance.OnCaptureImage;
+            capture.AssignCancelEvent((s, args) => capture.Dispatcher.BeginInvoke(new Action(capture.Close)));
+            capture.Show();
         }
 
         private void OnChangeDrawingType(object sender, GenericEventArgs<DrawingType> e)
