@@ -30,6 +30,7 @@ namespace PrivovexServer
             RegisterWealthPlanCommands();
             RegisterOrderCommands();
             RegisterCertificationCommands();
+            RegisterRoomCommands();
         }
 
         public int HttpPort { get; private set; }
