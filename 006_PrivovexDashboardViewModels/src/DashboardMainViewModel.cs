@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using Privovex.BroadcastRoom.ViewModels;
-using Privovex.BroadcastRoom.Views;
 using Privovex.Controls.Others;
 using Privovex.Dashboard.ViewModels.OtherPartners;
 using Privovex.Dashboard.ViewModels.Order;
@@ -19,7 +17,7 @@ namespace Privovex.Dashboard.ViewModels
     /// <summary>
     /// 仪表盘：按 DashboardViewNavigateMessage 的目标（DashboardViewType 的名称）显示各模块的主界面，消息的 State 交给其 Activated；
     /// 当前页面可拒绝离开（ICleanView），离开的页面即释放，下次进入时重建。左侧主菜单随之标出当前页面。
-    /// 主窗口已有的模块（账户中心、设置、操盘建议、私信）由主窗口显示，这里不建。
+    /// 主窗口已有的模块（账户中心、设置、操盘建议、私信、广播室）由主窗口显示，这里不建。
     /// </summary>
     public class DashboardMainViewModel : NavigateViewModelBase<DashboardViewNavigateMessage>
     {
@@ -41,10 +39,6 @@ namespace Privovex.Dashboard.ViewModels
             {
                 case DashboardViewType.个人账户:
                     SetupView(viewName, new HomeControl());
-                    break;
-                case DashboardViewType.广播室:
-                case DashboardViewType.直播管理:
-                    SetupView(viewName, new BroadcastRoomMainControl(), new BroadcastRoomMainViewModel());
                     break;
                 case DashboardViewType.其他合作方:
                     var menu = new OtherPartnersNavigationMenuViewModel();

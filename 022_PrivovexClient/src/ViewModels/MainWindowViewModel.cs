@@ -1,6 +1,10 @@
+using System;
+using GalaSoft.MvvmLight.Messaging;
 using Privovex.BroadcastRoom.ViewModels;
 using Privovex.BroadcastRoom.Views;
 using Privovex.Controls.Others;
+using Privovex.Dashboard.ViewModels;
+using Privovex.Dashboard.Views;
 using Privovex.Forecast.ViewModels;
 using Privovex.Models.GlobalDefines;
 using Privovex.Market.Views;
@@ -34,6 +38,51 @@ namespace Privovex.Client.ViewModels
         /// 操盘建议模块
         /// </summary>
         public static readonly string ForecastView = DashboardViewType.操盘建议.ToString();
+
+        /// <summary>
+        /// 仪表盘：其中的页面按 DashboardViewNavigateMessage 切换
+        /// </summary>
+        public static readonly string DashboardView = MainViewType.Dashboard.ToString();
+
+        public MainWindowViewModel()
+        {
+            Menu = new LeftNavigationMenuViewModel();
+            SetupView(DashboardView, new DashboardMainControl(), new DashboardMainViewModel(Menu));
+            Messenger.Default.Register<DashboardViewNavigateMessage>(this, message => Messenger.Default.Send(ToMainView(message)));
+        }
+
+        /// <summary>
+        /// 左侧主菜单
+        /// </summary>
+        public LeftNavigationMenuViewModel Menu { get; private set; }
+
+        /// <summary>
+        /// 主菜单和各模块发出的仪表盘导航消息：主窗口已有的模块在主窗口中显示（State 交给它），其余转到仪表盘，由仪表盘显示其页面
+        /// </summary>
+        private static MainViewNavigateMessage ToMainView(DashboardViewNavigateMessage message)
+        {
+            DashboardViewType type;
+            Enum.TryParse(message.TargetView, out type);
+            switch (type)
+            {
+                case DashboardViewType.账户中心:
+                    return new MainViewNavigateMessage(AccountView, message.State);
+                case DashboardViewType.我的账户:
+                    // 账户中心的“我的账户”页
+                    return new MainViewNavigateMessage(AccountView, new NavigateMessage(message.TargetView));
+                case DashboardViewType.设置:
+                    return new MainViewNavigateMessage(ProfileView, message.State);
+                case DashboardViewType.操盘建议:
+                    return new MainViewNavigateMessage(ForecastView, message.State);
+                case DashboardViewType.私信:
+                    return new MainViewNavigateMessage(MessageView, message.State);
+                case DashboardViewType.广播室:
+                case DashboardViewType.直播管理:
+                    return new MainViewNavigateMessage(BroadcastRoomMainViewModel.ViewName, message.State);
+                default:
+                    return new MainViewNavigateMessage(DashboardView, null);
+            }
+        }
 
         protected override void CreateView(string viewName)
         {
@@ -73,6 +122,12 @@ namespace Privovex.Client.ViewModels
             var topic = message.State as NavigateMessage;
             if ((message.TargetView == MainViewType.MyTopic.ToString() || message.TargetView == MainViewType.TopicDetail.ToString()) && topic != null)
             {
+                // 财富计划在仪表盘中
+                if (topic.TargetView == DashboardViewType.WealthPlan.ToString())
+                {
+                    Messenger.Default.Send(new DashboardViewNavigateMessage(topic.TargetView, topic.State));
+                    return;
+                }
                 OnNavigate(new MainViewNavigateMessage(topic.TargetView, topic.State));
                 return;
             }

@@ -3,10 +3,12 @@ using System.Windows;
 using System.Windows.Input;
 using Privovex.Authentication;
 using Privovex.Client.ViewModels;
+using Privovex.Dashboard.Views;
 using GalaSoft.MvvmLight.Messaging;
 using Privovex.DataHub.User;
 using Privovex.Message.Others;
 using Privovex.Models.EventArg;
+using Privovex.Models.GlobalDefines;
 using Privovex.Models.Interfaces;
 using Privovex.Models.Other;
 using Privovex.Services;
@@ -31,6 +33,8 @@ namespace Privovex.Client.Views
             MessageManager.GetInstance.ChangeUnreadMessageAmountHandler += OnUnreadMessageChanged;
             OnUnreadMessageChanged(this, null);
             Messenger.Default.Register<MainNoticeNavigateMessage>(this, OnMainNotice);
+            MenuHost.Content = new LeftNavigationMenuControl { DataContext = viewModel.Menu };
+            Messenger.Default.Send(new DashboardViewNavigateMessage(DashboardViewType.个人账户.ToString(), null));
         }
 
         /// <summary>
@@ -91,6 +95,7 @@ namespace Privovex.Client.Views
             MessageManager.GetInstance.ChangeUnreadMessageAmountHandler -= OnUnreadMessageChanged;
             Messenger.Default.Unregister(this);
             viewModel.Dispose();
+            viewModel.Menu.Dispose();
             base.OnClosed(e);
         }
 
