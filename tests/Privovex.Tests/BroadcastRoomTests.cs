@@ -50,9 +50,9 @@ namespace Privovex.Tests
             StandIn.Connect();
             int total, ownerId;
             Room.GetRooms(new RequestRooms { TagCode = "0401", PageSize = 20 }, out total);
-            var first = Owner("13500000001", "早盘", out ownerId);
-            Owner("13500000002", "午盘", out ownerId);
-            Login("13500000001");
+            var first = Owner("13400000001", "早盘", out ownerId);
+            Owner("13400000002", "午盘", out ownerId);
+            Login("13400000001");
             var edited = Room.CreateRoomStepTwo(new RoomBaseInfo(first) { Title = "早盘精讲", RoomHeadImage = "" })[0];
 
             int after;
@@ -70,7 +70,7 @@ namespace Privovex.Tests
         {
             StandIn.Connect();
             int userId;
-            var room = Owner("13500000011", "进房", out userId);
+            var room = Owner("13400000011", "进房", out userId);
             var live = RequestDataLive.GetInstance;
             var manager = new RoomManager();
             // 应答交给 RoomManager 后会显示房间界面，测试中没有界面：只看应答
@@ -110,7 +110,7 @@ namespace Privovex.Tests
         {
             StandIn.Connect();
             int ownerId, otherId;
-            var room = Owner("13500000021", "课程", out ownerId);
+            var room = Owner("13400000021", "课程", out ownerId);
             Action<CourseInfo> save = CourseManager.UpdateCourse;
             save(new CourseInfo { RoomId = room.Id, Title = "入门", Category = CourseCategory.免费, Introduce = "基础" });
             save(new CourseInfo { RoomId = room.Id, Title = "进阶", Category = CourseCategory.精品, Price = 9, Introduce = "提高" });
@@ -126,7 +126,7 @@ namespace Privovex.Tests
             save(premium);
             Assert.Equal(new[] { "入门", "进阶课" }, list(CourseCategory.默认, 4).Select(c => c.Title));
 
-            Owner("13500000022", "别人", out otherId);
+            Owner("13400000022", "别人", out otherId);
             Assert.Equal("只能管理自己直播间的课程。", Assert.Throws<Exception>(() => save(premium)).Message);
             Assert.Equal("只能管理自己直播间的课程。", Assert.Throws<Exception>(() => save(new CourseInfo { RoomId = room.Id, Title = "冒名" })).Message);
         }
@@ -136,9 +136,9 @@ namespace Privovex.Tests
         {
             StandIn.Connect();
             int speakerId, listenerId;
-            var room = Owner("13500000031", "回放", out speakerId);
-            AccountTests.Register("13500000032", "secret", "听众");
-            listenerId = Login("13500000032");
+            var room = Owner("13400000031", "回放", out speakerId);
+            AccountTests.Register("13400000032", "secret", "听众");
+            listenerId = Login("13400000032");
             var saver = PlaybackFileSaverService.GetInstance;
             saver.BeginRecording();
             foreach (var count in new[] { 1, 2, 3 })
@@ -189,9 +189,9 @@ namespace Privovex.Tests
         {
             StandIn.Connect();
             int ownerId, viewerId;
-            var room = Owner("13500000041", "踢人", out ownerId);
-            AccountTests.Register("13500000042", "secret", "捣乱");
-            viewerId = Login("13500000042");
+            var room = Owner("13400000041", "踢人", out ownerId);
+            AccountTests.Register("13400000042", "secret", "捣乱");
+            viewerId = Login("13400000042");
             var owner = new RequestDataLive();
             var viewer = new RequestDataLive();
             var ownerLists = new BlockingCollection<AudienceUserInfo>();
@@ -224,9 +224,9 @@ namespace Privovex.Tests
         {
             StandIn.Connect();
             int ownerId, fanId, total;
-            var room = Owner("13500000051", "订阅", out ownerId);
-            AccountTests.Register("13500000052", "secret", "粉丝");
-            fanId = Login("13500000052");
+            var room = Owner("13400000051", "订阅", out ownerId);
+            AccountTests.Register("13400000052", "secret", "粉丝");
+            fanId = Login("13400000052");
             Func<int> subscribers = () => Room.GetRooms(new RequestRooms { PageSize = 100 }, out total).Single(r => r.Id == room.Id).StatisticalData[0].Subscriptions;
             Func<int> flag = () => Room.GetSubscribedRoomBriefList(new RequestTimestampWithUserId { UserId = fanId }).Single(r => r.RoomId == room.Id).Flag;
 

@@ -105,6 +105,8 @@ namespace Privovex.BroadcastRoom.Common
             CurrentBroadcastRoomControl.Dispatcher.BeginInvoke(new Action(() =>
             {
                 CurrentBroadcastRoomControl.SetupRoom(MyRoomManager);
+                // 先从上次放置它的模块取下，再由显示直播间的模块放入
+                CurrentBroadcastRoomControl.SetCurrentParentModule(MainViewType.BroadcastRoom);
                 // 先让仪表盘打开直播间模块（它会显示列表），再转到房间详情
                 var handler = EnterRoomHandler;
                 if (handler != null)

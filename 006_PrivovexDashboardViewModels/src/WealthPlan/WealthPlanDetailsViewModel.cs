@@ -107,10 +107,6 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan
                 return;
             }
             var type = (WealthPlanManageType)para;
-            if (type == WealthPlanManageType.删除 && !ConfirmDialog.OkCancel("确定要删除这个财富计划吗？"))
-            {
-                return;
-            }
             try
             {
                 WealthPlanManager.ManageWealthPlan(new ManageWealthPlanInfo
