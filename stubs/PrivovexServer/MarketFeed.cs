@@ -1,5 +1,6 @@
 // Stand-in for the platform's market server: answers K-lines, intraday (time-sharing) points,
-// quotes, index quotes and trade ticks from the daily bars of Data/market.json. Each day's
+// quotes, index quotes and trade ticks from the daily bars of Data/market.json, and after a request
+// for the latest bars or for realtime intraday points, pushes the current bar or point. Each day's
 // minute points run through the day's open, low, high and close (high before low on a falling
 // day); ticks are those points. Answers echo the request's session id. Not the real server.
 using System;
@@ -141,10 +142,41 @@ namespace PrivovexServer
             switch (kind)
             {
                 case KLineKind:
-                    link.Send(kind, Response, sessionId, KLineAnswer(JsonNode.Parse(Encoding.UTF8.GetString(body))));
+                    var kline = JsonNode.Parse(Encoding.UTF8.GetString(body));
+                    link.Send(kind, Response, sessionId, KLineAnswer(kline));
+                    // 取最近的K线时，随后推送当前这根K线的实时行情（1～6 分钟线及日线）
+                    var types = new[] { "1m", "5m", "15m", "30m", "60m", "240m", null, "day" };
+                    int ktype = Int(kline, "ktype");
+                    if ((long)kline["ktime"] == 0 && ktype >= 1 && ktype <= 8 && types[ktype - 1] != null)
+                    {
+                        var stock = MarketStocks[Str(kline, "kcode")];
+                        var bar = Bars(stock, ktype).Last();
+                        link.Send(kind, ServerPush, sessionId, new Body().Str16(types[ktype - 1]).Str32(new JsonObject
+                        {
+                            ["code"] = stock.Code, ["quoteTime"] = bar.Time, ["open"] = bar.Open, ["high"] = bar.High, ["low"] = bar.Low,
+                            ["close"] = bar.Close, ["lastClose"] = bar.LastClose, ["volume"] = bar.Volume, ["turnover"] = bar.Turnover
+                        }.ToJsonString()).ToArray());
+                    }
                     break;
                 case TimeSharingKind:
-                    link.Send(kind, Response, sessionId, TimeSharingAnswer(JsonNode.Parse(Encoding.UTF8.GetString(body))));
+                    var timeSharing = JsonNode.Parse(Encoding.UTF8.GetString(body));
+                    link.Send(kind, Response, sessionId, TimeSharingAnswer(timeSharing));
+                    // 要求实时数据时，随后推送最近一日的最后一个分时点
+                    if (Int(timeSharing, "focus") == 1)
+                    {
+                        var stock = MarketStocks[Str(timeSharing, "kind")];
+                        var day = stock.Days.Last();
+                        var minute = Minutes(day).Last();
+                        var point = new JsonArray(new JsonObject
+                        {
+                            ["quoteTime"] = minute.Time, ["last"] = minute.Close, ["volume"] = day.Volume, ["turnover"] = day.Turnover,
+                            ["totalbidvol"] = day.Volume / 2, ["totalaskvol"] = day.Volume - day.Volume / 2
+                        });
+                        link.Send(kind, ServerPush, sessionId, new Body().Str16(stock.Code).Str32(new JsonObject
+                        {
+                            ["tradeDate"] = day.Time, ["lastClose"] = day.LastClose, ["high"] = day.High, ["low"] = day.Low, ["detail"] = point.ToJsonString()
+                        }.ToJsonString()).ToArray());
+                    }
                     break;
                 case LiveMarketKind:
                     var request = new Body(body);

@@ -106,6 +106,8 @@ namespace Privovex.Tests
             var market = new RequestData();
             var answers = new BlockingCollection<SessionObject<KLineResponse>>();
             market.KLineDataReaded += (s, e) => answers.Add(e.Data);
+            var realtime = new BlockingCollection<RealtimeKLineInfo>();
+            market.RealtimeKLineDataReaded += (s, e) => realtime.Add(e.Data);
 
             using (Link(market, 1, server.MarketPort, "行情服务器"))
             {
@@ -122,6 +124,10 @@ namespace Privovex.Tests
                 Assert.Equal(lastDay.Close, byDay.Data.KLineData.Last().LastPrice);
                 Assert.Equal(48, byFive.Data.KLineData.Count);
                 Assert.Equal(lastDay.Close, byFive.Data.KLineData.Last().LastPrice);
+                // 当前K线的实时推送：服务器的类型名，图表按它找回周期
+                var pushes = new[] { Next(realtime), Next(realtime) };
+                Assert.Equal(new[] { "5m", "day" }, pushes.Select(p => p.Type).OrderBy(t => t));
+                Assert.All(pushes, p => Assert.Equal(lastDay.Close, p.KLineData.Close));
             }
         }
 
