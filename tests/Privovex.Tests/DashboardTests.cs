@@ -16,16 +16,6 @@ namespace Privovex.Tests
 {
     public class DashboardTests
     {
-        private static int Login(string account, string nick)
-        {
-            if (StandIn.Connect().Accounts.All(a => a.Name != account))
-            {
-                AccountTests.Register(account, "secret", nick);
-            }
-            new Authenticate().Login(account, "secret");
-            return CurrentUser.GetInstance.UserId;
-        }
-
         /// <summary>
         /// 如发布财富计划界面那样发布，返回列出的计划
         /// </summary>
@@ -43,7 +33,7 @@ namespace Privovex.Tests
         [Fact]
         public void APublishedPlanIsListedUnderMineAndAllAcrossAPageBoundaryWithItsStocksPriced()
         {
-            var userId = Login("13500000001", "理财师");
+            var userId = ForecastTests.Login("13500000001", "理财师");
             for (var i = 1; i <= 21; i++)
             {
                 Publish(userId, "计划" + i);
@@ -66,12 +56,12 @@ namespace Privovex.Tests
         [Fact]
         public void ACommentAndAReplyAreListed()
         {
-            var authorId = Login("13500000002", "计划作者");
+            var authorId = ForecastTests.Login("13500000002", "计划作者");
             var plan = Publish(authorId, "可评论的计划");
-            Login("13500000003", "计划读者");
+            ForecastTests.Login("13500000003", "计划读者");
             WealthPlanManager.CommentWealthPlan(new SubmittedWealthPlanComment { Id = plan.Id, UserId = CurrentUser.GetInstance.UserId, Content = "不错" });
 
-            Login("13500000002", "计划作者");
+            ForecastTests.Login("13500000002", "计划作者");
             int total;
             var comment = WealthPlanManager.GetWealthPlanComments(new QueryWealthPlanComment { Id = plan.Id }, out total).Single();
             CommentMessageManager.ReplyComment(new CommentReply
@@ -91,9 +81,9 @@ namespace Privovex.Tests
         [Fact]
         public void BuyRecordsAndOrdersArePagedTheSummaryCountsEachOrderOnceAndTheBuyerIsSubscribed()
         {
-            var sellerId = Login("13500000004", "卖方");
+            var sellerId = ForecastTests.Login("13500000004", "卖方");
             var plan = Publish(sellerId, "收费计划", 1, 10);
-            var buyerId = Login("13500000005", "买方");
+            var buyerId = ForecastTests.Login("13500000005", "买方");
             for (var i = 0; i < 11; i++)
             {
                 StandIn.Server.PlaceOrder(buyerId, plan.Id);
@@ -101,7 +91,7 @@ namespace Privovex.Tests
             int total;
             Assert.Equal("收费计划", WealthPlanManager.GetMyWealthPlans(new QueryUserCondition { UserId = buyerId }, out total).Single().Title);
 
-            Login("13500000004", "卖方");
+            ForecastTests.Login("13500000004", "卖方");
             var query = new QueryCommonCondition { Query = HandleJson.SerializeJson(new RecommendedDealingQuery(plan.SchemeNumber)), PageIndex = 2 };
             var record = WealthPlanManager.GetWealthPlanBuyRecords(query, out total).Single();
             Assert.Equal(11, total);
@@ -120,7 +110,7 @@ namespace Privovex.Tests
         [Fact]
         public void ACertificationIsSubmittedAndReadBackAndAnIncompleteOneIsRefused()
         {
-            var userId = Login("13500000006", "投顾");
+            var userId = ForecastTests.Login("13500000006", "投顾");
             Assert.Empty(UserInfoManager.GetUserCertificationInfo(new UserIdInfo { UserId = userId }));
 
             var info = new UserCertificationInfo { UserId = userId, Realname = "王五", IdCard = "110101199001011234", Agency = "示例证券" };
@@ -138,18 +128,18 @@ namespace Privovex.Tests
         [Fact]
         public void MyPlanIsPausedThenOpenedOnlyByItsAuthorAndDeleted()
         {
-            var authorId = Login("13500000007", "管理者");
+            var authorId = ForecastTests.Login("13500000007", "管理者");
             var plan = Publish(authorId, "可管理的计划");
             WealthPlanManager.ManageWealthPlan(new ManageWealthPlanInfo { UserId = authorId, Id = plan.Id, Status = 0 });
             Assert.Equal(0, WealthPlanManager.GetWealthPlan(new IdInfo { Id = plan.Id }).Single().Status);
             WealthPlanManager.ManageWealthPlan(new ManageWealthPlanInfo { UserId = authorId, Id = plan.Id, Status = 1 });
             Assert.Equal(1, WealthPlanManager.GetWealthPlan(new IdInfo { Id = plan.Id }).Single().Status);
 
-            var otherId = Login("13500000008", "旁人");
+            var otherId = ForecastTests.Login("13500000008", "旁人");
             var refused = Assert.Throws<Exception>(() => WealthPlanManager.ManageWealthPlan(new ManageWealthPlanInfo { UserId = otherId, Id = plan.Id, Status = -1 }));
             Assert.Equal("只能管理自己的财富计划。", refused.Message);
 
-            Login("13500000007", "管理者");
+            ForecastTests.Login("13500000007", "管理者");
             WealthPlanManager.ManageWealthPlan(new ManageWealthPlanInfo { UserId = authorId, Id = plan.Id, Status = -1 });
             Assert.Equal("该财富计划不存在。", Assert.Throws<Exception>(() => WealthPlanManager.GetWealthPlan(new IdInfo { Id = plan.Id })).Message);
         }

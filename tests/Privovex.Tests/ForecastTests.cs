@@ -13,7 +13,10 @@ namespace Privovex.Tests
 {
     public class ForecastTests
     {
-        private static int Login(string account, string nick)
+        /// <summary>
+        /// 没有该账户时先注册，再登录
+        /// </summary>
+        internal static int Login(string account, string nick)
         {
             if (StandIn.Connect().Accounts.All(a => a.Name != account))
             {
