@@ -25,6 +25,8 @@ namespace Privovex.Tests
         /// </summary>
         internal static ConnectionManager Link(RequestDataBase requestData, int userId, int port, string name)
         {
+            // 如注销时一样，上一条连接的状态不留给这一条
+            requestData.Connected = false;
             requestData.LoginUserId = userId;
             requestData.TcpClient = new AsyncTcpClient("127.0.0.1:" + port);
             var manager = new ConnectionManager(requestData, requestData.TcpClient, requestData.Analysis, name);
