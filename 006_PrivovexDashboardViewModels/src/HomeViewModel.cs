@@ -266,8 +266,8 @@ namespace Privovex.Dashboard.ViewModels
             roomTask.Run();
 
             // Setting the category runs the first course query right away. That query reads
-            // CurrentRoomInfo.MyRoom at the moment it runs and does not wait for the room load
-            // above. A null room gives an empty list with total 0.
+            // CurrentRoomInfo.MyRoom, which the login has loaded (ClientStartup.LoadUserData). For a
+            // user without a room it is null, which gives an empty list with total 0.
             Category = CourseCategory.全部;
             
             Action task3 = () =>{

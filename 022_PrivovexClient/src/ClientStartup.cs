@@ -5,6 +5,7 @@ using Privovex.DataApi;
 using Privovex.DataApi.Broadcast;
 using Privovex.DataApi.Forecast;
 using Privovex.DataApi.System;
+using Privovex.DataHub.Broadcast;
 using Privovex.DataHub.General;
 using Privovex.DataHub.Stock;
 using Privovex.DataHub.User;
@@ -65,6 +66,8 @@ namespace Privovex.Client
         {
             var userId = CurrentUser.GetInstance.UserId;
             CachedUser.GetInstance.GetUserInfo(userId);
+            // 自己的直播间：课程查询和开课都读它，没有直播间时为 null
+            CurrentRoomInfo.GetInstance.MyRoom = Room.GetMyRoom(new UserIdInfo { UserId = userId }).FirstOrDefault();
 
             var query = new RequestTimestampWithUserId { UserId = userId };
             GlobalData.SubscribedRooms.Clear();

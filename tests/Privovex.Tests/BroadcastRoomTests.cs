@@ -26,7 +26,7 @@ namespace Privovex.Tests
         /// <summary>
         /// 注册、登录并创建（或修改）自己的直播间，如直播间设置界面
         /// </summary>
-        private static RoomDetail Owner(string account, string title, out int userId)
+        internal static RoomDetail Owner(string account, string title, out int userId)
         {
             AccountTests.Register(account, "secret", "房主" + account.Substring(9));
             userId = Login(account);

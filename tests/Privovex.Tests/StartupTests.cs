@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Privovex.Authentication;
@@ -7,6 +8,7 @@ using Privovex.Client;
 using Privovex.DataApi;
 using Privovex.DataApi.Broadcast;
 using Privovex.DataApi.Forecast;
+using Privovex.DataHub.Broadcast;
 using Privovex.DataHub.General;
 using Privovex.DataHub.User;
 using Privovex.Models.Broadcast;
@@ -53,6 +55,23 @@ namespace Privovex.Tests
 
             Assert.Equal(new[] { 7 }, rooms.Where(room => room.Flag == 1).Select(room => room.RoomId));
             Assert.Equal(new[] { 3 }, favorites.Where(item => item.Flag == 1).Select(item => item.Itemid));
+        }
+
+        [Fact]
+        public void LoginLoadsTheUsersOwnRoomOrNone()
+        {
+            StandIn.Connect();
+            int userId;
+            var room = BroadcastRoomTests.Owner("13100000001", "我的直播间", out userId);
+            // 订阅房间的更新用到 WPF，测试中在那里停下；自己的直播间在它之前加载
+            Assert.Throws<FileNotFoundException>(() => ClientStartup.LoadUserData());
+            Assert.Equal(room.Id, CurrentRoomInfo.GetInstance.MyRoom.Id);
+
+            // 注销后换一个没有直播间的用户登录：不留上一个用户的直播间
+            AccountTests.Register("13100000002", "secret", "无直播间");
+            new Authenticate().Login("13100000002", "secret");
+            Assert.Throws<FileNotFoundException>(() => ClientStartup.LoadUserData());
+            Assert.Null(CurrentRoomInfo.GetInstance.MyRoom);
         }
 
         [Fact]

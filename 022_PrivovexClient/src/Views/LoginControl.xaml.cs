@@ -13,6 +13,8 @@ namespace Privovex.Client.Views
         private readonly Authenticate authenticate = new Authenticate();
         private readonly ManageUserInfo userInfo = new ManageUserInfo();
         private bool isFirstShown = true;
+        // 自动登录只在程序启动时进行：注销后只填入保存的账户和密码
+        private static bool autoLoginDone;
 
         public LoginControl()
         {
@@ -49,8 +51,9 @@ namespace Privovex.Client.Views
                 PasswordBox.Password = saved.Item2;
             }
 
-            if (AutoLoginBox.IsChecked == true && !string.IsNullOrEmpty(PasswordBox.Password))
+            if (AutoLoginBox.IsChecked == true && !string.IsNullOrEmpty(PasswordBox.Password) && !autoLoginDone)
             {
+                autoLoginDone = true;
                 Dispatcher.BeginInvoke(new System.Action(Login));
             }
         }
@@ -93,7 +96,9 @@ namespace Privovex.Client.Views
                 ErrorText.Text = "";
                 userInfo.SaveUserSetup(rememberPassword, autoLogin);
                 userInfo.SaveUserInfo(account, rememberPassword == true ? password : "");
-                new MainWindow().Show();
+                // 对话框的 Owner 与 DPI 换算取 Application.Current.MainWindow
+                Application.Current.MainWindow = new MainWindow();
+                Application.Current.MainWindow.Show();
                 Window.GetWindow(this).Close();
             });
         }

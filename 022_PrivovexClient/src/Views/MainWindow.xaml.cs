@@ -104,7 +104,8 @@ namespace Privovex.Client.Views
             new Authenticate().Logout();
             ClientStartup.StopLinks();
             MessageManager.GetInstance.Clear();
-            new LoginWindow().Show();
+            Application.Current.MainWindow = new LoginWindow();
+            Application.Current.MainWindow.Show();
             Close();
         }
     }
