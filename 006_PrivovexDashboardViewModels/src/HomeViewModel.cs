@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Messaging;
+using Privovex.AsyncTcp;
 using Privovex.BroadcastRoom.Common;
 using Privovex.BroadcastRoom.ViewModels.Course;
 using Privovex.Controls.Others;
@@ -14,6 +15,7 @@ using Privovex.DataApi.Broadcast;
 using Privovex.DataApi.Dashboard;
 using Privovex.DataApi.User;
 using Privovex.DataHub.Broadcast;
+using Privovex.DataHub.General;
 using Privovex.DataHub.Stock;
 using Privovex.DataHub.User;
 using Privovex.Dashboard.ViewModels.WealthPlan;
@@ -326,6 +328,17 @@ namespace Privovex.Dashboard.ViewModels
                     var plans = WealthPlanManager.GetStockListOfPlans(new QueryUserCondition { UserId = CurrentUser.GetInstance.UserId }, out total);
                     PlanList.Clear();
                     PlanList.AddRange(plans.Select(plan => new StockListOfPlans(plan)));
+                    // 向行情服务器订阅这些股票，价格随推送更新
+                    var codes = PlanList.SelectMany(plan => plan.Stocks).Select(stock => stock.Code).Distinct().ToList();
+                    if (codes.Count > 0)
+                    {
+                        RequestData.GetInstance.RequestLiveMarket(new ClientRequestLiveMarket
+                        {
+                            IsReceive = 1,
+                            KindNumber = 1,
+                            Stocks = codes.Select(code => new StockCode { Market = StockHelper.GetMarket(code), Code = code }).ToList()
+                        });
+                    }
                 }
                 catch (Exception ex)
                 {

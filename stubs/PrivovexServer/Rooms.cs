@@ -21,7 +21,7 @@ namespace PrivovexServer
         public List<JsonObject> Courses { get; } = new List<JsonObject>();
 
         /// <summary>
-        /// 返回的 RoomDetail：点赞、在线人数和状态取自直播服务器，订阅数取自订阅记录
+        /// 返回的 RoomDetail：点赞、在线人数、状态和正在直播的课程取自直播服务器，订阅数取自订阅记录
         /// </summary>
         private JsonNode RoomDetail(JsonObject room)
         {
@@ -35,6 +35,12 @@ namespace PrivovexServer
             detail["praises"] = live == null ? 0 : live.Praises;
             detail["status"] = live == null ? 0 : live.Status;
             detail["lineusers"] = Members(number).Count();
+            // 正在直播的课程；没有时不带
+            var course = live == null || live.Status != StatusSpeaker ? null : Courses.FirstOrDefault(c => Int(c, "id") == live.Course);
+            if (course != null)
+            {
+                detail["courseinfo"] = course.DeepClone();
+            }
             detail["room_indexs"] = new JsonArray(new JsonObject
             {
                 ["roomid"] = id, ["subscribenum"] = Subscriptions.Count(r => Int(r, "roomid") == id && Int(r, "flag") == 1)

@@ -155,17 +155,22 @@ namespace PrivovexServer
             On(171026, (q, s) => Page(q, Plans.Cast<JsonNode>().ToList()));
             On(171036, (q, s) => Page(q, MyPlans(Int(q, "userid")).Select(p => PlanDetails(p, s.User.Id)).ToList()));
 
-            // 喊单：计划的发布者推荐股票
+            // 喊单：计划的发布者推荐股票；直播间里的喊单不带方案编号，记在喊单者每个开通的计划下
             On(171020, (q, s) =>
             {
-                var plan = PlanOf(Str(q, "schemeno"));
-                if (Int(plan, "markerid") != s.User.Id) return Fail("只能为自己的财富计划喊单。");
-                Dealings.Insert(0, new JsonObject
+                var plans = Str(q, "schemeno") == "" ? Plans.Where(p => Int(p, "markerid") == s.User.Id && Int(p, "status") == 1).ToList()
+                    : new List<JsonObject> { PlanOf(Str(q, "schemeno")) };
+                if (plans.Count == 0) return Fail("您没有开通的财富计划，不能喊单。");
+                if (plans.Any(plan => Int(plan, "markerid") != s.User.Id)) return Fail("只能为自己的财富计划喊单。");
+                foreach (var plan in plans)
                 {
-                    ["callno"] = (++nextDealingId).ToString(), ["stockcode"] = Str(q, "stockcode"), ["seasons"] = Str(q, "seasons"),
-                    ["calltime"] = Now(), ["status"] = 1, ["schemeno"] = Str(plan, "schemeno"), ["scopes"] = Int(q, "scopes"),
-                    ["callerid"] = s.User.Id, ["callerifno"] = PlanUser(s.User.Id)
-                });
+                    Dealings.Insert(0, new JsonObject
+                    {
+                        ["callno"] = (++nextDealingId).ToString(), ["stockcode"] = Str(q, "stockcode"), ["seasons"] = Str(q, "seasons"),
+                        ["calltime"] = Now(), ["status"] = 1, ["schemeno"] = Str(plan, "schemeno"), ["scopes"] = Int(q, "scopes"),
+                        ["callerid"] = s.User.Id, ["callerifno"] = PlanUser(s.User.Id)
+                    });
+                }
                 return Ok();
             });
             On(171022, (q, s) => Page(q, Dealings.Where(d => Str(d, "schemeno") == QueriedScheme(q)).Cast<JsonNode>().ToList()));

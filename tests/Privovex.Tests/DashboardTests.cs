@@ -1,10 +1,15 @@
 using System;
 using System.Linq;
+using System.Threading;
+using Privovex.AsyncTcp;
 using Privovex.Authentication;
+using Privovex.DataApi.Broadcast;
 using Privovex.DataApi.Dashboard;
 using Privovex.DataApi.Message;
 using Privovex.DataApi.User;
 using Privovex.DataHub.User;
+using Privovex.Models;
+using Privovex.Models.Broadcast;
 using Privovex.Models.Dashboard;
 using Privovex.Models.Message;
 using Privovex.Models.Other;
@@ -142,6 +147,52 @@ namespace Privovex.Tests
             ForecastTests.Login("13500000007", "管理者");
             WealthPlanManager.ManageWealthPlan(new ManageWealthPlanInfo { UserId = authorId, Id = plan.Id, Status = -1 });
             Assert.Equal("该财富计划不存在。", Assert.Throws<Exception>(() => WealthPlanManager.GetWealthPlan(new IdInfo { Id = plan.Id })).Message);
+        }
+        [Fact]
+        public void ADealingRecommendedInTheRoomIsListedUnderEachOpenPlanOfTheCaller()
+        {
+            var callerId = ForecastTests.Login("13500000021", "喊单者");
+            // 直播间的喊单窗口不带方案编号
+            var dealing = new SubmittedRecommendedDealing { RoomId = 1, Stocks = "600001", Reasons = "放量", CallerId = callerId };
+            Assert.Equal("您没有开通的财富计划，不能喊单。", Assert.Throws<Exception>(() => WealthPlanManager.RecommendDealing(dealing)).Message);
+
+            var open = Publish(callerId, "开通的计划");
+            var paused = Publish(callerId, "暂停的计划");
+            WealthPlanManager.ManageWealthPlan(new ManageWealthPlanInfo { UserId = callerId, Id = paused.Id, Status = 0 });
+            WealthPlanManager.RecommendDealing(dealing);
+            Func<WealthPlanInfo, System.Collections.Generic.List<RecommendedDealing>> history = plan =>
+            {
+                int total;
+                return WealthPlanManager.GetRecommendedDealings(new QueryCommonCondition
+                {
+                    Query = HandleJson.SerializeJson(new RecommendedDealingQuery(plan.SchemeNumber)), PageIndex = 1, PageSize = 10
+                }, out total);
+            };
+            Assert.Equal("600001", history(open).Single().StockCode);
+            Assert.Empty(history(paused));
+        }
+
+        [Fact]
+        public void MyRoomCarriesTheRunningCourseWhileItRuns()
+        {
+            StandIn.Connect();
+            int userId;
+            var room = BroadcastRoomTests.Owner("13500000022", "开课的直播间", out userId);
+            CourseManager.UpdateCourse(new CourseInfo { RoomId = room.Id, Title = "早盘", Category = CourseCategory.免费, Introduce = "基础" });
+            int total;
+            var course = CourseManager.GetCourseList(new RequestCurseList { RoomId = room.Id, PageSize = 1, Query = new QueryCurseCondition() }, out total).Single();
+            Func<CourseDetail> running = () => Room.GetMyRoom(new UserIdInfo { UserId = userId }).Single().CourseInfo;
+            var live = RequestDataLive.GetInstance;
+            using (LinkTests.Link(live, userId, StandIn.Server.LivePort, "直播服务器"))
+            {
+                live.OperateRoom(OperateRoomType.Join, room.RoomId, "");
+                live.OperateBroadcast(OperateBroadcastType.DataInit, course.Id);
+                Assert.True(SpinWait.SpinUntil(() => running() != null, 10000));
+                Assert.Equal(course.Id, running().Id);
+                live.OperateBroadcast(OperateBroadcastType.UserOutBrocast, null);
+                Assert.True(SpinWait.SpinUntil(() => running() == null, 10000));
+                live.OperateRoom(OperateRoomType.Leave, room.RoomId, "");
+            }
         }
     }
 }

@@ -29,6 +29,14 @@ namespace Privovex.DataHub.General
             return allStocks.ContainsKey(code) ? (StockClass) allStocks[code].StockClass : StockClass.Unknown;
         }
 
+        /// <summary>
+        /// 行情请求中的市场即证券类型（1 沪，2 深）
+        /// </summary>
+        public static int GetMarket(string code)
+        {
+            return GlobalData.BriefStocks.ContainsKey(code) ? GlobalData.BriefStocks[code].StockType : 1;
+        }
+
         public static bool IsCustomedStock(string code)
         {
             return GlobalData.CustomedStocks.Contains(code);

@@ -277,8 +277,8 @@ namespace Privovex.Forecast.ViewModels
                     #endregion
 
                     List<ForecastItem> forecasetList = null;
-                    // With a zero count the page is not fetched: ForecastItems and
-                    // CurrentPageIndex keep their previous values, and null is returned as the
+                    // With a zero count the page is not fetched: ForecastItems is emptied,
+                    // CurrentPageIndex keeps its previous value, and null is returned as the
                     // result.
                     if (count != 0)
                     {
@@ -342,6 +342,10 @@ namespace Privovex.Forecast.ViewModels
                         // Recorded only once a nonempty page was loaded, so a refresh with isFirst
                         // false reloads this page.
                         CurrentPageIndex = pageIndex;
+                    }
+                    else
+                    {
+                        ForecastItems.Clear();
                     }
 
                     // The task body may run off the UI thread, so the paging control is updated

@@ -149,16 +149,8 @@ namespace Privovex.Market.ViewModels
             {
                 IsReceive = 1,
                 KindNumber = 1,
-                Stocks = new[] { new StockCode { Market = GetMarket(CurrentCode), Code = CurrentCode } }
+                Stocks = new[] { new StockCode { Market = StockHelper.GetMarket(CurrentCode), Code = CurrentCode } }
             });
-        }
-
-        /// <summary>
-        /// 市场即证券类型（1 沪，2 深）
-        /// </summary>
-        private static int GetMarket(string code)
-        {
-            return GlobalData.BriefStocks.ContainsKey(code) ? GlobalData.BriefStocks[code].StockType : 1;
         }
     }
 }
