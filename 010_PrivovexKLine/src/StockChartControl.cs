@@ -153,12 +153,13 @@ namespace Privovex.KLine
         }
 
         /// <summary>
-        /// The period combo holds the Daily position and the index combo holds MACD's value minus
-        /// one, matching the position-to-value rules in the two selection handlers.
+        /// The period combo holds the Daily position (日线, Weekly's value minus one, since Daily
+        /// and Weekly trade places) and the index combo holds MACD's value minus one, matching the
+        /// position-to-value rules in the two selection handlers.
         /// </summary>
         private void SetDefaultProperty()
         {
-            ComboKLinePeriod.SelectedIndex = (int)KLinePeriod.Daily;
+            ComboKLinePeriod.SelectedIndex = (int)KLinePeriod.Weekly - 1;
             CurrentKLinePeriod = KLinePeriod.Daily;
 
             ComboIndex.SelectedIndex = (int)IndexType.MACD - 1;
@@ -597,19 +598,19 @@ namespace Privovex.KLine
                 if (operateGraphicsType.HasFlag(OperateGraphicsType.BuildView))
                 {
                     var kLineState = (KLineState)state;
-                    // Turns the cycle back into a combo position: Weekly moves one back and Daily
-                    // one forward, mirroring the swap in ComboKLinePeriod_SelectionChanged, and
+                    // Turns the cycle back into a combo position: Weekly moves one forward and
+                    // Daily one back, mirroring the swap in ComboKLinePeriod_SelectionChanged, and
                     // then one is taken off.
                     int periodIndex = kLineState.Cycle;
                     var cycle = (KLinePeriod)kLineState.Cycle;
 
                     if (cycle == KLinePeriod.Weekly)
                     {
-                        periodIndex--;
+                        periodIndex++;
                     }
                     else if (cycle == KLinePeriod.Daily)
                     {
-                        periodIndex++;
+                        periodIndex--;
                     }
 
                     Dispatcher.BeginInvoke(new Action(() => ComboKLinePeriod.SelectedIndex = periodIndex - 1));

@@ -144,10 +144,10 @@ namespace PrivovexServer
                 case KLineKind:
                     var kline = JsonNode.Parse(Encoding.UTF8.GetString(body));
                     link.Send(kind, Response, sessionId, KLineAnswer(kline));
-                    // 取最近的K线时，随后推送当前这根K线的实时行情（1～6 分钟线及日线）
+                    // 取已知股票最近的K线时，随后推送当前这根K线的实时行情（1～6 分钟线及日线）
                     var types = new[] { "1m", "5m", "15m", "30m", "60m", "240m", null, "day" };
                     int ktype = Int(kline, "ktype");
-                    if ((long)kline["ktime"] == 0 && ktype >= 1 && ktype <= 8 && types[ktype - 1] != null)
+                    if ((long)kline["ktime"] == 0 && ktype >= 1 && ktype <= 8 && types[ktype - 1] != null && MarketStocks.ContainsKey(Str(kline, "kcode")))
                     {
                         var stock = MarketStocks[Str(kline, "kcode")];
                         var bar = Bars(stock, ktype).Last();
@@ -161,8 +161,8 @@ namespace PrivovexServer
                 case TimeSharingKind:
                     var timeSharing = JsonNode.Parse(Encoding.UTF8.GetString(body));
                     link.Send(kind, Response, sessionId, TimeSharingAnswer(timeSharing));
-                    // 要求实时数据时，随后推送最近一日的最后一个分时点
-                    if (Int(timeSharing, "focus") == 1)
+                    // 已知股票要求实时数据时，随后推送最近一日的最后一个分时点
+                    if (Int(timeSharing, "focus") == 1 && MarketStocks.ContainsKey(Str(timeSharing, "kind")))
                     {
                         var stock = MarketStocks[Str(timeSharing, "kind")];
                         var day = stock.Days.Last();
@@ -205,9 +205,18 @@ namespace PrivovexServer
                     break;
                 case DealStreamKind:
                     var query = JsonNode.Parse(Encoding.UTF8.GetString(body));
-                    link.Send(kind, ServerPush, sessionId, DealStream(MarketStocks[Str(query, "kcode")], Int(query, "knum", 100)));
+                    link.Send(kind, ServerPush, sessionId, DealStream(Stock(Str(query, "kcode")), Int(query, "knum", 100)));
                     break;
             }
+        }
+
+        /// <summary>
+        /// 不认识的代码当作没有数据的股票，答复为空（如行情请求），连接不断
+        /// </summary>
+        private MarketStock Stock(string code)
+        {
+            MarketStock stock;
+            return MarketStocks.TryGetValue(code, out stock) ? stock : new MarketStock { Code = code };
         }
 
         /// <summary>
@@ -215,7 +224,7 @@ namespace PrivovexServer
         /// </summary>
         private byte[] KLineAnswer(JsonNode q)
         {
-            var stock = MarketStocks[Str(q, "kcode")];
+            var stock = Stock(Str(q, "kcode"));
             int ktype = Int(q, "ktype"), count = Int(q, "knum");
             long time = (long)q["ktime"];
             var bars = Bars(stock, ktype);
@@ -241,7 +250,7 @@ namespace PrivovexServer
         /// </summary>
         private byte[] TimeSharingAnswer(JsonNode q)
         {
-            var stock = MarketStocks[Str(q, "kind")];
+            var stock = Stock(Str(q, "kind"));
             long time = (long)q["ttime"];
             var days = stock.Days.Where(d => time == 0 || d.Time <= time).Reverse().Take(Int(q, "offset") + 1).Reverse().ToList();
             var list = new JsonArray();
@@ -301,7 +310,7 @@ namespace PrivovexServer
         /// </summary>
         private static byte[] DealStream(MarketStock stock, int count)
         {
-            var minutes = Minutes(stock.Days.Last());
+            var minutes = stock.Days.Count == 0 ? new List<Bar>() : Minutes(stock.Days.Last());
             var ticks = minutes.Select((m, i) => new { m, i }).Skip(Math.Max(0, minutes.Count - count)).ToList();
             var items = new Body();
             foreach (var tick in ticks)

@@ -134,6 +134,24 @@ namespace Privovex.Tests
         }
 
         [Fact]
+        public void AnUnknownCodeIsAnsweredEmptyAndTheMarketLinkStillAnswers()
+        {
+            var server = StandIn.Connect();
+            var market = new RequestData();
+            var answers = new BlockingCollection<SessionObject<KLineResponse>>();
+            market.KLineDataReaded += (s, e) => answers.Add(e.Data);
+
+            using (Link(market, 1, server.MarketPort, "行情服务器"))
+            {
+                market.RequestKLine(new KLineRequest { KCode = "600999", KType = (byte)KLinePeriod.Daily, KNumber = 10, MarketType = 1 });
+                Assert.Empty(Next(answers).Data.KLineData);
+
+                market.RequestKLine(new KLineRequest { KCode = "600001", KType = (byte)KLinePeriod.Daily, KNumber = 10, MarketType = 1 });
+                Assert.Equal(10, Next(answers).Data.KLineData.Count);
+            }
+        }
+
+        [Fact]
         public void AFrameSplitOverTwoReadsAndTwoFramesInOneReadAllDecode()
         {
             var peer = new TcpListener(IPAddress.Loopback, 0);

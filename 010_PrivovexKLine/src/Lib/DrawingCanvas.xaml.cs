@@ -142,9 +142,9 @@ namespace Privovex.KLine.Lib
         }
 
         /// <summary>
-        /// Writes every graphic, chart graphics included, through SerializationHelper. IO and
-        /// XmlSerializer failures are rethrown as DrawingCanvasException; other exceptions pass
-        /// through unchanged.
+        /// Writes the user's drawings, not the chart's own graphics, through SerializationHelper.
+        /// IO and XmlSerializer failures are rethrown as DrawingCanvasException; other exceptions
+        /// pass through unchanged.
         /// </summary>
         public void Save(string fileName)
         {
@@ -197,14 +197,23 @@ namespace Privovex.KLine.Lib
                     throw new DrawingCanvasException("NoInfoInXMLFile");
                 }
 
-                // Past this point the existing graphics are gone, even if CreateGraphics fails
-                // partway.
-                graphicsList.Clear();
+                // Only the user's drawings are replaced; the chart stays. Past this point the
+                // existing drawings are gone, even if CreateGraphics fails partway.
+                HelperFunctions.SynchronizeGraphics(this, HelperFunctions.GetUserGraphics(this), GraphicsOperation.Delete);
+                HelperFunctions.DeleteGraphics(this, GraphicsType.UserPaint);
 
+                var loaded = new List<GraphicsBase>();
                 foreach (PropertiesGraphicsBase propGraphics in helper.Graphics)
                 {
-                    graphicsList.Add(propGraphics.CreateGraphics());
+                    var graphics = propGraphics.CreateGraphics();
+                    graphicsList.Add(graphics);
+                    loaded.Add(graphics);
                 }
+
+                // As after drawing: the state keeps them through redraws and sends them to the
+                // listeners, and the redraw puts them at their data positions.
+                HelperFunctions.SynchronizeGraphics(this, loaded, GraphicsOperation.Add);
+                HelperFunctions.RedrawUserGraphics(this);
 
                 // Newly created graphics have no clip or scale until this runs.
                 RefreshClip();

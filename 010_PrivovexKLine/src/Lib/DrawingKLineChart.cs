@@ -1403,7 +1403,7 @@ namespace Privovex.KLine.Lib
                     {
                         var time = Time.UnixLongToDateTime(kLines[forCount].Timestamp);
                         var previous = Time.UnixLongToDateTime(GetKLineInfoByIndex(index - 1).Timestamp);
-                        if (time.Day == previous.Day)
+                        if (time.Date == previous.Date)
                         {
                             kLines[forCount].Turnover = kLines[forCount].Turnover - GetKLineInfoByIndex(index - 1).Turnover;
                             kLines[forCount].Volume = kLines[forCount].Volume - GetKLineInfoByIndex(index - 1).Volume;
