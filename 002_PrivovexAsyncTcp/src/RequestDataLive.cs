@@ -8,7 +8,7 @@ using Privovex.Utilities.Common;
 namespace Privovex.AsyncTcp
 {
     /// <summary>
-    /// 直播服务器：直播间会话（业务类型 10005，LiveSessionManagement 的 JSON，SendCommand 区分请求和推送）、私信和群消息
+    /// 直播服务器：直播间会话（业务类型 10005，LiveSessionManagement 的 JSON，SendCommand 区分请求和推送）、直播时间、私信和群消息
     /// </summary>
     public class RequestDataLive : RequestDataBase
     {
@@ -61,6 +61,11 @@ namespace Privovex.AsyncTcp
         /// 直播间的点赞或分享
         /// </summary>
         public event EventHandler<GenericEventArgs<RaisePraise>> RaisePraiseHandler;
+
+        /// <summary>
+        /// 直播已进行的时间（开始直播时和直播中进入时推送）
+        /// </summary>
+        public event EventHandler<GenericEventArgs<BroadcastRoomTimeInfo>> PlayTimeHandler;
 
         public event EventHandler<GenericEventArgs<LetterDownward>> LetterReaded;
 
@@ -162,6 +167,9 @@ namespace Privovex.AsyncTcp
                     break;
                 case (short)GlobalDefines.Command.RequestGroupMessage:
                     Raise(GroupMessageReaded, Analysis.UnpackGroupMessage(data));
+                    break;
+                case (short)GlobalDefines.Command.SendBroadcastTimeData:
+                    Raise(PlayTimeHandler, Analysis.UnpackBroadcastTime(data));
                     break;
             }
         }

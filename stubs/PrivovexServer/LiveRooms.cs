@@ -1,6 +1,6 @@
 // Stand-in for the platform's live server: room sessions (kind 10005, LiveSessionManagement JSON
 // whose SendCommand tells the request or push apart: join, leave, chat, live operations, praise and
-// the owner kicking a member out), room chat, group messages and letters,
+// the owner kicking a member out), the time a broadcast has run, room chat, group messages and letters,
 // kept in memory and relayed to the room's members or the receiver (a letter to a receiver who is
 // not linked waits for its login). Not the real server.
 using System;
@@ -18,6 +18,7 @@ namespace PrivovexServer
         public int Status;
         public int Praises;
         public int Course;
+        public DateTime Started;
         public List<JsonObject> Chats = new List<JsonObject>();
     }
 
@@ -26,6 +27,7 @@ namespace PrivovexServer
         public const short LiveSessionKind = 10005;
         public const short GroupMessageKind = 4002;
         public const short LetterKind = 4004;
+        public const short BroadcastTimeKind = 3005;
 
         // PacketEnum.SendCommand of the client
         private const int Join = 3, Joined = 4, Leave = 5, SendToOne = 6, SendToAll = 7, UpdateState = 9,
@@ -164,6 +166,7 @@ namespace PrivovexServer
                         new JsonObject { ["count"] = room.Chats.Count, ["chart_records"] = new JsonArray(room.Chats.Select(c => c.DeepClone()).ToArray()) }));
                     Push(Members(room.Number), Session(RoomUsersList, room.Number, UserList(room.Number, Members(room.Number).Select(l => l.UserId), UserJoined)));
                     Push(Members(room.Number), Session(UpdateState, room.Number, RoomState(room)));
+                    if (room.Lecturer != 0) PushPlayTime(new[] { link }, room);
                     break;
                 case Leave:
                     LeaveRoom(link);
@@ -206,7 +209,16 @@ namespace PrivovexServer
         }
 
         /// <summary>
-        /// 开始、结束直播或回放：改变房间状态，通知房间里的所有人
+        /// 直播已进行的时间（str16 "00:01:05"），再是房间号（int64）
+        /// </summary>
+        private static void PushPlayTime(IEnumerable<Link> links, LiveRoom room)
+        {
+            var time = new Body().Str16(TimeSpan.FromSeconds((int)(DateTime.Now - room.Started).TotalSeconds).ToString()).Put((long)room.Number).ToArray();
+            foreach (var member in links) member.Send(BroadcastTimeKind, ServerPush, 1, time);
+        }
+
+        /// <summary>
+        /// 开始、结束直播或回放：改变房间状态，通知房间里的所有人（回放时其他人收到 Speaker，像听直播一样收听），开始时送出直播时间
         /// </summary>
         private void OperateLive(Link link, LiveRoom room, int operation, int course)
         {
@@ -214,12 +226,14 @@ namespace PrivovexServer
             switch (operation)
             {
                 case DataInit:
+                    if (room.Lecturer != link.UserId) room.Started = DateTime.Now;
                     room.Lecturer = link.UserId;
                     room.Status = StatusSpeaker;
                     room.Course = course;
                     active = Speaker;
                     break;
                 case Replay:
+                    if (room.Lecturer != link.UserId) room.Started = DateTime.Now;
                     room.Lecturer = link.UserId;
                     room.Status = StatusReplayTeach;
                     active = Play;
@@ -246,8 +260,14 @@ namespace PrivovexServer
                 ["active"] = active, ["createtime"] = Now(), ["operatorId"] = link.UserId,
                 ["operatorname"] = user == null ? "" : Str(user.Profile, "nickname"), ["roomid"] = room.Number.ToString()
             };
-            Push(Members(room.Number), Session(OpeLived, room.Number, operate));
+            foreach (var member in Members(room.Number))
+            {
+                // 回放的 Play 只对请求者本人有用，其他人收到直播的 Speaker 而收听
+                operate["active"] = active == Play && member.UserId != link.UserId ? Speaker : active;
+                member.Send(LiveSessionKind, ServerPush, 1, Session(OpeLived, room.Number, operate));
+            }
             Push(Members(room.Number), Session(UpdateState, room.Number, RoomState(room)));
+            if (active == Speaker || active == Play) PushPlayTime(Members(room.Number), room);
         }
 
         private void LeaveRoom(Link link, int status = UserLeft)

@@ -220,6 +220,66 @@ namespace Privovex.Tests
         }
 
         [Fact]
+        public void ListenersAreToldHowLongTheBroadcastHasRunWhenItStartsAndWhenTheyJoinDuringIt()
+        {
+            StandIn.Connect();
+            int speakerId, listenerId;
+            var room = Owner("13200000001", "计时", out speakerId);
+            AccountTests.Register("13200000002", "secret", "听众");
+            listenerId = Login("13200000002");
+            var speaker = new RequestDataLive();
+            var listener = new RequestDataLive();
+            var times = new BlockingCollection<BroadcastRoomTimeInfo>();
+            listener.PlayTimeHandler += (s, e) => times.Add(e.Data);
+
+            using (Link(speaker, speakerId))
+            using (Link(listener, listenerId))
+            {
+                speaker.OperateRoom(OperateRoomType.Join, room.RoomId, "");
+                listener.OperateRoom(OperateRoomType.Join, room.RoomId, "");
+                Assert.True(SpinWait.SpinUntil(() => StandIn.Server.Links.Count(l => l.RoomId == room.RoomId) == 2, 10000));
+                speaker.OperateBroadcast(OperateBroadcastType.DataInit, null);
+                var started = LinkTests.Next(times);
+                Thread.Sleep(1100);
+                listener.OperateRoom(OperateRoomType.Join, room.RoomId, "");
+                var joined = LinkTests.Next(times);
+
+                Assert.Equal(new long[] { room.RoomId, room.RoomId }, new[] { started.RoomId, joined.RoomId });
+                Assert.Equal(TimeSpan.Zero, TimeSpan.Parse(started.Time));
+                Assert.True(TimeSpan.Parse(joined.Time) >= TimeSpan.FromSeconds(1), joined.Time);
+            }
+        }
+
+        [Fact]
+        public void MembersAlreadyInTheRoomAreToldToListenWhenTheOwnerStartsAReplay()
+        {
+            StandIn.Connect();
+            int ownerId, listenerId;
+            var room = Owner("13200000011", "重播", out ownerId);
+            AccountTests.Register("13200000012", "secret", "老听众");
+            listenerId = Login("13200000012");
+            var owner = new RequestDataLive();
+            var listener = new RequestDataLive();
+            var ownerNotices = new BlockingCollection<ResponseOperateLive>();
+            var listenerNotices = new BlockingCollection<ResponseOperateLive>();
+            owner.PlayControlHandler += (s, e) => ownerNotices.Add(HandleJson.DeserializeJson<ResponseOperateLive>(e.Data.Json));
+            listener.PlayControlHandler += (s, e) => listenerNotices.Add(HandleJson.DeserializeJson<ResponseOperateLive>(e.Data.Json));
+
+            using (Link(owner, ownerId))
+            using (Link(listener, listenerId))
+            {
+                owner.OperateRoom(OperateRoomType.Join, room.RoomId, "");
+                listener.OperateRoom(OperateRoomType.Join, room.RoomId, "");
+                Assert.True(SpinWait.SpinUntil(() => StandIn.Server.Links.Count(l => l.RoomId == room.RoomId) == 2, 10000));
+                owner.OperateBroadcast(OperateBroadcastType.直播间回放, null);
+
+                var heard = LinkTests.Next(listenerNotices);
+                Assert.Equal(new long[] { (int)OperateBroadcastType.Speaker, ownerId }, new[] { heard.active, heard.operatorId });
+                Assert.Equal((int)OperateBroadcastType.Play, LinkTests.Next(ownerNotices).active);
+            }
+        }
+
+        [Fact]
         public void ASubscribedRoomIsInTheSubscribedListAndCountedUntilUnsubscribed()
         {
             StandIn.Connect();

@@ -138,6 +138,8 @@ namespace Privovex.BroadcastRoom.Common
             live.ReceivedRoomChatListHandler -= MyRoomManager.OnGetChatList;
             live.PlayControlHandler -= room.PlayControl.OnPlayControl;
             live.RaisePraiseHandler -= room.PlayViewModel.OnRaisePraise;
+            live.PlayTimeHandler -= MyRoomManager.OnGetPlayTime;
+            live.PlayTimeHandler -= room.PlayControl.OnUpdatePlayTime;
             data.SynchronizationDataReaded -= MyRoomManager.OnReceiveSynchronousData;
             data.CaptureScreenDataReaded -= MyRoomManager.OnGetCaptureImageData;
             data.CaptureScreenDataReaded -= sync.OnReceiveCaptureImage;
@@ -156,6 +158,8 @@ namespace Privovex.BroadcastRoom.Common
             live.ReceivedRoomChatListHandler += MyRoomManager.OnGetChatList;
             live.PlayControlHandler += room.PlayControl.OnPlayControl;
             live.RaisePraiseHandler += room.PlayViewModel.OnRaisePraise;
+            live.PlayTimeHandler += MyRoomManager.OnGetPlayTime;
+            live.PlayTimeHandler += room.PlayControl.OnUpdatePlayTime;
             data.SynchronizationDataReaded += MyRoomManager.OnReceiveSynchronousData;
             data.CaptureScreenDataReaded += MyRoomManager.OnGetCaptureImageData;
             data.CaptureScreenDataReaded += sync.OnReceiveCaptureImage;

@@ -18,6 +18,7 @@ using Privovex.BroadcastRoom.Views.Course;
 using Privovex.Utilities.Common;
 using Privovex.BroadcastRoom.ViewModels.Course;
 using Privovex.Audio.AudioUtility;
+using Privovex.Video;
 
 namespace Privovex.BroadcastRoom.Views
 {
@@ -220,14 +221,14 @@ namespace Privovex.BroadcastRoom.Views
         }
 
         /// <summary>
-        /// Creates the 1-second timer on first use. With isStart false it is only created, not
-        /// started.
+        /// Creates the 1-second timer on first use, on this control's dispatcher even when a push
+        /// on the receive thread creates it. With isStart false it is only created, not started.
         /// </summary>
         private void StartPlayTimer(bool isStart = true)
         {
             if (playTimer == null)
             {
-                playTimer = new DispatcherTimer();
+                playTimer = new DispatcherTimer(DispatcherPriority.Background, Dispatcher);
                 playTimer.Tick += DispatcherTimer_Tick;
                 playTimer.Interval = new TimeSpan(0, 0, 1);
             }
@@ -619,6 +620,30 @@ namespace Privovex.BroadcastRoom.Views
         private void CaptureScreenButton_OnClick(object sender, RoutedEventArgs e)
         {
             OnSwitchBroadcastType(new GenericEventArgs<BroadcastMode>(BroadcastMode.BMP));
+        }
+
+        #endregion
+
+        #region 录制屏幕区域
+
+        /// <summary>
+        /// 选择屏幕区域录成视频；结束后关闭窗口，录成时告诉用户视频保存的位置
+        /// </summary>
+        private void RecordScreenButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            var capture = new CaptureWindow();
+            capture.SetCaptureMode(CaptureMode.ScreenRecord);
+            capture.AssignCancel += (s, args) => capture.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                capture.Close();
+                if (args.Data.IsSuccess)
+                {
+                    MessageBox.Show("录制的视频已保存到：" + args.Data.OutputVideoFilePath);
+                }
+            }));
+            // AssignCancel 由信息窗口的结束或取消引发，要先由 AssignCancelEvent 接上；录制时 Esc 不关闭窗口
+            capture.AssignCancelEvent(null);
+            capture.Show();
         }
 
         #endregion

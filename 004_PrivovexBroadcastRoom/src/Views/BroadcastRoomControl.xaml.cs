@@ -56,7 +56,7 @@ namespace Privovex.BroadcastRoom.Views
         }
 
         /// <summary>
-        /// 进入直播间后：房间、主讲人的认证和资料、直播状态；带着课程进入时开始该课程
+        /// 进入直播间后：房间、主讲人的认证和资料、直播状态和时间；带着课程进入时开始该课程
         /// </summary>
         public void SetupRoom(RoomManager manager)
         {
@@ -66,6 +66,11 @@ namespace Privovex.BroadcastRoom.Views
             roomViewModel.UpdateUserInfo(room.SpeakerId);
             Chart.SwitchChart(Chart.CurrentCode ?? StockInfoService.GetDefaultCode(), DrawingType.KLineChart);
             PlayControl.InitRoomStatus(manager.RoomInfo);
+            // 直播中进入时，直播时间常先于开始收听到达
+            if (manager.BroadcastRoomTime != null)
+            {
+                PlayControl.OnUpdatePlayTime(this, new GenericEventArgs<BroadcastRoomTimeInfo>(manager.BroadcastRoomTime));
+            }
             if (manager.SelectedCourseViewModel != null)
             {
                 PlayControl.RequestStartCourse(manager.SelectedCourseViewModel);

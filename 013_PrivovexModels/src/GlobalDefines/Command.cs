@@ -15,6 +15,7 @@ namespace Privovex.Models.GlobalDefines
         SendMarketWideSyncData = 3002,
         SendCaptureScreenData = 3003,
         SendBroadcastTypeData = 3004,
+        SendBroadcastTimeData = 3005,
         RequestMessageGroupManagement = 4001,
         RequestGroupMessage = 4002,
         SendMessageToWhiteBoard = 4003,
