@@ -8,6 +8,7 @@ using Privovex.AsyncTcp;
 using Privovex.Authentication;
 using Privovex.BroadcastRoom.Common;
 using Privovex.BroadcastRoom.ViewModels;
+using Privovex.BroadcastRoom.ViewModels.Course;
 using Privovex.DataApi.Broadcast;
 using Privovex.DataHub.Broadcast;
 using Privovex.DataHub.User;
@@ -126,6 +127,14 @@ namespace Privovex.Tests
             save(premium);
             Assert.Equal(new[] { "入门", "进阶课" }, list(CourseCategory.默认, 4).Select(c => c.Title));
 
+            // 在课程详情里改了又取消：列表中的课程不变
+            var listed = new CourseViewModel(premium);
+            var manage = new CourseManageViewModel();
+            manage.Activated(listed);
+            manage.CurrentCourseViewModel.Title = "未保存";
+            manage.CancelCommand.Execute(null);
+            Assert.Equal("进阶课", listed.Title);
+
             Owner("13400000022", "别人", out otherId);
             Assert.Equal("只能管理自己直播间的课程。", Assert.Throws<Exception>(() => save(premium)).Message);
             Assert.Equal("只能管理自己直播间的课程。", Assert.Throws<Exception>(() => save(new CourseInfo { RoomId = room.Id, Title = "冒名" })).Message);
@@ -143,7 +152,7 @@ namespace Privovex.Tests
             saver.BeginRecording();
             foreach (var count in new[] { 1, 2, 3 })
             {
-                Thread.Sleep(50);
+                Thread.Sleep(300);
                 var detail = new SynchronizationDetail { Code = "600001", Count = count, Details = "{}" };
                 saver.WriteSynchronousData(Encoding.UTF8.GetBytes(HandleJson.SerializeJson(detail)), Synchronization.SynchronizationDetail);
             }
@@ -158,7 +167,8 @@ namespace Privovex.Tests
             var listenerLive = new RequestDataLive();
             var listenerData = new RequestData();
             var received = new BlockingCollection<int>();
-            listenerData.SynchronizationDataReaded += (s, e) => received.Add(e.Data1.SynchronizationCount);
+            var times = new ConcurrentQueue<DateTime>();
+            listenerData.SynchronizationDataReaded += (s, e) => { times.Enqueue(DateTime.Now); received.Add(e.Data1.SynchronizationCount); };
 
             using (Link(speakerLive, speakerId))
             using (Link(listenerLive, listenerId))
@@ -174,6 +184,9 @@ namespace Privovex.Tests
                 helper.Start();
 
                 Assert.Equal(new[] { 1, 2, 3 }, new[] { LinkTests.Next(received), LinkTests.Next(received), LinkTests.Next(received) });
+                // 记录间隔相同，回放的间隔也都接近它
+                var at = times.ToArray();
+                Assert.All(new[] { at[1] - at[0], at[2] - at[1] }, gap => Assert.True(gap > TimeSpan.FromMilliseconds(150), gap.ToString()));
                 Assert.True(finished.Wait(10000));
                 var stopped = new PlaybackHelper(file);
                 stopped.Start();

@@ -152,7 +152,7 @@ namespace Privovex.Tests
         }
 
         [Fact]
-        public void AFrameSplitOverTwoReadsAndTwoFramesInOneReadAllDecode()
+        public void AFrameSplitOverTwoReadsTwoFramesInOneReadAndAFrameAfterABadOneAllDecode()
         {
             var peer = new TcpListener(IPAddress.Loopback, 0);
             peer.Start();
@@ -174,6 +174,14 @@ namespace Privovex.Tests
                 stream.Write(both, 0, both.Length);
 
                 Assert.Equal(new[] { 11, 12, 13 }, new[] { Next(sessions), Next(sessions), Next(sessions) });
+
+                // 起始标识不符的包被丢弃，之后的包照常解出
+                var bad = frame(14);
+                bad[0] = 0;
+                stream.Write(bad, 0, bad.Length);
+                Thread.Sleep(500);
+                stream.Write(frame(15), 0, split.Length);
+                Assert.Equal(15, Next(sessions));
             }
             peer.Stop();
         }

@@ -42,9 +42,9 @@ namespace Privovex.BroadcastRoom.Common
                     room = para as RoomDetail;
                 }
                 BroadcastInfo.GetInstance.RequestEnterRoom(room, "", null);
-            } catch
+            } catch (Exception ex)
             {
-
+                Log4net.Log4NetLogger.GetInstance.Logger.Error("进入直播间时，发生错误：" + ex.Message);
             }
         }
 
@@ -57,7 +57,8 @@ namespace Privovex.BroadcastRoom.Common
             }
 
             // Runs on a thread-pool task, so UpdateRoom returns before the room is removed, and
-            // exceptions here are logged instead of reaching the caller.
+            // exceptions here are logged instead of reaching the caller. The bound list itself is
+            // changed on the UI thread.
             Task.Factory.StartNew(() =>
             {
                 try
@@ -80,7 +81,7 @@ namespace Privovex.BroadcastRoom.Common
                     {
                         return;
                     }
-                    list.Remove(room);
+                    Application.Current.Dispatcher.Invoke(new Action(() => list.Remove(room)));
                 }
                 catch (Exception ex)
                 {

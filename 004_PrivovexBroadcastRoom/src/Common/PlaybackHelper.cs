@@ -30,9 +30,11 @@ namespace Privovex.BroadcastRoom.Common
         {
             get
             {
-                if (thread != null)
+                // Read once: the worker may free the thread between the check and the join.
+                var worker = thread;
+                if (worker != null)
                 {
-                    if (thread.Join(0) == false)
+                    if (worker.Join(0) == false)
                     {
                         return true;
                     }
@@ -105,9 +107,9 @@ namespace Privovex.BroadcastRoom.Common
                 try
                 {
                     var offset = tuple.Item1.Offset;
-                    // Drift is how long the previous iteration took, including its wait. The next
-                    // wait is shortened by it: an offset of 300 after a 120 ms iteration waits 180
-                    // ms. Zero or less sends at once.
+                    // Drift is how far the previous send fell behind its planned time. The next
+                    // wait is shortened by it: an offset of 300 after a 120 ms lag waits 180 ms.
+                    // Zero or less sends at once.
                     var realOffset = offset - (int) drift.TotalMilliseconds;
 
                     if (realOffset > 0)
@@ -132,7 +134,8 @@ namespace Privovex.BroadcastRoom.Common
                 }
                 finally
                 {
-                    drift = DateTime.Now.Subtract(nowTime);
+                    // The time taken beyond this record's planned wait, so a full wait is not counted.
+                    drift = DateTime.Now.Subtract(nowTime) - TimeSpan.FromMilliseconds(tuple.Item1.Offset - (int) drift.TotalMilliseconds);
                 }
             }
 

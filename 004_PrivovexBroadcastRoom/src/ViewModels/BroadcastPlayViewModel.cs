@@ -224,12 +224,11 @@ namespace Privovex.BroadcastRoom.ViewModels
             // Device errors are swallowed, so volume and mute changes never throw from here.
             try
             {
-                // The cast applies to volume before scaling, and the division is integer: 5 gives
-                // 32767 and 2.5 gives 13107.
+                // The scaled volume is cut to an integer: 5 gives 32767 and 2.5 gives 16383.
                 AudioManager.setVolume(volume);
 
                 // *10 = 65535
-                MICHelper.SetVolume((int) volume*65535/10);
+                MICHelper.SetVolume((int) (volume*65535/10));
             }
             catch (Exception)
             {

@@ -127,6 +127,8 @@ namespace Privovex.BroadcastRoom.ViewModels
                 }
                 // The first returned room becomes the user's room.
                 CurrentRoomInfo.GetInstance.MyRoom = Room.CreateRoomStepTwo(room)[0];
+                // The picture is saved; a later save without a new one keeps it.
+                IsUpdateHeadImage = false;
                 OnPropertyChanged("ButtonName");
 
                 if (NeedCreateRoom)

@@ -150,10 +150,15 @@ namespace Privovex.BroadcastRoom.ViewModels
 
         private void RefreshRecordedFiles()
         {
-            // The list is rebuilt from disk with new objects. The selection and the playing file
-            // may still point at the old ones.
+            // The list is rebuilt from disk with new objects. The selection may still point at the
+            // old ones; the playing file moves to its new entry, which stays marked as playing.
             RecordedFiles.Clear();
             RecordedFiles.AddRange(GetRecordedFileInfos());
+            if (PlayingFileViewModel != null)
+            {
+                PlayingFileViewModel = RecordedFiles.FirstOrDefault(f => f.FileName == PlayingFileViewModel.FileName) ?? PlayingFileViewModel;
+                PlayingFileViewModel.IsPlaying = true;
+            }
         }
 
         /// <summary>
@@ -236,6 +241,7 @@ namespace Privovex.BroadcastRoom.ViewModels
                 }
                 else
                 {
+                    StopReplay();    //先停止服务端
                     MessageBox.Show("播放回放的音频文件时，出现了错误。");
                 }
             }
@@ -283,7 +289,7 @@ namespace Privovex.BroadcastRoom.ViewModels
             }
 
             // This must run before the state becomes 停止, because StopAudio does nothing unless the
-            // state is still 正在回放.
+            // state is still 正在回放 or 正在启动回放.
             StopAudio();
 
             CurrentPlayState = BroadcastState.停止;
@@ -386,7 +392,11 @@ namespace Privovex.BroadcastRoom.ViewModels
         /// </summary>
         private void PrepareToPlayAudio(string path)
         {
-            InitMedia();
+            // Without a media link the replay would reach nobody, so the start fails.
+            if (!InitMedia())
+            {
+                throw new Exception("没有打开音频连接。");
+            }
             // Any music already playing is stopped before the new file is loaded.
             AudioManager.stopMusicPlay();
             AudioManager.setBackgroundMusicWithMp3(path);
@@ -411,8 +421,9 @@ namespace Privovex.BroadcastRoom.ViewModels
 
         private void StopAudio()
         {
-            // This only acts while replaying. Callers that reset the state first make it a no-op.
-            if (CurrentPlayState != BroadcastState.正在回放) { return;}
+            // This only acts while replaying or starting a replay, whose media link may already be
+            // open. Callers that reset the state first make it a no-op.
+            if (CurrentPlayState != BroadcastState.正在回放 && CurrentPlayState != BroadcastState.正在启动回放) { return;}
 
             try
             {
@@ -445,10 +456,19 @@ namespace Privovex.BroadcastRoom.ViewModels
                 {
                     // The reader is disposed straight after reading the length, so the file is not
                     // held open for later playback or deletion.
-                    using (var file = new Mp3FileReader(recordedFile.AudioFilePath))
+                    try
                     {
-                        var duration = file.TotalTime;
-                        recordedFile.Duration = duration;
+                        using (var file = new Mp3FileReader(recordedFile.AudioFilePath))
+                        {
+                            var duration = file.TotalTime;
+                            recordedFile.Duration = duration;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // An unreadable audio file leaves only its own entry out of the list.
+                        Log4NetLogger.GetInstance.Logger.Error("读取回放的音频文件(" + recordedFile.AudioFilePath + ")时，发生错误：" + ex.Message);
+                        continue;
                     }
 
                     recordedFiles.Add(recordedFile);

@@ -192,9 +192,9 @@ namespace Privovex.BroadcastRoom.ViewModels.Course
         {
             var csvm = state as CourseViewModel;
             this.IsNewMode = csvm == null;
-            // A passed course is edited as the same instance, not a copy. A new course is free,
-            // belongs to the active room, and starts and ends at the current time.
-            this.CurrentCourseViewModel = csvm ??
+            // A passed course is edited on a copy, so Cancel or a failed OK leaves it unchanged. A
+            // new course is free, belongs to the active room, and starts and ends at the current time.
+            this.CurrentCourseViewModel = csvm != null ? new CourseViewModel(csvm.CurrentCourseInfo.DeepCopy()) :
                 new CourseViewModel(new CourseInfo
                 {
                     UserId = CurrentUser.GetInstance.UserId,
@@ -296,8 +296,8 @@ namespace Privovex.BroadcastRoom.ViewModels.Course
         // 确认课程设定
         private void OnOk(object obj)
         {
-            // Must run before ValidateData, which compares StartTime and EndTime. The course
-            // object is updated even when validation then fails.
+            // Must run before ValidateData, which compares StartTime and EndTime. The edited copy
+            // is updated even when validation then fails.
             this.UpdateDateTime();
             string strError;
             if (!this.ValidateData(out strError))
