@@ -68,8 +68,8 @@ namespace Privovex.DataApi
                 throw new Exception(parsedResult.Des);
             }
             // This is a second failure level: the envelope can report success while its first
-            // detail entry carries a negative Flag.
-            if(parsedResult.Data[0].Flag<0)
+            // detail entry carries a negative Flag. No entry at all counts as success.
+            if(parsedResult.Data.Count > 0 && parsedResult.Data[0].Flag<0)
             {
                 throw new Exception(parsedResult.Data[0].Description);
             }

@@ -140,8 +140,9 @@ namespace Privovex.Forecast
                     }
                 }
             }
-            catch
+            catch (Exception exception)
             {
+                Log4NetLogger.GetInstance.Logger.Error("打开操盘建议的评论时，发生错误:" + exception.Message);
             }
         }
 
@@ -162,10 +163,11 @@ namespace Privovex.Forecast
                     var model = imageButton.Tag as ForecastListViewModel;
                     if (model != null && model.NeedUpdateList)
                     {
-                        // Runs on a background task, so the IsFavorite check there happens after
-                        // the call returns. By then the toggle below may already have been
-                        // applied.
+                        // The toggle is applied first, so the background task's IsFavorite check
+                        // sees the new state.
+                        UpdateCurrentForecastItemViewModel(ref forecastItemViewModel);
                         UpdateForecastItem(forecastItemViewModel, model.ForecastItems, true);
+                        return;
                     }
                 }
 
@@ -288,7 +290,8 @@ namespace Privovex.Forecast
                         {
                             if (!forecast.IsFavorite)
                             {
-                                list.Remove(view);
+                                // The bound list is changed on the UI thread.
+                                Application.Current.Dispatcher.Invoke(new Action(() => list.Remove(view)));
                             }
                         }
                         else

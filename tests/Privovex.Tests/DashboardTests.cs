@@ -7,6 +7,7 @@ using Privovex.DataApi.Broadcast;
 using Privovex.DataApi.Dashboard;
 using Privovex.DataApi.Message;
 using Privovex.DataApi.User;
+using Privovex.Dashboard.ViewModels.WealthPlan.WealthPlanDetails;
 using Privovex.DataHub.User;
 using Privovex.Models;
 using Privovex.Models.Broadcast;
@@ -56,6 +57,8 @@ namespace Privovex.Tests
             var details = WealthPlanManager.GetWealthPlanDetails(new QueryWealthPlanDetails { UserId = userId, SchemeNumber = all.First().SchemeNumber });
             Assert.Equal(new[] { "600001", "000001" }, details.StocksInfo.Select(s => s.Code));
             Assert.True(details.StocksInfo.All(s => s.LastPrice > 0 && s.LastClosePrice > 0));
+            // 涨幅按昨收计算
+            Assert.Equal(10, new StockDetail(new StockInfoOfPlan { Code = "600001", LastClosePrice = 10, LastPrice = 11 }).Scope);
         }
 
         [Fact]

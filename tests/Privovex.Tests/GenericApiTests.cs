@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Specialized;
 using System.Net;
 using System.Text;
 using Privovex.DataApi;
+using Privovex.DataApi.HttpRequest;
 using Privovex.Models.Other;
 using PrivovexServer;
 using Xunit;
@@ -15,6 +18,7 @@ namespace Privovex.Tests
     {
         private readonly HttpListener listener = new HttpListener();
         private string answer;
+        private int status = 200;
 
         public GenericApiTests()
         {
@@ -30,6 +34,7 @@ namespace Privovex.Tests
             HttpListenerContext context;
             try { context = listener.EndGetContext(ar); listener.BeginGetContext(OnContext, null); }
             catch (Exception) { return; }
+            context.Response.StatusCode = status;
             var bytes = Encoding.UTF8.GetBytes(answer);
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
@@ -65,6 +70,21 @@ namespace Privovex.Tests
 
             answer = "{\"Code\":0,\"Des\":\"\",\"Data\":[]}";
             Assert.Null(GenericApi.GetResponseWithDetails<IdInfo, IdInfo>(1, new IdInfo()));
+        }
+
+        [Fact]
+        public void APostTaskThatFailsToConnectOrGetsAnErrorStatusTellsItsCallback()
+        {
+            answer = "";
+            status = 500;
+            foreach (var url in new[] { "http://127.0.0.1:" + ApiServer.FreePort() + "/", ApiDefines.SysVersionConfig })
+            {
+                var errors = new BlockingCollection<Exception>();
+                HttpSocket.PostAsyncTask(url, new NameValueCollection { { "CMDId", "1" } }, state => errors.Add(state.Exception));
+                Exception error;
+                Assert.True(errors.TryTake(out error, 10000), url);
+                Assert.IsType<WebException>(error);
+            }
         }
     }
 }

@@ -80,6 +80,7 @@ namespace Privovex.Dashboard.ViewModels.Order
                                 List<OrderInfo> items =
                                     WealthPlanManager.GetMyPlanOrders(
                                         new QueryUserCondition {UserId = CurrentUser.GetInstance.UserId, PageIndex = pageIndex, PageSize = pageSize}, out total);
+                                CurrentPageIndex = pageIndex;
                                 Records.Clear();
                                 Records.AddRange(items);
                                 CurrentGridPagingControl.Dispatcher.Invoke(new Action(() =>

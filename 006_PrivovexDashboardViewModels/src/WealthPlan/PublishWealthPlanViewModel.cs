@@ -302,7 +302,8 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan
                     return;
                 }
                 // Periods and Price come from the values ValidateData has just parsed, not from
-                // the bound text. Property carries the ChargeType as an int.
+                // the bound text; a plan that is not paid sends price 0. Property carries the
+                // ChargeType as an int.
                 var command = new WealthPlanBaseInfo
                 {
                     Id = Id,
@@ -311,7 +312,7 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan
                     StartDay = Time.DateTimeToUnixLong(StartDay),
                     Periods = actualPeriods,
                     Property = (int) ChargeType,
-                    Price = actualPrice,
+                    Price = ChargeType == ChargeType.收费 ? actualPrice : 0,
                     Stocks = Stocks,
                     Reasons = Reasons,
                     MarkerId = CurrentUser.GetInstance.UserId

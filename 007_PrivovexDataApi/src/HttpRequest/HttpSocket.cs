@@ -210,6 +210,12 @@ namespace Privovex.DataApi.HttpRequest
                                 // caller's object.
                                 responseCallback(new HttpWebRequestCallbackState(responseStream, httpWebRequestAsyncState));
                             }
+                            catch (AggregateException e)
+                            {
+                                // An error status or a broken connection reaches the caller
+                                // through the callback, as in PostAsync.
+                                responseCallback(new HttpWebRequestCallbackState(e.Flatten().InnerException));
+                            }
                             finally
                             {
                                 if (responseStream != null)
@@ -218,7 +224,9 @@ namespace Privovex.DataApi.HttpRequest
                                     webResponse.Close();
                             }
                         });
-                });
+                })
+                // A failure while connecting or sending the body goes to the callback too.
+                .ContinueWith(task => responseCallback(new HttpWebRequestCallbackState(task.Exception.Flatten().InnerException)), TaskContinuationOptions.OnlyOnFaulted);
 
         }
 

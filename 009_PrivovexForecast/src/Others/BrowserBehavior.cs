@@ -6,7 +6,9 @@ namespace Privovex.Forecast.Others
 {
     public static class BrowserBehavior
     {
-        private static WebBrowserNavigateManager navigateManager;
+        // One manager per browser, so setting Html on one browser leaves the others' handlers.
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<WebBrowser, WebBrowserNavigateManager> navigateManagers =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<WebBrowser, WebBrowserNavigateManager>();
 
         public static readonly DependencyProperty HtmlProperty =
         DependencyProperty.RegisterAttached(
@@ -34,11 +36,12 @@ namespace Privovex.Forecast.Others
             if (webBrowser != null)
             {
                 webBrowser.LoadCompleted += WebBrowserOnLoadCompleted;
-                if (navigateManager != null)
+                WebBrowserNavigateManager navigateManager;
+                if (navigateManagers.TryGetValue(webBrowser, out navigateManager))
                 {
                     navigateManager.Dispose();
                 }
-                navigateManager=new WebBrowserNavigateManager(webBrowser);
+                navigateManagers.AddOrUpdate(webBrowser, new WebBrowserNavigateManager(webBrowser));
 
                 var htmlContent = new System.Text.StringBuilder();
                 htmlContent.Append("<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\">");
@@ -137,6 +140,7 @@ namespace Privovex.Forecast.Others
                 }
                 catch (System.Exception ex)
                 {
+                    Log4net.Log4NetLogger.GetInstance.Logger.Error("打开行情时，发生错误：" + ex.Message);
                 }
             }
 

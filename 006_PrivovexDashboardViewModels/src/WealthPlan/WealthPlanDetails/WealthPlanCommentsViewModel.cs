@@ -174,7 +174,7 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan.WealthPlanDetails
             {
                 if (ExecuteQuery(pageIndex, PageSize))
                 {
-                    CurrentGridPagingControl.ResetPageIndex();
+                    CurrentGridPagingControl.PageIndex = pageIndex;
                 }
             }));
         }

@@ -39,10 +39,10 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan.WealthPlanDetails
             set
             {
                 lastPrice = value;
-                // Percent change measured against the last price, rounded to 2 places. For close
-                // 10 and last 11: (11-10)/11*100 = 9.09. Any |LastPrice| under 0.001 gives 0.
+                // Percent change measured against the last close, rounded to 2 places. For close
+                // 10 and last 11: (11-10)/10*100 = 10. Any |LastClosedPrice| under 0.001 gives 0.
                 // Changing LastClosedPrice later does not recompute this.
-                Scope = Math.Round((Math.Abs(LastPrice) < 0.001 ? 0.0F : (LastPrice - LastClosedPrice)/LastPrice)*100, 2);
+                Scope = Math.Round((Math.Abs(LastClosedPrice) < 0.001 ? 0.0F : (LastPrice - LastClosedPrice)/LastClosedPrice)*100, 2);
                 OnPropertyChanged("LastPrice");
             }
         }
