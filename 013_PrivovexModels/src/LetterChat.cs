@@ -14,6 +14,7 @@ namespace Privovex.Models
         [DataMember(Name = "ToId")]
         public string ToId;
 
+        [DataMember(Name = "Chat")]
         public EntityMmsChatInfo Chat;
     }
 }

@@ -66,7 +66,7 @@ namespace PrivovexServer
                 .Select(c => new JsonObject
                 {
                     ["id"] = Int(c.Info, "id"), ["pid"] = forecastId, ["content"] = Str(c.Info, "content"),
-                    ["commentTime"] = (int)(c.Info["datetime"].GetValue<long>() / 1000), ["userid"] = Int(c.Info, "userid"),
+                    ["commentTime"] = c.Info["datetime"].GetValue<long>(), ["userid"] = Int(c.Info, "userid"),
                     ["usernick"] = Str(c.Info, "nickname"), ["userheadimgv"] = Str(c.Info, "headimg"), ["type"] = Int(c.Info, "type"),
                     ["replyuserid"] = Int(c.Info, "replyuserid"), ["replynickname"] = Str(c.Info, "replynickname")
                 }).ToList();

@@ -98,7 +98,7 @@ namespace PrivovexServer
                 .Select(c => (JsonNode)new JsonObject
                 {
                     ["id"] = Int(c.Info, "id"), ["pid"] = planId, ["content"] = Str(c.Info, "content"),
-                    ["reviewtime"] = (int)(c.Info["datetime"].GetValue<long>() / 1000), ["userid"] = Int(c.Info, "userid"),
+                    ["reviewtime"] = c.Info["datetime"].GetValue<long>(), ["userid"] = Int(c.Info, "userid"),
                     ["usserinfo"] = new JsonArray(new JsonObject
                     {
                         ["userid"] = Int(c.Info, "userid"), ["nickname"] = Str(c.Info, "nickname"), ["headimg"] = Str(c.Info, "headimg")

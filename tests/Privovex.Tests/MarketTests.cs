@@ -42,6 +42,9 @@ namespace Privovex.Tests
                 var detail = new StockInfoViewModel(new StockSkeleton("600001") { Stock = stock });
                 Assert.Equal(day.Close, detail.ClosedPrice);
                 Assert.Equal(CommonFuntions.TrimDecimal(day.Close - day.LastClose), detail.ChangedPrice);
+                // 涨跌幅与振幅都以昨收为基数
+                Assert.Equal(detail.ChangedPrice / day.LastClose * 100, detail.ChangedScope, 2);
+                Assert.Equal((day.High - day.Low) / day.LastClose, detail.AmplitudeScope, 3);
                 Assert.Equal((float)System.Math.Round(day.Close - 0.01, 2), detail.BuyPrice);
                 var trades = MarketData.GetInstance.DealStreamList["600001"];
                 Assert.Equal(100, trades.Count);

@@ -92,6 +92,8 @@ namespace Privovex.Tests
             Assert.Equal(CommentReplyType.攒, praise.Type);
             Assert.Equal("看多大盘", praise.MainTopic.Content);
             Assert.Equal(new[] { "MyTopic", "操盘建议", "操盘建议详情", "9001" }, Route(first[0]));
+            // 没有原帖的项不转到任何地方
+            CommentMessageListViewModel.GoToOriginalTopic(new CommentInfo { Category = CommentSource.操盘建议 });
         }
 
         [Fact]

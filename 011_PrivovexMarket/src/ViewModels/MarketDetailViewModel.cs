@@ -106,7 +106,7 @@ namespace Privovex.Market.ViewModels
             {
                 if (addToCustomCommand == null)
                 {
-                    addToCustomCommand = new RelayCommand(OnAddToCustomCommand);
+                    addToCustomCommand = new RelayCommand(OnAddToCustomCommand, para => CanAddToCustom);
                 }
                 return addToCustomCommand;
             }

@@ -96,10 +96,10 @@ namespace Privovex.Market.ViewModels
         {
             get
             {
-                // Returns 0 when the price is within 0.001 of zero, so the division is skipped.
-                // The result is a fraction, not a percent: high 10.8, low 10.2 and price 10.5 give
-                // 0.6 / 10.5 ≈ 0.057.
-                return (System.Math.Abs(ClosedPrice) < 0.001) ? 0 : (MaxPrice - MinPrice) / ClosedPrice;
+                // Returns 0 when yesterday's close is within 0.001 of zero, so the division is
+                // skipped. The result is a fraction, not a percent: high 10.8, low 10.2 and
+                // yesterday's close 10.0 give 0.6 / 10.0 = 0.06.
+                return (System.Math.Abs(LastClosedPrice) < 0.001) ? 0 : (MaxPrice - MinPrice) / LastClosedPrice;
             }
         }
         /// <summary>
@@ -109,9 +109,9 @@ namespace Privovex.Market.ViewModels
         {
             get
             {
-                // Same zero guard as AmplitudeScope, but scaled to percent: 0.30 / 10.50 * 100 ≈
-                // 2.86.
-                return (System.Math.Abs(ClosedPrice) < 0.001) ? 0 : ChangedPrice / ClosedPrice * 100;
+                // Same zero guard as AmplitudeScope, but scaled to percent: 0.30 / 10.20 * 100 ≈
+                // 2.94.
+                return (System.Math.Abs(LastClosedPrice) < 0.001) ? 0 : ChangedPrice / LastClosedPrice * 100;
             }
         }
         #region 五档明细
@@ -157,9 +157,10 @@ namespace Privovex.Market.ViewModels
                 this.CurrentStockInfo.KLineInfo.LastClosedPrice = value;
                 OnPropertyChanged("LastClosedPrice");
                 // The derived values that read LastClosedPrice are raised too, so their bindings
-                // refresh. AmplitudeScope does not read it and is not raised.
+                // refresh.
                 OnPropertyChanged("ChangedPrice");
                 OnPropertyChanged("ChangedScope");
+                OnPropertyChanged("AmplitudeScope");
             }
         }
 

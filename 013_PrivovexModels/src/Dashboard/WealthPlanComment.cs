@@ -32,7 +32,7 @@ namespace Privovex.Models.Dashboard
         /// 评论时间
         /// </summary>
         [DataMember(Name = "reviewtime")]
-        public int CommentTime { get; set; }
+        public long CommentTime { get; set; }
 
         /// <summary>
         /// 用户ID

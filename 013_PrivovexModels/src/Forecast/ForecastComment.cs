@@ -31,7 +31,7 @@ namespace Privovex.Models.Forecast
         /// 评论时间
         /// </summary>
         [DataMember(Name = "commentTime")]
-        public int  CommentTime { get; set; }
+        public long CommentTime { get; set; }
 
         /// <summary>
         /// 用户编号

@@ -18,6 +18,7 @@ namespace Privovex.Models.Other
     /// <summary>
     /// 带Id的时间请求参数
     /// </summary>
+    [DataContract]
     public class RequestTimestampWithUserId : RequestTimestamp
     {
         /// <summary>
