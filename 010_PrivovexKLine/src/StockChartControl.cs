@@ -182,6 +182,7 @@ namespace Privovex.KLine
             RequestData.GetInstance.RealtimeKLineDataReaded -= OnReceiveRealtimeKLineData;
             RequestData.GetInstance.RealtimeTimeSharingDataReaded -= OnReceiveRealtimeTimeSharingData;
             RequestData.GetInstance.TimeSharingDataHandler -= OnReceiveTimeSharingData;
+            RequestData.GetInstance.SynchronizationDataReaded -= CurrentSynchronizationManager.OnReceiveSynchronousData;
 
             if (CurrentDrawingCanvas.CurrentDrawingChart != null)
             {
@@ -213,6 +214,8 @@ namespace Privovex.KLine
                         if (state.DrawingType != DrawingType.KLineChart) return;
 
                         var kLineState = (KLineState)state;
+                        // The presenter's period becomes this chart's, so its live bars are kept.
+                        CurrentKLinePeriod = (KLinePeriod)kLineState.Cycle;
                         // Asks for five more bars than the presenter's total, read backward from
                         // the presenter's start time.
                         sessionId = RequestKLineData(code, (KLinePeriod)kLineState.Cycle, kLineState.StartDateTime,
@@ -430,8 +433,9 @@ namespace Privovex.KLine
 
             // Replays ticks that arrived before the history, in arrival order. The buffer entry is
             // then removed, and InitCacheData creates it again on the next stock switch.
-            var cachedData = chartDataCache[ChartDataType.RealtimeTimeSharing];
-            if (cachedData != null)
+            // A later response for the same stock finds the buffer already removed.
+            List<object> cachedData;
+            if (chartDataCache.TryGetValue(ChartDataType.RealtimeTimeSharing, out cachedData))
             {
                 foreach (var item in cachedData)
                 {

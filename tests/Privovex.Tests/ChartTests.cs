@@ -63,7 +63,7 @@ namespace Privovex.Tests
         }
 
         [Fact]
-        public void SentStatesLeaveInTheOrderTheyCame()
+        public void SentStatesLeaveInTheOrderTheyCameAndAgainAfterAStop()
         {
             var sent = new BlockingCollection<DrawingType>();
             using (var queue = new ConcurrentSendSynchronizationDataQueue(state => sent.Add(state.Type), 50))
@@ -75,6 +75,11 @@ namespace Privovex.Tests
 
                 var order = Enumerable.Range(0, 3).Select(i => { DrawingType type; Assert.True(sent.TryTake(out type, 5000)); return type; });
                 Assert.Equal(new[] { DrawingType.DtKLineState, DrawingType.DtTimeSharingState, DrawingType.DtKLineState }, order.ToArray());
+
+                // 停止后（如讲者停止直播）再加入的状态由新的工作线程发出
+                queue.StopWork();
+                queue.AddOperation(new SynchronizationState { Type = DrawingType.DtTimeSharingState });
+                Assert.Equal(DrawingType.DtTimeSharingState, order.First());
             }
         }
 

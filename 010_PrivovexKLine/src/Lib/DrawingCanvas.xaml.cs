@@ -385,6 +385,7 @@ namespace Privovex.KLine.Lib
                 case ContextMenuCommand.DeleteAll:
                     // Removes only user-drawn graphics; chart graphics stay.
                     HelperFunctions.DeleteGraphics(this, GraphicsType.UserPaint, true);
+                    UpdateState();
                     break;
 
                 case ContextMenuCommand.MoveToFront:

@@ -14,12 +14,12 @@ namespace Privovex.KLine.Lib
     public class DrawingKLineChart : DrawingChartBase, IDrawing
     {
         /// <summary>
-        /// This is static, so every chart instance in the process shares this width and the margin
-        /// below.
+        /// Each chart keeps its own width and the margin below, so zooming one chart leaves the
+        /// others as they are.
         /// </summary>
-        public static float CurrentColumnWidth = 3;
+        public float CurrentColumnWidth = 3;
 
-        public static float CurrentColumnMargin = (float)0.5;
+        public float CurrentColumnMargin = (float)0.5;
 
         /// <summary>
         /// Bottom of the main price pane in canvas units; Y grows downward, so it is larger than
@@ -395,7 +395,7 @@ namespace Privovex.KLine.Lib
                 {
                     // A follower redraws only when its view ends at the newest bar. Otherwise the
                     // bar is merged without moving its view.
-                    if (canvasState.ScreenLastIndex == WholeKLines.Count)
+                    if (canvasState.ScreenLastIndex == WholeKLines.Count - count)
                     {
                         DrawChart(OperateGraphicsType.UpdateKLine, canvasState);
                     }
@@ -1576,7 +1576,8 @@ namespace Privovex.KLine.Lib
                     new Point(xAxis, low),
                     0.7,
                     color,
-                    CurrentDrawingCanvas.ActualScale);
+                    CurrentDrawingCanvas.ActualScale,
+                    Math.Max(CurrentColumnWidth - CurrentColumnMargin, 0) / 2);
                 graphicsKLineList.Add(kLine);
                 CurrentDrawingCanvas.GraphicsList.Add(kLine);
 
@@ -1842,7 +1843,7 @@ namespace Privovex.KLine.Lib
                 var graphicsTextList = new List<GraphicsText>();
 
                 // （2）添加详细行情数据
-                Color textColor = ignoreList.Contains(detailMarkListIndex)
+                Color textColor = ignoreList.Contains(markTextList.IndexOf(mark))
                                             ? DrawingDefines.TextFontForeground
                                             : HelperFunctions.GetFontColor(detailMarkList[detailMarkListIndex], kLineInfo.LastPrice);
 

@@ -358,7 +358,9 @@ namespace Privovex.KLine.Lib
                     {
                         lastInfo.DetailList.Add(realtimeInfo.DetailList[0]);
                     }
-                    // Day-level close, high and low always take the update's values.
+                    // Day-level close, high and low always take the update's values. The day's
+                    // timestamp moves up to the update's, so its trading minutes reach the new one.
+                    lastInfo.Timestamp = Math.Max(lastInfo.Timestamp, realtimeInfo.Timestamp);
                     lastInfo.LastClosedPrice = realtimeInfo.LastClosedPrice;
                     lastInfo.HighPrice = realtimeInfo.HighPrice;
                     lastInfo.LowPrice = realtimeInfo.LowPrice;
@@ -1413,8 +1415,8 @@ namespace Privovex.KLine.Lib
             {
                 var totalVolume = detail.TotalVolume;
                 var totalTurnover = detail.TotalTurnover;
-                var bidVolume = detail.BidVolume;
-                var askVolume = detail.AskVolume;
+                var bidVolume = detail.TotalBidVolume;
+                var askVolume = detail.TotalAskVolume;
                 detail.Volume = totalVolume - tempVolume < 0 ? 0 : totalVolume - tempVolume;
                 detail.Turnover = totalTurnover - tempTurnover < 0 ? 0 : totalTurnover - tempTurnover;
                 detail.BidVolume = bidVolume - tempBidVolume < 0 ? 0 : bidVolume - tempBidVolume;

@@ -5,15 +5,17 @@ using System.Windows.Media;
 namespace Privovex.KLine.Lib
 {
     /// <summary>
-    /// 一根K线：Start 为最高价点，End 为最低价点，实体宽度取 DrawingKLineChart 当前的列宽减去间隔
+    /// 一根K线：Start 为最高价点，End 为最低价点，实体宽度取所在图表当前的列宽减去间隔
     /// </summary>
     public class GraphicsKLine : GraphicsBase
     {
         private double bodyTop;
         private double bodyBottom;
+        private readonly double halfWidth;
 
-        public GraphicsKLine(Point high, Point bodyTop, Point bodyBottom, Point low, double lineWidth, Color color, double actualScale)
+        public GraphicsKLine(Point high, Point bodyTop, Point bodyBottom, Point low, double lineWidth, Color color, double actualScale, double halfWidth)
         {
+            this.halfWidth = halfWidth;
             this.bodyTop = bodyTop.Y;
             this.bodyBottom = bodyBottom.Y;
             GraphicsLineWidth = lineWidth;
@@ -36,7 +38,6 @@ namespace Privovex.KLine.Lib
             var brush = new SolidColorBrush(ObjectColor);
             var pen = new Pen(brush, ActualLineWidth);
             double x = Start.X;
-            double halfWidth = Math.Max(DrawingKLineChart.CurrentColumnWidth - DrawingKLineChart.CurrentColumnMargin, 0) / 2;
 
             // 影线，再画实体
             drawingContext.DrawLine(pen, Start, End);

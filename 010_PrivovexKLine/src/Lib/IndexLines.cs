@@ -17,9 +17,9 @@ namespace Privovex.KLine.Lib
 
         private const double IndexBottom = 243;
 
-        internal static double ColumnCenter(int index)
+        internal static double ColumnCenter(DrawingCanvas canvas, int index)
         {
-            return 17 + DrawingKLineChart.CurrentColumnWidth * (index + 0.5);
+            return 17 + ((DrawingKLineChart)canvas.CurrentDrawingChart).CurrentColumnWidth * (index + 0.5);
         }
 
         internal static double ToIndexY(float value, float max, float min)
@@ -40,7 +40,7 @@ namespace Privovex.KLine.Lib
         /// </summary>
         internal static void AddLine(DrawingCanvas canvas, List<float> values, float max, float min, double top, double bottom, Color color, GraphicsType type)
         {
-            var points = values.Select((value, i) => new Point(ColumnCenter(i), ToY(value, max, min, top, bottom))).ToArray();
+            var points = values.Select((value, i) => new Point(ColumnCenter(canvas, i), ToY(value, max, min, top, bottom))).ToArray();
             canvas.GraphicsList.Add(new GraphicsPolyLine(points, 1, color, canvas.ActualScale) { CurrentGraphicsType = type });
         }
 

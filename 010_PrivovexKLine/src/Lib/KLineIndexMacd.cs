@@ -43,7 +43,7 @@ namespace Privovex.KLine.Lib
             double zero = IndexLines.ToIndexY(0, MaxScale, MinScale);
             for (int i = 0; i < Macd.Count; i++)
             {
-                double x = IndexLines.ColumnCenter(i);
+                double x = IndexLines.ColumnCenter(canvas, i);
                 var bar = new GraphicsLine(new Point(x, zero), new Point(x, IndexLines.ToIndexY(Macd[i], MaxScale, MinScale)), 1,
                     Macd[i] >= 0 ? DrawingDefines.RiseColor : DrawingDefines.KLineFallColor, canvas.ActualScale)
                 {

@@ -142,7 +142,8 @@ namespace Privovex.KLine.Utilities
             if (fontSize > MaxFontSize)
                 fontSize = MaxFontSize;
 
-            Notice.FontSize = fontSize;
+            // The notice keeps the stored size, as SummitButton_OnClick sets it.
+            Notice.FontSize = fontSize - OffsetFontSize;
             NoticeTextBox.FontSize = fontSize;
         }
 
@@ -153,7 +154,7 @@ namespace Privovex.KLine.Utilities
             if (fontSize < MinFontSize)
                 fontSize = MinFontSize;
 
-            Notice.FontSize = fontSize;
+            Notice.FontSize = fontSize - OffsetFontSize;
             NoticeTextBox.FontSize = fontSize;
         }
         #endregion

@@ -33,10 +33,18 @@ namespace Privovex.Models.Market
         /// </summary>
         public long Turnover { get; set; }
 
+        /// <summary>
+        /// The running bid and ask totals are data members; BidVolume and AskVolume hold the
+        /// per-minute values worked out from them, as Volume does from TotalVolume.
+        /// </summary>
         [DataMember(Name = "totalbidvol")]
+        public long TotalBidVolume { get; set; }
+
         public long BidVolume { get; set; }
 
         [DataMember(Name = "totalaskvol")]
+        public long TotalAskVolume { get; set; }
+
         public long AskVolume { get; set; }
     }
 
