@@ -143,8 +143,7 @@ namespace Privovex.Authentication
         /// <param name="newPassword">修改为的密码</param>
         public void ModifyPassword(string oldPassword, string newPassword)
         {
-            // Failures are logged and swallowed, so the caller cannot tell whether the password
-            // changed.
+            // Failures are logged and passed on, so the caller knows the password did not change.
             try
             {
                 UserInfoManager.UpdateUserPassword(new RequestChangingPassword()
@@ -157,6 +156,7 @@ namespace Privovex.Authentication
             catch (Exception ex)
             {
                 Log4NetLogger.GetInstance.Logger.Error(string.Format("用户{0}在修改时，发生错误:{1}。", CurrentUser.GetInstance.UserId, ex.Message));
+                throw;
             }
             
         }

@@ -42,6 +42,7 @@ namespace Privovex.Services
             if (FocusedControl != null)
             {
                 ((IDisposable)FocusedControl).Dispose();
+                FocusedControl = null;
             }
         }
 

@@ -113,8 +113,14 @@ namespace Privovex.Services
                 WriteToIndex();
                 WriteToData();
             }
-            indexList.Clear();
-            dataBytes.Clear();
+            lock (lockWriteIndex)
+            {
+                indexList.Clear();
+            }
+            lock (lockWriteData)
+            {
+                dataBytes.Clear();
+            }
         }
 
         /// <summary>

@@ -177,7 +177,12 @@ namespace Privovex.Video
         {
             if (e.Key == System.Windows.Input.Key.Escape)
             {
-                // Escape only raises Canceled. It does not stop a running capture or recording.
+                // Escape stops a running screenshot capture and raises Canceled. A recording goes
+                // on until the info window ends it, since the recording caller keeps the window.
+                if (screenCapture != null)
+                {
+                    screenCapture.Stop(false);
+                }
                 SelectedHWnd = IntPtr.Zero;
                 OnClosed();
             }

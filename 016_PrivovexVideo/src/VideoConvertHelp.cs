@@ -81,10 +81,11 @@ namespace Privovex.Video
                         // "Duration: 00:01:30.05, start: 0" gives "00:01:30.05".
                         string d = line.Substring(start, end - start);
 
+                        // An unknown duration skips only this line; stderr is read to its end.
                         bool success = TimeSpan.TryParse(d, iFormatProvider, out duration);
                         if (duration.Ticks == 0 || !success)
                         {
-                            break;
+                            continue;
                         }
                     }
 
@@ -98,7 +99,7 @@ namespace Privovex.Video
                         bool success = TimeSpan.TryParse(d, iFormatProvider, out time);
                         if (!success)
                         {
-                            break;
+                            continue;
                         }
                     }
 

@@ -83,7 +83,8 @@ namespace Privovex.Tests
             authenticate.FindPassword("13800000005", "two", server.IssuedCodes["13800000005"]);
             authenticate.Login("13800000005", "two");
 
-            authenticate.ModifyPassword("one", "three");
+            // 原密码不对：修改被拒绝，调用方得知
+            Assert.Throws<Exception>(() => authenticate.ModifyPassword("one", "three"));
             Assert.Equal("two", server.Accounts.Single(a => a.Name == "13800000005").Password);
             authenticate.ModifyPassword("two", "three");
 

@@ -9,7 +9,7 @@ namespace Privovex.DataHub.Stock
     public class MarketData
     {
         private static MarketData instance;
-        private Dictionary<string, List<DealStreamItem>> dealStreamList;
+        private readonly Dictionary<string, List<DealStreamItem>> dealStreamList = new Dictionary<string, List<DealStreamItem>>();
 
         #region constructor
 
@@ -35,9 +35,9 @@ namespace Privovex.DataHub.Stock
         /// </summary>
         public Dictionary<string, List<DealStreamItem>> DealStreamList
         {
-            // Created on first access, so callers and the lock in AddDealStreamToList always get a
-            // non-null dictionary.
-            get { return dealStreamList ?? (dealStreamList = new Dictionary<string, List<DealStreamItem>>()); }
+            // Created with the instance, so every caller and the lock in AddDealStreamToList share
+            // one dictionary.
+            get { return dealStreamList; }
         }
 
         #endregion

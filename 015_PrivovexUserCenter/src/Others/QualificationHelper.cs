@@ -25,8 +25,8 @@ namespace Privovex.UserCenter.Others
                 return true;
             }
 
-            // Returns false only when the user cancels; accepting sends the navigation message to
-            // 我的账户 and still returns true.
+            // Returns false unless the info is complete; accepting also sends the navigation
+            // message to 我的账户, where the avatar is set.
             var r = ConfirmDialog.OkCancel("开始前必须设置头像，确定后将导航到信息设置页面。" + Environment.NewLine + "确定现在跳转吗?", MessageBoxImage.Question);
             
             if (!r)
@@ -35,7 +35,7 @@ namespace Privovex.UserCenter.Others
             }
 
             Messenger.Default.Send(new DashboardViewNavigateMessage(Models.GlobalDefines.DashboardViewType.我的账户.ToString(), null));
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace Privovex.UserCenter.Others
 
             Messenger.Default.Send(new DashboardViewNavigateMessage(Models.GlobalDefines.DashboardViewType.我的账户.ToString(), null));
 
-            return true;
+            return false;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Windows.Media;
 using System.Windows;
@@ -47,35 +48,36 @@ namespace Privovex.Video.Drawing
                 vertical = (int)(endPoint.Y - startPoint.Y - CameraArea.MinSpan) / 2;
             }
 
+            // Path markup reads numbers in the invariant culture, whatever the user's culture.
             StringBuilder geometryOfPath = new StringBuilder();
             geometryOfPath.Append("M ");
-            geometryOfPath.Append(startPoint.X + "," + (startPoint.Y + vertical));
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", startPoint.X, (startPoint.Y + vertical)));
             geometryOfPath.Append(" ");
-            geometryOfPath.Append(startPoint.X + "," + startPoint.Y);
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", startPoint.X, startPoint.Y));
             geometryOfPath.Append(" ");
-            geometryOfPath.Append((startPoint.X + horizontal) + "," + startPoint.Y);
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", (startPoint.X + horizontal), startPoint.Y));
 
             // Each corner starts a new figure, so no line joins neighbouring brackets.
             geometryOfPath.Append(" M ");
-            geometryOfPath.Append((endPoint.X - horizontal) + "," + startPoint.Y);
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", (endPoint.X - horizontal), startPoint.Y));
             geometryOfPath.Append(" ");
-            geometryOfPath.Append(endPoint.X + "," + startPoint.Y);
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", endPoint.X, startPoint.Y));
             geometryOfPath.Append(" ");
-            geometryOfPath.Append(endPoint.X + "," + (startPoint.Y + vertical));
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", endPoint.X, (startPoint.Y + vertical)));
 
             geometryOfPath.Append(" M ");
-            geometryOfPath.Append(endPoint.X + "," + (endPoint.Y - vertical));
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", endPoint.X, (endPoint.Y - vertical)));
             geometryOfPath.Append(" ");
-            geometryOfPath.Append(endPoint.X + "," + endPoint.Y);
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", endPoint.X, endPoint.Y));
             geometryOfPath.Append(" ");
-            geometryOfPath.Append((endPoint.X - horizontal) + "," + endPoint.Y);
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", (endPoint.X - horizontal), endPoint.Y));
 
             geometryOfPath.Append(" M ");
-            geometryOfPath.Append((startPoint.X + horizontal) + "," + endPoint.Y);
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", (startPoint.X + horizontal), endPoint.Y));
             geometryOfPath.Append(" ");
-            geometryOfPath.Append(startPoint.X + "," + endPoint.Y);
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", startPoint.X, endPoint.Y));
             geometryOfPath.Append(" ");
-            geometryOfPath.Append(startPoint.X + "," + (endPoint.Y - vertical));
+            geometryOfPath.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}", startPoint.X, (endPoint.Y - vertical)));
 
             string strGeometry = geometryOfPath.ToString();
             Geometry myGeometry = Geometry.Parse(strGeometry);

@@ -40,7 +40,7 @@ namespace Privovex.UserCenter.ViewModels.UserProfile
             }
             try
             {
-                // 直接调用 UserInfoManager：Authenticate.ModifyPassword 吞掉了错误，界面无从得知
+                // 原密码由服务器校验，被拒绝时抛出带原因的异常
                 UserInfoManager.UpdateUserPassword(new RequestChangingPassword
                 {
                     UserId = CurrentUser.GetInstance.UserId,

@@ -297,10 +297,9 @@ namespace Privovex.UserCenter.ViewModels.UserProfile
                     return;
                 }
 
-                // The background bytes go into SquareHeadImageArray, the same property the avatar
-                // upload reads.
-                SquareHeadImageArray = headWindow.ResultSquareImage;
-                ThreadPool.QueueUserWorkItem(LoadBackgroundImage);
+                // The background bytes go to the upload as its state, so a queued avatar upload
+                // keeps its own image.
+                ThreadPool.QueueUserWorkItem(LoadBackgroundImage, headWindow.ResultSquareImage);
             }
             catch (Exception ex)
             {
@@ -320,7 +319,7 @@ namespace Privovex.UserCenter.ViewModels.UserProfile
                 var result = UserInfoManager.UpdateUserBackgroundImage(new RequestUserHeadInfo
                 {
                     UserId = CurrentUser.GetInstance.UserId,
-                    Image = ImageHelper.GetUrlEncodeImage(SquareHeadImageArray)
+                    Image = ImageHelper.GetUrlEncodeImage((byte[])state)
                 });
                 // Only CurrentUserData gets the new background; unlike the avatar, CurrentUser and
                 // the local data are not updated.
@@ -342,9 +341,9 @@ namespace Privovex.UserCenter.ViewModels.UserProfile
         /// <param name="para"></param>
         private void OnUpdateProfile(object para)
         {
-            // Validation reads CurrentUserData outside the try, so it expects Activated to have
-            // loaded the data.
-            if (!ValidateData())
+            // Nothing is sent before Activated has loaded the data, which validation reads
+            // outside the try.
+            if (CurrentUserData == null || !ValidateData())
             {
                 return;
             }
