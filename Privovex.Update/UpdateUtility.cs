@@ -12,10 +12,10 @@ namespace Privovex.Update
         {
             try
             {
-                var file = GlobalData.ServerList[GlobalDefines.ServerType.Update];
+                var updateServer = GlobalData.ServerList[GlobalDefines.ServerType.Update];
                 // The {0} placeholder receives the manifest name, so update_c.xml is read from the
                 // update server.
-                Updater.CheckUpdateSimple(file + "\\{0}", "update_c.xml");
+                Updater.CheckUpdateSimple(updateServer + "\\{0}", "update_c.xml");
             }
             catch (System.Exception)
             {
