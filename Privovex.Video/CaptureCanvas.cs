@@ -20,7 +20,7 @@ namespace Privovex.Video
 			// Passing this canvas as parent makes each added visual its visual child, which the
 			// count and child overrides rely on.
 			this.graphicsList = new VisualCollection(this);
-			this.MouseLeftButtonUp += new MouseButtonEventHandler(this.MyVisualHost_MouseLeftButtonUp);
+			this.MouseLeftButtonUp += new MouseButtonEventHandler(this.CaptureCanvas_MouseLeftButtonUp);
 		}
 
 		#endregion
@@ -59,18 +59,18 @@ namespace Privovex.Video
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void MyVisualHost_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+		private void CaptureCanvas_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 		{
 			Point mousePos = e.GetPosition((UIElement)sender);
 
 			// Hit testing starts at the canvas itself, so any listed visual under the pointer can
 			// be reported.
 			VisualTreeHelper.HitTest(this, null,
-				new HitTestResultCallback(this.MyCallback),
+				new HitTestResultCallback(this.HitTestCallback),
 				new PointHitTestParameters(mousePos));
 		}
 
-		public HitTestResultBehavior MyCallback(HitTestResult result)
+		public HitTestResultBehavior HitTestCallback(HitTestResult result)
 		{
 			// Exact type match: types derived from DrawingVisual are left unchanged.
 			if (result.VisualHit.GetType() == typeof(DrawingVisual))
