@@ -35,7 +35,7 @@ namespace Privovex.Video
 			get
 			{
 				// Only visuals in the graphics list are reported as visual children.
-				return this.graphicsList.Count; ;
+				return this.graphicsList.Count;
 			}
 		}
 
