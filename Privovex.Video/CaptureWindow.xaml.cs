@@ -358,11 +358,11 @@ namespace Privovex.Video
         private Rectangle GetCaptureWindowRectangle(CaptureWindowRectangle captureWindow)
         {
             var left = (int)captureWindow.Left + 3;
-            var Top = (int)captureWindow.Top + 3;
+            var top = (int)captureWindow.Top + 3;
             var width = (int)(captureWindow.Right - captureWindow.Left) - 6;
             var height = (int)(captureWindow.Bottom - captureWindow.Top) - 6;
 
-            return new Rectangle(left, Top, width, height);
+            return new Rectangle(left, top, width, height);
         }
 
         private void OnResetInitState(object sender, EventArgs e)
