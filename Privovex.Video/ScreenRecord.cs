@@ -57,7 +57,7 @@ namespace Privovex.Video
 
             var finished = new ManualResetEvent(false);
             var convert = new VideoConvertHelp(Path.Combine(framesDirectory, "%06d.jpg"), OutputPath);
-            convert.FinishEnent += () => finished.Set();
+            convert.FinishEvent += () => finished.Set();
             convert.Start();
             finished.WaitOne();
 

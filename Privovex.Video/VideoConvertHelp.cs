@@ -14,7 +14,7 @@ namespace Privovex.Video
 
         public delegate void Finish();
 
-        public event Finish FinishEnent;
+        public event Finish FinishEvent;
 
         public VideoConvertHelp(string srcFile, string destFile)
         {
@@ -34,7 +34,7 @@ namespace Privovex.Video
             // With no continuation options, the event fires after the background run whether it
             // completed or faulted, on a thread-pool thread.
             t.ContinueWith(t1 =>
-            { if (FinishEnent != null) FinishEnent(); });    //任务完成后执行此任务
+            { if (FinishEvent != null) FinishEvent(); });    //任务完成后执行此任务
             t.Start();
         }
 
