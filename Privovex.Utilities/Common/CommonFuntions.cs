@@ -77,7 +77,7 @@ namespace Privovex.Utilities.Common
 
         /// <summary>
         /// 屏幕坐标（物理像素）按主窗口的 DPI 换算为 WPF 坐标；没有主窗口时原样返回。
-        /// isAdjustGPUResolution 所指的显卡分辨率校正无从得知，调用方都传 false，未做
+        /// isAdjustGPUResolution 不参与换算（调用方都传 false）
         /// </summary>
         public static Point GetDpiSafeLocation(Point location, bool isAdjustGPUResolution)
         {
