@@ -97,9 +97,6 @@ namespace Privovex.Controls.RichTextBox.RichTextEditor.Controls
         }
 
         /// <summary>
-        /// 清空内容及图片
-        /// </summary>
-        /// <summary>
         /// 在光标处插入文字
         /// </summary>
         public void InsertText(string text)
@@ -108,6 +105,9 @@ namespace Privovex.Controls.RichTextBox.RichTextEditor.Controls
             editorBox.Focus();
         }
 
+        /// <summary>
+        /// 清空内容及图片
+        /// </summary>
         public void ClearContent()
         {
             editorBox.Document.Blocks.Clear();
