@@ -52,8 +52,8 @@ namespace Privovex.AsyncTcp
                         return;
                     }
                     Tuple<PacketHead, PacketBusinessHead> tuple = this.analysis.UnPackWholePacketHead(data);
-                    int num = 0xf + tuple.Item1.TotalLength;
-                    if (num > data.Length)
+                    int packetLength = 0xf + tuple.Item1.TotalLength;
+                    if (packetLength > data.Length)
                     {
                         this.needAnalyzeData = data;
                         this.StartAnalyzeTimer();
@@ -67,16 +67,16 @@ namespace Privovex.AsyncTcp
                         {
                             throw new Exception("当前接收的业务包所指示的长度错误。");
                         }
-                        byte[] destinationArray = new byte[revLength];
-                        Array.Copy(data, 0x18, destinationArray, 0, revLength);
-                        this.requestData.AnalyzeData(tuple.Item2.Kind, destinationArray, tuple.Item1.Command, tuple.Item1.SessionId);
-                        if (num < data.Length)
+                        byte[] body = new byte[revLength];
+                        Array.Copy(data, 0x18, body, 0, revLength);
+                        this.requestData.AnalyzeData(tuple.Item2.Kind, body, tuple.Item1.Command, tuple.Item1.SessionId);
+                        if (packetLength < data.Length)
                         {
-                            byte[] buffer2 = new byte[data.Length - num];
-                            Array.Copy(data, num, buffer2, 0, data.Length - num);
-                            this.AnalyzePacket(buffer2);
+                            byte[] rest = new byte[data.Length - packetLength];
+                            Array.Copy(data, packetLength, rest, 0, data.Length - packetLength);
+                            this.AnalyzePacket(rest);
                         }
-                        if (num == data.Length)
+                        if (packetLength == data.Length)
                         {
                             this.StartAnalyzeTimer();
                         }
