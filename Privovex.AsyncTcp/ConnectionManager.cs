@@ -147,8 +147,7 @@ namespace Privovex.AsyncTcp
 
         private void OnDataReaded(object sender, GenericEventArgs<byte[]> e)
         {
-            byte[] item = e.Data;
-            this.dataQueue.Enqueue(item);
+            this.dataQueue.Enqueue(e.Data);
         }
 
         private void OnResponseEnterRoom(object sender, GenericEventArgs<LiveSessionManagement> e)

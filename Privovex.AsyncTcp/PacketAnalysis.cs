@@ -210,8 +210,7 @@ namespace Privovex.AsyncTcp
                 throw new ArgumentOutOfRangeException("业务包状态数组的索引超出了数组的范围。");
             }
 
-            var null_state = "";
-            exception = null_state;
+            exception = "";
             var du = new PacketDataUntil(readedData, index);
 
             var s = du.PacketGetInt8();
