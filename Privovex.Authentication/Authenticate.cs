@@ -36,7 +36,7 @@ namespace Privovex.Authentication
                     AccountType = (int)accountType,
                     VerifyType = (int)type
                 };
-            GenericApi.RequestData(116003, validateInfo);
+            GenericApi.RequestData(ApiDefines.VerifyAccount, validateInfo);
         }
 
         public void RequestIdentificationCode(string userName, VerifyType type)
@@ -47,7 +47,7 @@ namespace Privovex.Authentication
                 AccountType = (int)accountType,
                 VerifyType = (int)type
             };
-            GenericApi.RequestData(116004, validateInfo);
+            GenericApi.RequestData(ApiDefines.GetIdentificationCode, validateInfo);
         }
 
         public void Register(string userName, string nickName, string password, string identificationCode = "")
@@ -66,7 +66,7 @@ namespace Privovex.Authentication
                 IdentificationCode = identificationCode,
                 InviteCodes = ""
             };
-            GenericApi.RequestData(116007, registerInfo);
+            GenericApi.RequestData(ApiDefines.SubmitAccountInfo, registerInfo);
         }
 
         public void RegisterAsVisitor(int id=0)
@@ -133,7 +133,7 @@ namespace Privovex.Authentication
                 Password = password,
                 IdentificationCode = code
             };
-            GenericApi.RequestData(116020, findPasswordInfo);
+            GenericApi.RequestData(ApiDefines.ResetPassword, findPasswordInfo);
         }
 
         /// <summary>
