@@ -108,11 +108,7 @@ namespace Privovex.ChatRoom
             // Oldest first by chartTime. OrderBy is stable, so records with equal times keep their
             // server order.
             chatList = chatList.OrderBy((ChatInfo chatInfo) => chatInfo.chartTime).ToList();
-            return chatList.Select((ChatInfo chat) => new
-            {
-                Chat = chat,
-                item = new ChatMessageModel(new Message.Message(chat))
-            }).Select(e => e.item).ToList();
+            return chatList.Select((ChatInfo chat) => new ChatMessageModel(new Message.Message(chat))).ToList();
         }
 
         private void AddItem(object item)
