@@ -210,8 +210,7 @@ namespace Privovex.AsyncTcp
                 throw new ArgumentOutOfRangeException("业务包状态数组的索引超出了数组的范围。");
             }
 
-            var null_state = "";
-            exception = null_state;
+            exception = "";
             var du = new PacketDataUntil(readedData, index);
 
             var s = du.PacketGetInt8();
@@ -403,7 +402,7 @@ namespace Privovex.AsyncTcp
 
             // A heartbeat has an empty body, business type 10005 and header session id 2. The
             // packet is 23 bytes with a total length of 8.
-            return PackWholeRequestPacket(businessData, 10005, 2);
+            return PackWholeRequestPacket(businessData, RequestDataLive.LiveSessionKind, 2);
         }
 
         /// <summary>
@@ -416,7 +415,7 @@ namespace Privovex.AsyncTcp
         {
             var businessData = System.Text.Encoding.UTF8.GetBytes(HandleJson.SerializeJson(session));
 
-            return PackWholeRequestPacket(businessData, 10005);
+            return PackWholeRequestPacket(businessData, RequestDataLive.LiveSessionKind);
         }
 
         /// <summary>
