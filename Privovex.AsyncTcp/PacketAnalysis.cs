@@ -402,7 +402,7 @@ namespace Privovex.AsyncTcp
 
             // A heartbeat has an empty body, business type 10005 and header session id 2. The
             // packet is 23 bytes with a total length of 8.
-            return PackWholeRequestPacket(businessData, RequestDataLive.LiveSessionKind, 2);
+            return PackWholeRequestPacket(businessData, 10005, 2);
         }
 
         /// <summary>
