@@ -193,7 +193,7 @@ namespace Privovex.Market.ViewModels
                 // quote for the new code is found.
                 HasUpdatedDealStreamFromMarket = false;
                 MarketInfo = null;
-                UpdateFievRecords(new HandicapFiveRecords());
+                UpdateFiveRecords(new HandicapFiveRecords());
                 DealStreams.Clear();
                 // Fills the panel at once from the cached list instead of waiting for the next
                 // push.
@@ -218,7 +218,7 @@ namespace Privovex.Market.ViewModels
                 // The whole view model is replaced on each update, so bindings refresh through one
                 // MarketInfo change.
                 MarketInfo = new StockInfoViewModel(new StockSkeleton(info.Code){Stock = info});
-                UpdateFievRecords(info.FiveRecords);
+                UpdateFiveRecords(info.FiveRecords);
                 // Retries the cached trade load on each quote until it succeeds once.
                 if (!HasUpdatedDealStreamFromMarket)
                 {
@@ -308,7 +308,7 @@ namespace Privovex.Market.ViewModels
         /// 更新买卖五
         /// </summary>
         /// <param name="records"></param>
-        private void UpdateFievRecords(HandicapFiveRecords records)
+        private void UpdateFiveRecords(HandicapFiveRecords records)
         {
             // Sell rows run top-down from 卖5 to 卖1, so index 0 takes Sell5 and index 4 takes
             // Sell1. Buy rows run from 买1 to 买5. Both must match the order built in Init.
@@ -350,7 +350,7 @@ namespace Privovex.Market.ViewModels
         #endregion
         private void Init()
         {
-            // Exactly five rows per side. UpdateFievRecords indexes 0 to 4 directly.
+            // Exactly five rows per side. UpdateFiveRecords indexes 0 to 4 directly.
             var list = new List<FiveRecordViewModel>()
                                     {
                                         new FiveRecordViewModel(){Name = "卖5"}, new FiveRecordViewModel(){Name="卖4"},
