@@ -21,7 +21,7 @@ namespace Privovex.Market.ViewModels
     /// </summary>
     public class MarketDetailViewModel : ViewModelBase
     {
-        private EventHandler<GenericEventArgs<string, bool>> senderHandler;
+        private EventHandler<GenericEventArgs<string, bool>> addToCustomListHandler;
         private readonly object lockObject = new object();
         public MarketDetailViewModel()
         {
@@ -120,27 +120,27 @@ namespace Privovex.Market.ViewModels
             add
             {
                 EventHandler<GenericEventArgs<string, bool>> handler;
-                EventHandler<GenericEventArgs<string, bool>> curHandler = senderHandler;
+                EventHandler<GenericEventArgs<string, bool>> curHandler = addToCustomListHandler;
                 do
                 {
                     handler = curHandler;
                     EventHandler<GenericEventArgs<string, bool>> newHandler =
                         (EventHandler<GenericEventArgs<string, bool>>)Delegate.Combine(handler, value);
                     // CompareExchange returns the value it found. If another thread changed
-                    // senderHandler in the meantime, the loop rebuilds the combined delegate from
-                    // that newer value.
-                    curHandler = System.Threading.Interlocked.CompareExchange(ref senderHandler, newHandler, handler);
+                    // addToCustomListHandler in the meantime, the loop rebuilds the combined
+                    // delegate from that newer value.
+                    curHandler = System.Threading.Interlocked.CompareExchange(ref addToCustomListHandler, newHandler, handler);
                 } while (curHandler != handler);
             }
             remove
             {
                 EventHandler<GenericEventArgs<string, bool>> handler;
-                EventHandler<GenericEventArgs<string, bool>> curHandler = senderHandler;
+                EventHandler<GenericEventArgs<string, bool>> curHandler = addToCustomListHandler;
                 do
                 {
                     handler = curHandler;
                     var newHandler = (EventHandler<GenericEventArgs<string, bool>>)Delegate.Remove(handler, value);
-                    curHandler = System.Threading.Interlocked.CompareExchange(ref senderHandler, newHandler, handler);
+                    curHandler = System.Threading.Interlocked.CompareExchange(ref addToCustomListHandler, newHandler, handler);
                 } while (curHandler != handler);
             }
 
@@ -341,7 +341,7 @@ namespace Privovex.Market.ViewModels
         {
             // Copying to a local keeps the delegate from becoming null between the check and the
             // call.
-            EventHandler<GenericEventArgs<string, bool>> handler = senderHandler;
+            EventHandler<GenericEventArgs<string, bool>> handler = addToCustomListHandler;
             if (handler != null)
             {
                 handler(this, e);
