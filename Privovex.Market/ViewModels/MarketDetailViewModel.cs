@@ -261,8 +261,8 @@ namespace Privovex.Market.ViewModels
                 int index = -1;
                 if (DealStreams.Count != 0)
                 {
-                    var lastItems = DealStreams[DealStreams.Count - 1];
-                    index = lastItems.Index;
+                    var lastItem = DealStreams[DealStreams.Count - 1];
+                    index = lastItem.Index;
                 }
                 // Only the first item is compared. If the last shown Index is 120, a batch
                 // starting at 120 or 115 is dropped whole, and one starting at 121 is added in
