@@ -239,18 +239,18 @@ namespace Privovex.Message.ViewModels
                 // unset.
                 if (item.RelateInfos == null)
                     continue;
-                foreach (var str in item.RelateInfos)
+                foreach (var related in item.RelateInfos)
                 {
-                    str.Content = CommonFuntions.RemoveNewLine(str.Content, false);
+                    related.Content = CommonFuntions.RemoveNewLine(related.Content, false);
                     // IsTopic 1 marks the original post and 0 a quoted comment. Other values are
                     // ignored, and if several entries match, the last one wins.
-                    if (str.IsTopic == 1)
+                    if (related.IsTopic == 1)
                     {
-                        item.MainTopic = str;
+                        item.MainTopic = related;
                     }
-                    else if (str.IsTopic == 0)
+                    else if (related.IsTopic == 0)
                     {
-                        item.QuoteComment = str;
+                        item.QuoteComment = related;
                     }
                 }
             }
