@@ -223,8 +223,8 @@ namespace Privovex.Message.ViewModels
                                         MessageBox.Show(error);
                                     }
                                 };
-            var backGround = new ThreadableItemViewModel() { TaskAction = action };
-            backGround.Run();
+            var backgroundTask = new ThreadableItemViewModel() { TaskAction = action };
+            backgroundTask.Run();
             return true;
         }
 

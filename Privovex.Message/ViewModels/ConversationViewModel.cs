@@ -126,10 +126,10 @@ namespace Privovex.Message.ViewModels
         /// </summary>
         public int CompareTo(object obj)
         {
-            var cObj = obj as ConversationViewModel;
-            if (cObj == null)
+            var other = obj as ConversationViewModel;
+            if (other == null)
                 return 1;
-            return Rank.CompareTo(cObj.Rank);
+            return Rank.CompareTo(other.Rank);
         }
     }
 }
