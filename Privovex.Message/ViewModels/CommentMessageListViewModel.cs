@@ -66,8 +66,7 @@ namespace Privovex.Message.ViewModels
             // when it is true.
             isFirstLoaded = true;
             var needRefresh = false;
-            var isBool = state is bool;
-            if (isBool)
+            if (state is bool)
             {
               if((bool)state)
                   needRefresh = true;
