@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Privovex.Models.Playback;
-using Privovex.Services;
 
 namespace Privovex.Services
 {
