@@ -22,8 +22,8 @@ namespace Privovex.Services
 
         static KeyboardAutoFocusService()
         {
-            EventManager.RegisterClassHandler(typeof(TextBoxBase), UIElement.GotFocusEvent, new RoutedEventHandler(GetFocus), true);
-            EventManager.RegisterClassHandler(typeof(WebBrowser), UIElement.GotFocusEvent, new RoutedEventHandler(GetFocus), true);
+            EventManager.RegisterClassHandler(typeof(TextBoxBase), UIElement.GotFocusEvent, new RoutedEventHandler(GotFocus), true);
+            EventManager.RegisterClassHandler(typeof(WebBrowser), UIElement.GotFocusEvent, new RoutedEventHandler(GotFocus), true);
 
             EventManager.RegisterClassHandler(typeof(TextBoxBase), UIElement.LostFocusEvent, new RoutedEventHandler(LostFocus), true);
             EventManager.RegisterClassHandler(typeof(WebBrowser), UIElement.LostFocusEvent, new RoutedEventHandler(LostFocus), true);
@@ -72,7 +72,7 @@ namespace Privovex.Services
         /// <summary>
         /// 获取焦点
         /// </summary>
-        private static void GetFocus(object sender, RoutedEventArgs e)
+        private static void GotFocus(object sender, RoutedEventArgs e)
         {
             HasFocused = true;
         }
