@@ -233,12 +233,12 @@ namespace Privovex.UserCenter.ViewModels.UserProfile
                     return;
                 }
 
-                // The bytes are kept in properties because LoadHeadImage reads them later on a
+                // The bytes are kept in properties because UploadHeadImage reads them later on a
                 // thread-pool thread.
                 SquareHeadImageArray = headWindow.ResultSquareImage;
                 RectangleHeadImageArray = headWindow.ResultRectangleImage;
 
-                ThreadPool.QueueUserWorkItem(LoadHeadImage);
+                ThreadPool.QueueUserWorkItem(UploadHeadImage);
             }
             catch (Exception ex)
             {
@@ -250,7 +250,7 @@ namespace Privovex.UserCenter.ViewModels.UserProfile
         ///     加载头像
         /// </summary>
         /// <param name="args"></param>
-        private void LoadHeadImage(object args)
+        private void UploadHeadImage(object args)
         {
             try
             {
@@ -299,7 +299,7 @@ namespace Privovex.UserCenter.ViewModels.UserProfile
 
                 // The background bytes go to the upload as its state, so a queued avatar upload
                 // keeps its own image.
-                ThreadPool.QueueUserWorkItem(LoadBackgroundImage, headWindow.ResultSquareImage);
+                ThreadPool.QueueUserWorkItem(UploadBackgroundImage, headWindow.ResultSquareImage);
             }
             catch (Exception ex)
             {
@@ -311,7 +311,7 @@ namespace Privovex.UserCenter.ViewModels.UserProfile
         ///     加载背景
         /// </summary>
         /// <param name="state"></param>
-        private void LoadBackgroundImage(object state)
+        private void UploadBackgroundImage(object state)
         {
             try
             {
