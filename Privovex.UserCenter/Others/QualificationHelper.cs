@@ -27,9 +27,9 @@ namespace Privovex.UserCenter.Others
 
             // Returns false unless the info is complete; accepting also sends the navigation
             // message to 我的账户, where the avatar is set.
-            var r = ConfirmDialog.OkCancel("开始前必须设置头像，确定后将导航到信息设置页面。" + Environment.NewLine + "确定现在跳转吗?", MessageBoxImage.Question);
+            var confirmed = ConfirmDialog.OkCancel("开始前必须设置头像，确定后将导航到信息设置页面。" + Environment.NewLine + "确定现在跳转吗?", MessageBoxImage.Question);
             
-            if (!r)
+            if (!confirmed)
             {
                 return false;
             }
@@ -49,9 +49,9 @@ namespace Privovex.UserCenter.Others
                 return true;
             }
 
-            var r = ConfirmDialog.OkCancel("开始前必须设置头像，确定后将导航到信息设置页面。" + Environment.NewLine + "确定现在跳转吗?", MessageBoxImage.Question);
+            var confirmed = ConfirmDialog.OkCancel("开始前必须设置头像，确定后将导航到信息设置页面。" + Environment.NewLine + "确定现在跳转吗?", MessageBoxImage.Question);
 
-            if (!r)
+            if (!confirmed)
             {
                 return false;
             }
