@@ -21,7 +21,7 @@ namespace Privovex.Market.ViewModels
     /// </summary>
     public class MarketDetailViewModel : ViewModelBase
     {
-        private EventHandler<GenericEventArgs<string, bool>> senderHandler;
+        private EventHandler<GenericEventArgs<string, bool>> addToCustomListHandler;
         private readonly object lockObject = new object();
         public MarketDetailViewModel()
         {
@@ -120,27 +120,27 @@ namespace Privovex.Market.ViewModels
             add
             {
                 EventHandler<GenericEventArgs<string, bool>> handler;
-                EventHandler<GenericEventArgs<string, bool>> curHandler = senderHandler;
+                EventHandler<GenericEventArgs<string, bool>> curHandler = addToCustomListHandler;
                 do
                 {
                     handler = curHandler;
                     EventHandler<GenericEventArgs<string, bool>> newHandler =
                         (EventHandler<GenericEventArgs<string, bool>>)Delegate.Combine(handler, value);
                     // CompareExchange returns the value it found. If another thread changed
-                    // senderHandler in the meantime, the loop rebuilds the combined delegate from
-                    // that newer value.
-                    curHandler = System.Threading.Interlocked.CompareExchange(ref senderHandler, newHandler, handler);
+                    // addToCustomListHandler in the meantime, the loop rebuilds the combined
+                    // delegate from that newer value.
+                    curHandler = System.Threading.Interlocked.CompareExchange(ref addToCustomListHandler, newHandler, handler);
                 } while (curHandler != handler);
             }
             remove
             {
                 EventHandler<GenericEventArgs<string, bool>> handler;
-                EventHandler<GenericEventArgs<string, bool>> curHandler = senderHandler;
+                EventHandler<GenericEventArgs<string, bool>> curHandler = addToCustomListHandler;
                 do
                 {
                     handler = curHandler;
                     var newHandler = (EventHandler<GenericEventArgs<string, bool>>)Delegate.Remove(handler, value);
-                    curHandler = System.Threading.Interlocked.CompareExchange(ref senderHandler, newHandler, handler);
+                    curHandler = System.Threading.Interlocked.CompareExchange(ref addToCustomListHandler, newHandler, handler);
                 } while (curHandler != handler);
             }
 
@@ -193,7 +193,7 @@ namespace Privovex.Market.ViewModels
                 // quote for the new code is found.
                 HasUpdatedDealStreamFromMarket = false;
                 MarketInfo = null;
-                UpdateFievRecords(new HandicapFiveRecords());
+                UpdateFiveRecords(new HandicapFiveRecords());
                 DealStreams.Clear();
                 // Fills the panel at once from the cached list instead of waiting for the next
                 // push.
@@ -218,7 +218,7 @@ namespace Privovex.Market.ViewModels
                 // The whole view model is replaced on each update, so bindings refresh through one
                 // MarketInfo change.
                 MarketInfo = new StockInfoViewModel(new StockSkeleton(info.Code){Stock = info});
-                UpdateFievRecords(info.FiveRecords);
+                UpdateFiveRecords(info.FiveRecords);
                 // Retries the cached trade load on each quote until it succeeds once.
                 if (!HasUpdatedDealStreamFromMarket)
                 {
@@ -261,8 +261,8 @@ namespace Privovex.Market.ViewModels
                 int index = -1;
                 if (DealStreams.Count != 0)
                 {
-                    var lastItems = DealStreams[DealStreams.Count - 1];
-                    index = lastItems.Index;
+                    var lastItem = DealStreams[DealStreams.Count - 1];
+                    index = lastItem.Index;
                 }
                 // Only the first item is compared. If the last shown Index is 120, a batch
                 // starting at 120 or 115 is dropped whole, and one starting at 121 is added in
@@ -308,7 +308,7 @@ namespace Privovex.Market.ViewModels
         /// 更新买卖五
         /// </summary>
         /// <param name="records"></param>
-        private void UpdateFievRecords(HandicapFiveRecords records)
+        private void UpdateFiveRecords(HandicapFiveRecords records)
         {
             // Sell rows run top-down from 卖5 to 卖1, so index 0 takes Sell5 and index 4 takes
             // Sell1. Buy rows run from 买1 to 买5. Both must match the order built in Init.
@@ -341,7 +341,7 @@ namespace Privovex.Market.ViewModels
         {
             // Copying to a local keeps the delegate from becoming null between the check and the
             // call.
-            EventHandler<GenericEventArgs<string, bool>> handler = senderHandler;
+            EventHandler<GenericEventArgs<string, bool>> handler = addToCustomListHandler;
             if (handler != null)
             {
                 handler(this, e);
@@ -350,7 +350,7 @@ namespace Privovex.Market.ViewModels
         #endregion
         private void Init()
         {
-            // Exactly five rows per side. UpdateFievRecords indexes 0 to 4 directly.
+            // Exactly five rows per side. UpdateFiveRecords indexes 0 to 4 directly.
             var list = new List<FiveRecordViewModel>()
                                     {
                                         new FiveRecordViewModel(){Name = "卖5"}, new FiveRecordViewModel(){Name="卖4"},

@@ -66,8 +66,7 @@ namespace Privovex.Message.ViewModels
             // when it is true.
             isFirstLoaded = true;
             var needRefresh = false;
-            var isBool = state is bool;
-            if (isBool)
+            if (state is bool)
             {
               if((bool)state)
                   needRefresh = true;
@@ -223,8 +222,8 @@ namespace Privovex.Message.ViewModels
                                         MessageBox.Show(error);
                                     }
                                 };
-            var backGround = new ThreadableItemViewModel() { TaskAction = action };
-            backGround.Run();
+            var backgroundTask = new ThreadableItemViewModel() { TaskAction = action };
+            backgroundTask.Run();
             return true;
         }
 
@@ -239,18 +238,18 @@ namespace Privovex.Message.ViewModels
                 // unset.
                 if (item.RelateInfos == null)
                     continue;
-                foreach (var str in item.RelateInfos)
+                foreach (var related in item.RelateInfos)
                 {
-                    str.Content = CommonFuntions.RemoveNewLine(str.Content, false);
+                    related.Content = CommonFuntions.RemoveNewLine(related.Content, false);
                     // IsTopic 1 marks the original post and 0 a quoted comment. Other values are
                     // ignored, and if several entries match, the last one wins.
-                    if (str.IsTopic == 1)
+                    if (related.IsTopic == 1)
                     {
-                        item.MainTopic = str;
+                        item.MainTopic = related;
                     }
-                    else if (str.IsTopic == 0)
+                    else if (related.IsTopic == 0)
                     {
-                        item.QuoteComment = str;
+                        item.QuoteComment = related;
                     }
                 }
             }
