@@ -17,7 +17,7 @@ namespace Privovex.DataHub.User
         private static CachedUser instance;
 
         // key=userId, value=UserDataInfo
-        private readonly Dictionary<int, UserData> userHeadImages = new Dictionary<int, UserData>();
+        private readonly Dictionary<int, UserData> userInfos = new Dictionary<int, UserData>();
 
         #endregion
 
@@ -59,12 +59,12 @@ namespace Privovex.DataHub.User
             UserData userInfo;
             // A cached entry is returned without contacting the server. Whatever GetUserData
             // returns is stored under the id.
-            if (!userHeadImages.TryGetValue(id, out userInfo))
+            if (!userInfos.TryGetValue(id, out userInfo))
             {
                 try
                 {
                     userInfo = UserInfoManager.GetUserData(new UserIdInfo {UserId = id});
-                    userHeadImages[id] = userInfo;
+                    userInfos[id] = userInfo;
                 }
                 catch (Exception ex)
                 {
@@ -79,7 +79,7 @@ namespace Privovex.DataHub.User
         {
             // Overwrites any cached entry for the same UserId, including one that came from the
             // server.
-            userHeadImages[userInfo.UserId] = userInfo;
+            userInfos[userInfo.UserId] = userInfo;
         }
 
         #endregion
