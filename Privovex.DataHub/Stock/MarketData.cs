@@ -92,8 +92,7 @@ namespace Privovex.DataHub.Stock
 
         public void OnDealStreamsDataReaded(object sender, GenericEventArgs<ResponseDealStreams> e)
         {
-            var chartItems = e.Data;
-            AddDealStreamToList(chartItems);
+            AddDealStreamToList(e.Data);
             // The event fires even when the batch was empty or was not appended.
             OnDealStreamDataChangedHandler(new GenericEventArgs<ResponseDealStreams>(e.Data));
         }
