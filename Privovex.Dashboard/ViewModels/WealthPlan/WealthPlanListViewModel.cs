@@ -90,7 +90,7 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan
 
             if (plan != null)
             {
-                if(plan.Property == 1 && WealthPlanListViewType == WealthPlanType.全部)
+                if(plan.Property == (int) ChargeType.收费 && WealthPlanListViewType == WealthPlanType.全部)
                 {
                     MessageBox.Show("需要购买以后才能查看详细信息。");
                     return;

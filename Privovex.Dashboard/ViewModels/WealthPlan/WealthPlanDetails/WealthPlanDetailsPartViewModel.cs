@@ -44,9 +44,9 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan.WealthPlanDetails
             }
             if (!IsShowManageArea)
             {
-                // Removes the third entry by position. Reordering WealthPlanDetailsViewType
-                // changes which tab is hidden.
-                MenuItems.RemoveAt(2);
+                // Removes the 购买记录 entry by position: the entries follow the enum's values,
+                // so its value is its index.
+                MenuItems.RemoveAt((int) WealthPlanDetailsViewType.购买记录);
             }
         }
     }
