@@ -220,7 +220,7 @@ namespace Privovex.Dashboard.ViewModels
         /// </summary>
         public void Activated(object state)
         {
-            Action task1 = () =>{
+            Action loadUserData = () =>{
                 try
                 {
                     CurrentUserData = UserInfoManager.GetUserData(new UserIdInfo() { UserId = CurrentUser.GetInstance.UserId });
@@ -233,10 +233,10 @@ namespace Privovex.Dashboard.ViewModels
                 }
                 
             };
-            var userDataTask = new ThreadableItemViewModel { TaskAction = task1 };
+            var userDataTask = new ThreadableItemViewModel { TaskAction = loadUserData };
             userDataTask.Run();
 
-            Action task2 = () =>{
+            Action loadRoom = () =>{
                 try
                 {
                     var roomdatalist = Room.GetMyRoom(new UserIdInfo { UserId = CurrentUser.GetInstance.UserId });
@@ -264,7 +264,7 @@ namespace Privovex.Dashboard.ViewModels
                     Log4NetLogger.GetInstance.Logger.Error(msg);
                 }
             };
-            var roomTask = new ThreadableItemViewModel { TaskAction = task2 };
+            var roomTask = new ThreadableItemViewModel { TaskAction = loadRoom };
             roomTask.Run();
 
             // Setting the category runs the first course query right away. That query reads
@@ -272,7 +272,7 @@ namespace Privovex.Dashboard.ViewModels
             // user without a room it is null, which gives an empty list with total 0.
             Category = CourseCategory.全部;
             
-            Action task3 = () =>{
+            Action loadOrderSummaries = () =>{
                 try
                 {
                     // A null response throws on the lookup below. The error is only logged, and
@@ -303,10 +303,10 @@ namespace Privovex.Dashboard.ViewModels
                     Log4NetLogger.GetInstance.Logger.Error(msg);
                 }
             };
-            var orderTask = new ThreadableItemViewModel { TaskAction = task3 };
+            var orderTask = new ThreadableItemViewModel { TaskAction = loadOrderSummaries };
             orderTask.Run();
 
-            Action task4 = () => {
+            Action loadUserAccount = () => {
                 try
                 {
                     MyUserAccountInfo = UserInfoManager.GetUserAccountInfo(new UserIdInfo { UserId = CurrentUser.GetInstance.UserId });
@@ -317,7 +317,7 @@ namespace Privovex.Dashboard.ViewModels
                     Log4NetLogger.GetInstance.Logger.Error(msg);
                 }
             };
-            var userAccountTask = new ThreadableItemViewModel { TaskAction = task4 };
+            var userAccountTask = new ThreadableItemViewModel { TaskAction = loadUserAccount };
             userAccountTask.Run();
 
             // 我的计划的股票，价格随行情推送更新
@@ -536,11 +536,11 @@ namespace Privovex.Dashboard.ViewModels
             {
                 // Stocks are matched by Code, and the first match wins. Stocks missing from the
                 // batch keep their previous prices.
-                var temp = list.FirstOrDefault(n => n.Code == stockDetail.Code);
-                if (temp != null)
+                var stockInfo = list.FirstOrDefault(n => n.Code == stockDetail.Code);
+                if (stockInfo != null)
                 {
-                    stockDetail.LastClosedPrice = temp.KLineInfo.LastClosedPrice;
-                    stockDetail.LastPrice = temp.KLineInfo.LastPrice;
+                    stockDetail.LastClosedPrice = stockInfo.KLineInfo.LastClosedPrice;
+                    stockDetail.LastPrice = stockInfo.KLineInfo.LastPrice;
                 }
             }
         }
