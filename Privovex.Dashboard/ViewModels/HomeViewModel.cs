@@ -411,26 +411,26 @@ namespace Privovex.Dashboard.ViewModels
             {
                 return;
             }
-            string str = string.Empty;
+            string categoryPrefix = string.Empty;
             // Categories not listed here, such as 全部, leave the prefix empty, so the prompt shows
             // only the title.
             switch (selectedCourse.Category)
             {
                 case CourseCategory.免费:
-                    str = "免费课程:";
+                    categoryPrefix = "免费课程:";
                     break;
                 case CourseCategory.收费包月:
-                    str = "收费包月课程:";
+                    categoryPrefix = "收费包月课程:";
                     break;
                 case CourseCategory.收费精品:
-                    str = "收费精品课程:";
+                    categoryPrefix = "收费精品课程:";
                     break;
             }
 
             var sb = new StringBuilder();
             sb.Append("这将要开始一个新的直播。");
             sb.AppendLine();
-            sb.Append(str);
+            sb.Append(categoryPrefix);
             sb.Append(selectedCourse.Title);
             sb.AppendLine();
             sb.Append("确定要继续吗?");
