@@ -15,12 +15,12 @@ namespace Privovex.DataApi.Forecast
     {
         public static void PublishForecast(PublishedForecast forecast)
         {
-            GenericApi.RequestData(141014, forecast);
+            GenericApi.RequestData(ApiDefines.PublishForecast, forecast);
         }
 
         public static ForecastItem GetForecast(int id)
         {
-            var result = GenericApi.GetResponse<IdInfo, ForecastItem>(141016, new IdInfo { Id = id });
+            var result = GenericApi.GetResponse<IdInfo, ForecastItem>(ApiDefines.GetForecast, new IdInfo { Id = id });
 
             // Only the first item is returned. An empty result list makes the indexer throw rather
             // than return null.
@@ -33,7 +33,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static int GetForecastCount(RequestInfoList query)
         {
-            var result = GenericApi.GetResponse<RequestInfoList, int>(141012, query);
+            var result = GenericApi.GetResponse<RequestInfoList, int>(ApiDefines.GetForecastsCount, query);
 
             // The count arrives as a one-element list, and an empty list throws here.
             return result[0];
@@ -45,7 +45,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static List<ForecastItem> GetForecasts(RequestInfoList query)
         {
-            var result = GenericApi.GetResponse<RequestInfoList, ForecastItem>(141013, query);
+            var result = GenericApi.GetResponse<RequestInfoList, ForecastItem>(ApiDefines.GetForecastList, query);
 
             // The list is returned exactly as GenericApi hands it over, with no check for an empty
             // result.
@@ -58,7 +58,7 @@ namespace Privovex.DataApi.Forecast
         /// <param name="comment"></param>
         public static void CommentForecast(SubmittedForecastComment comment)
         {
-            GenericApi.RequestData(141020, comment);
+            GenericApi.RequestData(ApiDefines.CommentForecast, comment);
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static ResponseUploadImage UpdateForecastImage(UploadImage data)
         {
-            var result = GenericApi.GetResponse<UploadImage,ResponseUploadImage>(141015, data);
+            var result = GenericApi.GetResponse<UploadImage,ResponseUploadImage>(ApiDefines.UpdateForecastImage, data);
 
             // Only the first upload response is used, and any further items are dropped.
             return result[0];
@@ -80,7 +80,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static int GetForecastCommentCount(RequestForecastComments query)
         {
-            var result = GenericApi.GetResponse<RequestForecastComments, int>(141022, query);
+            var result = GenericApi.GetResponse<RequestForecastComments, int>(ApiDefines.GetForecastCommentsCount, query);
             return result[0];
         }
 
@@ -91,7 +91,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static List<ForecastComment> GetForecastComments(RequestForecastComments query)
         {
-            var result = GenericApi.GetResponse<RequestForecastComments, ForecastComment>(141023, query);
+            var result = GenericApi.GetResponse<RequestForecastComments, ForecastComment>(ApiDefines.GetForecastCommentList, query);
             return result;
         }
 
@@ -100,7 +100,7 @@ namespace Privovex.DataApi.Forecast
         /// </summary>
         public static void PraiseOrShareForecast(ForecastPraiseOrShare operation)
         {
-            GenericApi.RequestData(141025, operation);
+            GenericApi.RequestData(ApiDefines.UserPraiseOrShareForecast, operation);
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace Privovex.DataApi.Forecast
         {
             // This uses the same code and payload type as DeletePublishedForecast, so both methods
             // reach one server operation.
-            GenericApi.RequestData(141042, new IdInfo { Id = id });
+            GenericApi.RequestData(ApiDefines.DeleteForecast, new IdInfo { Id = id });
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static RequestTimestamp FavoriteForecast(ForecastFavorite favorite)
         {
-            var result = GenericApi.GetResponse<ForecastFavorite, RequestTimestamp>(141032, favorite);
+            var result = GenericApi.GetResponse<ForecastFavorite, RequestTimestamp>(ApiDefines.MarkForecastFavorite, favorite);
 
             // An empty list throws here instead of returning null.
             return result[0];
@@ -129,7 +129,7 @@ namespace Privovex.DataApi.Forecast
         
         public static List<ResponseFavoriteBriefForecast> GetFavoriteBriefForecasts(RequestTimestampWithUserId query)
         {
-            var result = GenericApi.GetResponse<RequestTimestampWithUserId, ResponseFavoriteBriefForecast>(141033, query);
+            var result = GenericApi.GetResponse<RequestTimestampWithUserId, ResponseFavoriteBriefForecast>(ApiDefines.GetFavoriteBriefForecastList, query);
 
             return result;
         }
@@ -141,7 +141,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static int GetForecastFavoriteCount(RequestUserInfo query)
         {
-            var result = GenericApi.GetResponse<RequestUserInfo, int>(141029, query);
+            var result = GenericApi.GetResponse<RequestUserInfo, int>(ApiDefines.GetFavoriteForecastCount, query);
             // Same single-item rule as the other counts: an empty list throws.
             return result[0];
         }
@@ -153,7 +153,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static List<ForecastItem> GetFavoriteForecasts(RequestUserInfo query)
         {
-            var result = GenericApi.GetResponse<RequestUserInfo, ForecastItem>(141030, query);
+            var result = GenericApi.GetResponse<RequestUserInfo, ForecastItem>(ApiDefines.GetFavoriteForecastList, query);
             return result;
         }
 
@@ -164,7 +164,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static int GetPublishedForecastCount(RequestUserInfo query)
         {
-            var result = GenericApi.GetResponse<RequestUserInfo, int>(141040, query);
+            var result = GenericApi.GetResponse<RequestUserInfo, int>(ApiDefines.GetPublishedForecastCount, query);
             return result[0];
         }
 
@@ -175,7 +175,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static List<ForecastItem> GetPublishedForecastList(RequestUserInfo query)
         {
-            var result = GenericApi.GetResponse<RequestUserInfo, ForecastItem>(141041, query);
+            var result = GenericApi.GetResponse<RequestUserInfo, ForecastItem>(ApiDefines.GetPublishedForecastList, query);
             return result;
         }
 
@@ -187,7 +187,7 @@ namespace Privovex.DataApi.Forecast
         {
             // This shares code 141042 with DeleteForecast, but here the caller builds the IdInfo
             // itself.
-            GenericApi.RequestData(141042, data);
+            GenericApi.RequestData(ApiDefines.DeletePublishedForecast, data);
         }
     }
 }

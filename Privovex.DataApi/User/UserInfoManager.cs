@@ -20,7 +20,7 @@ namespace Privovex.DataApi.User
         /// <returns></returns>
         public static UserBaseInfo Login(RegisterBaseInfo user)
         {
-            var result = GenericApi.GetResponse<RegisterBaseInfo, UserBaseInfo>(116008, user);
+            var result = GenericApi.GetResponse<RegisterBaseInfo, UserBaseInfo>(ApiDefines.UserLogin, user);
 
             // This uses GetFirstItemFromList instead of indexing result[0] as ForecastManager
             // does.
@@ -29,7 +29,7 @@ namespace Privovex.DataApi.User
         
         public static void Logout(RequestLogout data)
         {
-            GenericApi.RequestData(116009, data);
+            GenericApi.RequestData(ApiDefines.UserLogout, data);
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Privovex.DataApi.User
         public static void UpdateUserPassword(RequestChangingPassword data)
         {
            // Nothing is returned on success; a rejected password change throws from RequestData.
-           GenericApi.RequestData<RequestChangingPassword>(116026, data);
+           GenericApi.RequestData<RequestChangingPassword>(ApiDefines.UpdateUserPassword, data);
         }
 
 
@@ -50,7 +50,7 @@ namespace Privovex.DataApi.User
         /// <returns></returns>
         public static UserData GetUserData(UserIdInfo info)
         {
-            var result =  GenericApi.GetResponse<UserIdInfo, UserData>(116061, info);
+            var result =  GenericApi.GetResponse<UserIdInfo, UserData>(ApiDefines.GetUserDetailInfo, info);
 
             return result.GetFirstItemFromList();
         }
@@ -61,7 +61,7 @@ namespace Privovex.DataApi.User
         /// <param name="info"></param>
         public static void UpdateUserBaseInfo(RequestUserBaseInfo info)
         {
-           GenericApi.RequestData<RequestUserBaseInfo>(116040, info);
+           GenericApi.RequestData<RequestUserBaseInfo>(ApiDefines.UpdateUserBaseInfo, info);
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Privovex.DataApi.User
         /// <returns></returns>
         public static UserHeadInfo UpdateUserHeadImage(RequestUserHeadInfo info)
         {
-            var result = GenericApi.GetResponse<RequestUserHeadInfo, UserHeadInfo>(116047, info);
+            var result = GenericApi.GetResponse<RequestUserHeadInfo, UserHeadInfo>(ApiDefines.UpdateUserHeadImage, info);
 
             return result.GetFirstItemFromList();
         }
@@ -85,7 +85,7 @@ namespace Privovex.DataApi.User
         {
             // This sends the same request type as UpdateUserHeadImage; only the code and the
             // response type differ.
-            var result = GenericApi.GetResponse<RequestUserHeadInfo, UserBackgroundImage>(116015, info);
+            var result = GenericApi.GetResponse<RequestUserHeadInfo, UserBackgroundImage>(ApiDefines.UpdateUserBackgroundImage, info);
 
             return result.GetFirstItemFromList();
         }
@@ -98,7 +98,7 @@ namespace Privovex.DataApi.User
         {
            // This can return null when the server sends no detail entry. A negative Flag in the
            // entry is passed through rather than thrown.
-           return  GenericApi.GetResponseWithDetails<UserCertificationInfo, UserCertificationResult>(116140, info);
+           return  GenericApi.GetResponseWithDetails<UserCertificationInfo, UserCertificationResult>(ApiDefines.UpdateUserCertificationInfo, info);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Privovex.DataApi.User
         /// <returns></returns>
         public static List<UserCertificationResult> GetUserCertificationInfo(UserIdInfo info)
         {
-            var result= GenericApi.GetResponseWithDetails<UserIdInfo, UserCertificationResult>(116143, info);
+            var result= GenericApi.GetResponseWithDetails<UserIdInfo, UserCertificationResult>(ApiDefines.GetUserCertificationInfo, info);
 
             // A null result stays null here, so callers must handle a null list as well as an
             // empty one.
@@ -123,7 +123,7 @@ namespace Privovex.DataApi.User
         /// <returns></returns>
         public static UserAccountInfo GetUserAccountInfo(UserIdInfo info)
         {
-            var result = GenericApi.GetResponse<UserIdInfo, UserAccountInfo>(116130, info);
+            var result = GenericApi.GetResponse<UserIdInfo, UserAccountInfo>(ApiDefines.GetUserAccountInfo, info);
             return result.GetFirstItemFromList();
         }
 
@@ -135,7 +135,7 @@ namespace Privovex.DataApi.User
         {
            // total is the Count of the server's first data entry and does not depend on how many
            // records this list holds. An empty data list throws before total is set.
-           return  GenericApi.GetResponseWithTotal<QueryUserCondition, FanUserInfo>(171052, info, out total);
+           return  GenericApi.GetResponseWithTotal<QueryUserCondition, FanUserInfo>(ApiDefines.GetMyFans, info, out total);
         }
     }
 }
