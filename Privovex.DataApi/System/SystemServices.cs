@@ -27,7 +27,7 @@ namespace Privovex.DataApi.System
             var menuItems = HandleJson.DeserializeJson<ResponseResult<ConfigServicesInfo>>(resJson);
             // Code 0 means success. Any other code throws, with the server's Des text as the
             // message.
-            if (menuItems.Code != 0)
+            if (menuItems.Code != (int)CommonEnumeration.ResponseStatus.Success)
                 throw new Exception(menuItems.Des);
             return menuItems.Data;
         }
