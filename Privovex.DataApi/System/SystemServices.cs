@@ -24,12 +24,12 @@ namespace Privovex.DataApi.System
             var reqJson = HandleJson.SerializeJson(requestData);
             var resJson = HttpHelper.PostData(ApiDefines.RequestServerAddress,
                 ApiDefines.GetServerConfig, reqJson);
-            var menuItems = HandleJson.DeserializeJson<ResponseResult<ConfigServicesInfo>>(resJson);
+            var response = HandleJson.DeserializeJson<ResponseResult<ConfigServicesInfo>>(resJson);
             // Code 0 means success. Any other code throws, with the server's Des text as the
             // message.
-            if (menuItems.Code != (int)CommonEnumeration.ResponseStatus.Success)
-                throw new Exception(menuItems.Des);
-            return menuItems.Data;
+            if (response.Code != (int)CommonEnumeration.ResponseStatus.Success)
+                throw new Exception(response.Des);
+            return response.Data;
         }
         #endregion
 
