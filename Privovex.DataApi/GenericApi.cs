@@ -18,9 +18,9 @@ namespace Privovex.DataApi
        /// 请求数据
        /// </summary>
        /// <typeparam name="T"></typeparam>
-       public static void RequestData<T>(int port,T data)
+       public static void RequestData<T>(int cmd,T data)
        {
-           string result = HttpHelper.PostData(port, HandleJson.SerializeJson<T>(data));
+           string result = HttpHelper.PostData(cmd, HandleJson.SerializeJson<T>(data));
            var parsedResult = HandleJson.DeserializeJson<ResponseResult>(result);
            if (parsedResult.Code != (int)CommonEnumeration.ResponseStatus.Success)
            {
@@ -32,9 +32,9 @@ namespace Privovex.DataApi
        /// 请求数据，并返回列表
        /// </summary>
        /// <typeparam name="TResult"></typeparam>
-        public static List<TResult> GetResponse<T,TResult>(int port, T data)
+        public static List<TResult> GetResponse<T,TResult>(int cmd, T data)
         {
-            string result = HttpHelper.PostData(port,HandleJson.SerializeJson<T>(data));
+            string result = HttpHelper.PostData(cmd,HandleJson.SerializeJson<T>(data));
             var parsedResult = HandleJson.DeserializeJson<ResponseResult<TResult>>(result);
             if (parsedResult.Code != (int)CommonEnumeration.ResponseStatus.Success)
             {
@@ -45,9 +45,9 @@ namespace Privovex.DataApi
             return parsedResult.Data;
         }
 
-        public static List<TResult> GetResponseWithTotal<T, TResult>(int port, T data, out int total)
+        public static List<TResult> GetResponseWithTotal<T, TResult>(int cmd, T data, out int total)
         {
-            string result = HttpHelper.PostData(port, HandleJson.SerializeJson<T>(data));
+            string result = HttpHelper.PostData(cmd, HandleJson.SerializeJson<T>(data));
             var parsedResult = HandleJson.DeserializeJson<ResponseResultData<TResult>>(result);
             if (parsedResult.Code != (int)CommonEnumeration.ResponseStatus.Success)
             {
@@ -59,9 +59,9 @@ namespace Privovex.DataApi
             return parsedResult.Data[0].Records;
         }
 
-        public static void ResponseWithDetails<T>(int port, T data)
+        public static void ResponseWithDetails<T>(int cmd, T data)
         {
-            string result = HttpHelper.PostData(port, HandleJson.SerializeJson<T>(data));
+            string result = HttpHelper.PostData(cmd, HandleJson.SerializeJson<T>(data));
             var parsedResult = HandleJson.DeserializeJson<ResponseResultDetailsData>(result);
             if (parsedResult.Code != (int)CommonEnumeration.ResponseStatus.Success)
             {
@@ -75,9 +75,9 @@ namespace Privovex.DataApi
             }
         }
 
-        public static ResponseResultDetails<TResult> GetResponseWithDetails<T, TResult>(int port, T data)
+        public static ResponseResultDetails<TResult> GetResponseWithDetails<T, TResult>(int cmd, T data)
         {
-            string result = HttpHelper.PostData(port, HandleJson.SerializeJson<T>(data));
+            string result = HttpHelper.PostData(cmd, HandleJson.SerializeJson<T>(data));
             var parsedResult = HandleJson.DeserializeJson<ResponseResultDetailsData<TResult>>(result);
             if (parsedResult.Code != (int)CommonEnumeration.ResponseStatus.Success)
             {

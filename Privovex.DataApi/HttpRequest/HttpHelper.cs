@@ -34,16 +34,16 @@ namespace Privovex.DataApi.HttpRequest
         /// Post请求方法
         /// </summary>
         /// <returns>响应值</returns>
-        public static String PostData(int type, String json)
+        public static String PostData(int cmd, String json)
         {
             // Posts to SysVersionConfig with the current Token. MD5 is always sent empty.
-            return Exce_PostDataReader(ApiDefines.SysVersionConfig, type, json, Token, "");
+            return Exce_PostDataReader(ApiDefines.SysVersionConfig, cmd, json, Token, "");
         }
 
-        public static string PostData(string serverAddress, int type, string json)
+        public static string PostData(string serverAddress, int cmd, string json)
         {
             // Sends an empty Token, so this overload does not depend on a login having happened.
-            return Exce_PostDataReader(serverAddress, type, json, "", "");
+            return Exce_PostDataReader(serverAddress, cmd, json, "", "");
         }
 
 
