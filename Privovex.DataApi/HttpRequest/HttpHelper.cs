@@ -37,17 +37,17 @@ namespace Privovex.DataApi.HttpRequest
         public static String PostData(int cmd, String json)
         {
             // Posts to SysVersionConfig with the current Token. MD5 is always sent empty.
-            return Exce_PostDataReader(ApiDefines.SysVersionConfig, cmd, json, Token, "");
+            return PostAndReadResponse(ApiDefines.SysVersionConfig, cmd, json, Token, "");
         }
 
         public static string PostData(string serverAddress, int cmd, string json)
         {
             // Sends an empty Token, so this overload does not depend on a login having happened.
-            return Exce_PostDataReader(serverAddress, cmd, json, "", "");
+            return PostAndReadResponse(serverAddress, cmd, json, "", "");
         }
 
 
-        private static string Exce_PostDataReader(string url, int cmd, string json, String token, String md5)
+        private static string PostAndReadResponse(string url, int cmd, string json, String token, String md5)
         {
             try
             {
