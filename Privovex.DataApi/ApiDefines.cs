@@ -349,7 +349,7 @@ namespace Privovex.DataApi
         /// <summary>
         /// 获取首页菜单
         /// </summary>
-        public const int SystemMainMemuItems = 192010;
+        public const int SystemMainMenuItems = 192010;
         /// <summary>
         /// 获取A股列表
         /// </summary>

@@ -88,7 +88,7 @@ namespace Privovex.DataApi.System
         {
             var request = new RequestTimestamp { Timestamp = timeStamp };
             return GenericApi.GetResponse<RequestTimestamp, MainMenuItem>(
-                ApiDefines.SystemMainMemuItems, request);
+                ApiDefines.SystemMainMenuItems, request);
         }
 
         /// <summary>
