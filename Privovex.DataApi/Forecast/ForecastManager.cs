@@ -45,11 +45,9 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static List<ForecastItem> GetForecasts(RequestInfoList query)
         {
-            var result = GenericApi.GetResponse<RequestInfoList, ForecastItem>(ApiDefines.GetForecastList, query);
-
             // The list is returned exactly as GenericApi hands it over, with no check for an empty
             // result.
-            return result;
+            return GenericApi.GetResponse<RequestInfoList, ForecastItem>(ApiDefines.GetForecastList, query);
         }
 
         /// <summary>
@@ -91,8 +89,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static List<ForecastComment> GetForecastComments(RequestForecastComments query)
         {
-            var result = GenericApi.GetResponse<RequestForecastComments, ForecastComment>(ApiDefines.GetForecastCommentList, query);
-            return result;
+            return GenericApi.GetResponse<RequestForecastComments, ForecastComment>(ApiDefines.GetForecastCommentList, query);
         }
 
         /// <summary>
@@ -129,9 +126,7 @@ namespace Privovex.DataApi.Forecast
         
         public static List<ResponseFavoriteBriefForecast> GetFavoriteBriefForecasts(RequestTimestampWithUserId query)
         {
-            var result = GenericApi.GetResponse<RequestTimestampWithUserId, ResponseFavoriteBriefForecast>(ApiDefines.GetFavoriteBriefForecastList, query);
-
-            return result;
+            return GenericApi.GetResponse<RequestTimestampWithUserId, ResponseFavoriteBriefForecast>(ApiDefines.GetFavoriteBriefForecastList, query);
         }
 
         /// <summary>
@@ -153,8 +148,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static List<ForecastItem> GetFavoriteForecasts(RequestUserInfo query)
         {
-            var result = GenericApi.GetResponse<RequestUserInfo, ForecastItem>(ApiDefines.GetFavoriteForecastList, query);
-            return result;
+            return GenericApi.GetResponse<RequestUserInfo, ForecastItem>(ApiDefines.GetFavoriteForecastList, query);
         }
 
         /// <summary>
@@ -175,8 +169,7 @@ namespace Privovex.DataApi.Forecast
         /// <returns></returns>
         public static List<ForecastItem> GetPublishedForecastList(RequestUserInfo query)
         {
-            var result = GenericApi.GetResponse<RequestUserInfo, ForecastItem>(ApiDefines.GetPublishedForecastList, query);
-            return result;
+            return GenericApi.GetResponse<RequestUserInfo, ForecastItem>(ApiDefines.GetPublishedForecastList, query);
         }
 
         /// <summary>
