@@ -125,7 +125,7 @@ namespace Privovex.Forecast.ViewModels
             }
         }
 
-        #region TreadableItem
+        #region ThreadableItem
 
         public ThreadableItemViewModel<List<ForecastItem>> ThreadVM
         {
@@ -276,7 +276,7 @@ namespace Privovex.Forecast.ViewModels
                     }
                     #endregion
 
-                    List<ForecastItem> forecasetList = null;
+                    List<ForecastItem> forecastList = null;
                     // With a zero count the page is not fetched: ForecastItems is emptied,
                     // CurrentPageIndex keeps its previous value, and null is returned as the
                     // result.
@@ -292,7 +292,7 @@ namespace Privovex.Forecast.ViewModels
                                 PageSize = pageSize
                             };
 
-                            forecasetList = ForecastManager.GetForecasts(request);
+                            forecastList = ForecastManager.GetForecasts(request);
                         }
                         else if (CurrentForecastType == ForecastType.收藏的)
                         {
@@ -305,7 +305,7 @@ namespace Privovex.Forecast.ViewModels
                                     PageSize = pageSize
                                 };
 
-                                forecasetList = ForecastManager.GetFavoriteForecasts(request);
+                                forecastList = ForecastManager.GetFavoriteForecasts(request);
                             }
                         }
                         else if (CurrentForecastType == ForecastType.我发布的)
@@ -317,16 +317,16 @@ namespace Privovex.Forecast.ViewModels
                                 PageSize = pageSize
                             };
 
-                            forecasetList = ForecastManager.GetPublishedForecastList(request);
+                            forecastList = ForecastManager.GetPublishedForecastList(request);
                         }
 
                         // The list is cleared even when the fetch returned null, so a null page
                         // leaves it empty.
                         ForecastItems.Clear();
 
-                        if (forecasetList != null)
+                        if (forecastList != null)
                         {
-                            foreach (var item in forecasetList)
+                            foreach (var item in forecastList)
                             {
                                 // ThumbImages is a comma-separated list and only the first entry
                                 // is shown, e.g. "a.jpg,b.jpg" gives "a.jpg". Null or empty gives
@@ -336,7 +336,7 @@ namespace Privovex.Forecast.ViewModels
                                                            : item.ThumbImages.Split(',')[0];
                             }
 
-                            ForecastItems.AddRange(forecasetList.Select(f => new ForecastItemViewModel(f)));
+                            ForecastItems.AddRange(forecastList.Select(f => new ForecastItemViewModel(f)));
                         }
 
                         // Recorded only once a nonempty page was loaded, so a refresh with isFirst
@@ -358,7 +358,7 @@ namespace Privovex.Forecast.ViewModels
                    }), null);
 
 
-                    return new ThreadableItem<List<ForecastItem>>(forecasetList, string.Empty);
+                    return new ThreadableItem<List<ForecastItem>>(forecastList, string.Empty);
                 }
                 catch (Exception ex)
                 {
