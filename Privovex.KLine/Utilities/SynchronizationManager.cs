@@ -1,9 +1,6 @@
 using Privovex.AsyncTcp;
 using Privovex.DataHub;
 using Privovex.DataHub.Broadcast;
-using Privovex.DataHub.ModelData;
-using Privovex.KLine.KChart.KChart;
-using Privovex.KLine.KChart.KChartDrawing;
 using Privovex.Log4net;
 using Privovex.Models;
 using Privovex.Models.Broadcast;
