@@ -77,20 +77,20 @@ namespace Privovex.KLine.Lib
             CreateContextMenu();
 
             // Each slot index must equal the matching ToolType value. Slot 0 is never filled.
-            tools = new Tool[11];
-            tools[1] = new ToolPointer();
-            tools[4] = new ToolGannFanLine();
-            tools[3] = new ToolGoldenSectionLine();
-            tools[6] = new ToolRectangle();
-            tools[7] = new ToolEllipse();
-            tools[2] = new ToolLine(ChartChangeMode.Line);
-            tools[5] = new ToolLine(ChartChangeMode.Ray);
-            tools[8] = new ToolLine(ChartChangeMode.Arrow);
-            tools[9] = new ToolPolyLine();
+            tools = new Tool[(int)ToolType.Max];
+            tools[(int)ToolType.Pointer] = new ToolPointer();
+            tools[(int)ToolType.GannFanLine] = new ToolGannFanLine();
+            tools[(int)ToolType.GoldenSectionLine] = new ToolGoldenSectionLine();
+            tools[(int)ToolType.Rectangle] = new ToolRectangle();
+            tools[(int)ToolType.Ellipse] = new ToolEllipse();
+            tools[(int)ToolType.Line] = new ToolLine(ChartChangeMode.Line);
+            tools[(int)ToolType.SegmentLine] = new ToolLine(ChartChangeMode.Ray);
+            tools[(int)ToolType.ArrowLine] = new ToolLine(ChartChangeMode.Arrow);
+            tools[(int)ToolType.PolyLine] = new ToolPolyLine();
             // The text tool is also kept in its own field, because HideTextbox and the
             // visual-child overrides need its TextBox.
             toolText = new ToolText(this);
-            tools[10] = toolText;
+            tools[(int)ToolType.Text] = toolText;
 
             undoManager = new UndoManager(this);
             // Keeps CanUndo, CanRedo and IsDirty in step with the history.
