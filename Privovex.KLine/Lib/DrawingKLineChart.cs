@@ -827,7 +827,7 @@ namespace Privovex.KLine.Lib
             // index 198..243. The gaps between panes are not valid.
             bool isValid =
                 (
-                    ((point.Y >= kLineValidChartTop) && (point.Y <= 127))
+                    ((point.Y >= kLineValidChartTop) && (point.Y <= kLineValidChartBottom))
                     ||
                     ((point.Y >= 143) && (point.Y <= 188))
                     ||
@@ -1517,7 +1517,7 @@ namespace Privovex.KLine.Lib
 
             // Pixels per price unit, negative because Y grows downward. With Max 20 and Min 10 it
             // is 113 / -10 = -11.3, so price 15 maps to 14 + 5 * 11.3 = 70.5.
-            float resultK = (127 - kLineValidChartTop) / (MinStockValue - MaxStockValue);
+            float resultK = (kLineValidChartBottom - kLineValidChartTop) / (MinStockValue - MaxStockValue);
 
             // Bars sit at column centres 17 + width * (i + 0.5), the same X that
             // GetNearestElementPoint computes for the crosshair.
