@@ -758,7 +758,7 @@ namespace Privovex.KLine.Lib
                 throw new ArgumentOutOfRangeException("index");
             }
 
-            return (Visual)graphicsList[index];
+            return graphicsList[index];
         }
 
         #endregion

@@ -19,7 +19,7 @@ namespace Privovex.KLine.Lib
         /// </summary>
         public float CurrentColumnWidth = 3;
 
-        public float CurrentColumnMargin = (float)0.5;
+        public float CurrentColumnMargin = 0.5f;
 
         /// <summary>
         /// Bottom of the main price pane in canvas units; Y grows downward, so it is larger than
@@ -1693,7 +1693,7 @@ namespace Privovex.KLine.Lib
                 graphicsTextList[1].Text = Time.GetTimeString(lastTimeStamp);
 
                 // The second label is centred on the right edge of the last drawn bar.
-                float lastTextX = (float)(CanvasKLineCount * CurrentColumnWidth + 17);
+                float lastTextX = CanvasKLineCount * CurrentColumnWidth + 17;
                 graphicsTextList[1].AlignToHorizontalCenter(lastTextX, graphicsTextList[0].Right, false);
             }
             catch (Exception)
@@ -2033,7 +2033,7 @@ namespace Privovex.KLine.Lib
             {
                 // Maps ranks 1..25 linearly onto widths 1..8: rank 1 gives 1, the default 7 gives
                 // 2.75, and 25 gives 8.
-                CurrentColumnWidth = (currentRank - 1) * (float)7.0 / 24 + 1;
+                CurrentColumnWidth = (currentRank - 1) * 7f / 24 + 1;
             }
         }
 

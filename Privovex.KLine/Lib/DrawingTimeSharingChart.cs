@@ -714,7 +714,7 @@ namespace Privovex.KLine.Lib
             int screenFirstIndex = CurrentState.ScreenFirstIndex;
             // Width of one minute: 300 px split over the days on screen and 242 minutes per day,
             // e.g. 300 / 1 / 242 ≈ 1.24 px for one day.
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0) / 242.0;
+            double singleSpotSpan = 300.0 / screenFirstIndex / 242.0;
             int spotIndex;
             if (originalPoint.X >= 17)
             {
@@ -847,7 +847,7 @@ namespace Privovex.KLine.Lib
         protected override Point ConvertIndexToPoint(PointToIndex indexValue)
         {
             int screenFirstIndex = CurrentState.ScreenFirstIndex;
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0) / 242.0;
+            double singleSpotSpan = 300.0 / screenFirstIndex / 242.0;
             float previousClose = GetTimeSharingByIndex(screenFirstIndex - 1).LastClosedPrice;
             double previousClosePos = (TimeSharingChartBottom + 8) / 2;
             // Inverse of ConvertPointToIndex. Section ScreenFirstIndex starts at x = 17, each
@@ -960,7 +960,7 @@ namespace Privovex.KLine.Lib
         {
             int screenFirstIndex = CurrentState.ScreenFirstIndex;
             // Width of one minute in pixels.
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0) / 242.0;
+            double singleSpotSpan = 300.0 / screenFirstIndex / 242.0;
             //pos表示相对于起始数据坐标(x=17)的天数
             int pos = (int)Math.Floor((xPosition - 17) / 300);
             // An exact multiple, such as x = 317, stays with the width to its left.
@@ -1108,7 +1108,7 @@ namespace Privovex.KLine.Lib
             Color textColor = DrawingDefines.RiseColor;
             double currentPosition = 17;
             // Width of one day on screen, e.g. 150 px for two days.
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0); //横坐标的间隔线
+            double singleSpotSpan = 300.0 / screenFirstIndex; //横坐标的间隔线
             //绘制X分割线
             for (int i = 0; i < screenFirstIndex - 1; i++)
             {
@@ -1265,11 +1265,11 @@ namespace Privovex.KLine.Lib
             double upDownMultiple = ((TimeSharingChartBottom - 8) / 2) / (lastClose - CurrentMaxStockValue);
             // Also negative, so bars grow upward from y = 243, and the max volume reaches the
             // price area bottom.
-            double volumeRange = ((TimeSharingChartBottom - 243) / CurrentMaxVolumeValue) + 0.0;
+            double volumeRange = (TimeSharingChartBottom - 243) / CurrentMaxVolumeValue;
             //传说中的参考线（即前一日的收盘价）
             double previousClosePos = (TimeSharingChartBottom + 8) / 2;
             //横坐标的间隔线
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0);
+            double singleSpotSpan = 300.0 / screenFirstIndex;
             double singleMinuteSpan = singleSpotSpan / 242.0;
             double currentPosition = 17; //每天进行画线的起始坐标
             // The cache is rebuilt from scratch, keyed by day index. Cross line lookups read the

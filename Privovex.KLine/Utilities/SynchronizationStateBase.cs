@@ -94,7 +94,7 @@ namespace Privovex.KLine.Utilities{
                     var element = ele.CreateGraphics();
                     
                     DrawnGraphicsList[element.Id] = element;
-                    SynchronousGraphicsList[element.Id] = (IGraphicsBase)ele;
+                    SynchronousGraphicsList[element.Id] = ele;
                 }
             }
         }
