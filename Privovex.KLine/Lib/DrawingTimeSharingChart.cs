@@ -445,11 +445,10 @@ namespace Privovex.KLine.Lib
             distanceGraphicsText.AlignToLeft(317);
             double dateTextTextTopOffset = 244;
             double dateTextTextBottomOffset = dateTextTextTopOffset + 10;
-            var t = point.X;
-            GraphicsText dateGraphicsText = new GraphicsText(dateTime, t, dateTextTextTopOffset, t + 10, dateTextTextBottomOffset,
+            GraphicsText dateGraphicsText = new GraphicsText(dateTime, point.X, dateTextTextTopOffset, point.X + 10, dateTextTextBottomOffset,
                 DrawingDefines.TextFontForeground, 4.3, CurrentDrawingCanvas.TextFontFamilyName,
                 FontStyles.Normal, FontWeights.Normal, FontStretches.Normal, CurrentDrawingCanvas.ActualScale) { CurrentGraphicsType = GraphicsType.Cross };
-            dateGraphicsText.AlignToHorizontalCenter(t, 0, true);
+            dateGraphicsText.AlignToHorizontalCenter(point.X, 0, true);
             crossText = Tuple.Create(spotGraphicsText, distanceGraphicsText, dateGraphicsText);
             CurrentDrawingCanvas.GraphicsList.Add(spotGraphicsText);
             CurrentDrawingCanvas.GraphicsList.Add(distanceGraphicsText);
@@ -790,13 +789,11 @@ namespace Privovex.KLine.Lib
             {
                 return state;
             }
-            foreach (var item in data)
+            foreach (var info in data)
             {
-                TimeSharingBaseInfo info = item;
                 // Each day's JSON detail is parsed into DetailList. A null result becomes an empty
                 // list.
-                var info1 = Privovex.Utilities.Common.HandleJson.DeserializeJson<List<TimeSharingDetail>>(info.Detail) ?? new List<TimeSharingDetail>();
-                info.DetailList = info1;
+                info.DetailList = HandleJson.DeserializeJson<List<TimeSharingDetail>>(info.Detail) ?? new List<TimeSharingDetail>();
             }
             int previousCount = WholeTimeSharingInfos.Count;
             switch (position)
