@@ -78,7 +78,7 @@ namespace Privovex.KLine.Utilities{
             DrawnGraphicsList = new Dictionary<int, GraphicsBase>();
             SynchronousGraphicsList = new Dictionary<int, IGraphicsBase>();
             UpdateGraphicsFromSynchronousData(CreateLineList());
-            UpdateGraphicsFromSynchronousData(CreateTestList());
+            UpdateGraphicsFromSynchronousData(CreateTextList());
         }
 
         private void UpdateGraphicsFromSynchronousData(Dictionary<ChartChangeMode, List<ISynchronousGraphics>> graphicsList) {
@@ -111,7 +111,7 @@ namespace Privovex.KLine.Utilities{
             };
         }
 
-        private Dictionary<ChartChangeMode, List<ISynchronousGraphics>> CreateTestList() {
+        private Dictionary<ChartChangeMode, List<ISynchronousGraphics>> CreateTextList() {
             return new Dictionary<ChartChangeMode, List<ISynchronousGraphics>> {
                 { ChartChangeMode.DrawText, TextList != null ? new List<ISynchronousGraphics>(TextList) : null },
             };
