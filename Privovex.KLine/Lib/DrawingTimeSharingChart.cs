@@ -412,8 +412,8 @@ namespace Privovex.KLine.Lib
             float previousClose = GetTimeSharingByIndex(screenFirstIndex - 1).LastClosedPrice;
             float spotValue = indexValue.YPriceValue;
             //垂直坐标线显示的信息。
-            string distanceText = CommonFuntions.TrimDecimal(spotValue).ToString();
-            string spotText = string.Format("{0:P2}", (spotValue - previousClose) / previousClose);
+            string valueText = CommonFuntions.TrimDecimal(spotValue).ToString();
+            string percentText = string.Format("{0:P2}", (spotValue - previousClose) / previousClose);
             //水平坐标线显示的信息。
             string dateTime = Time.GetDateTimeString(spot.Timestamp);
             if (CurrentCrossLine == null)
@@ -433,25 +433,25 @@ namespace Privovex.KLine.Lib
             CurrentDrawingCanvas.GraphicsList.Add(vertical);
             // The three labels are kept in crossText so MoveCrossLine can update them in place.
             crossText = null;
-            GraphicsText spotGraphicsText = new GraphicsText(distanceText, 1, point.Y - 3, 16, point.Y + 10 - 6,
+            GraphicsText valueGraphicsText = new GraphicsText(valueText, 1, point.Y - 3, 16, point.Y + 10 - 6,
                 DrawingDefines.TextFontForeground, 4.3, CurrentDrawingCanvas.TextFontFamilyName,
                 FontStyles.Normal, FontWeights.Normal, FontStretches.Normal, CurrentDrawingCanvas.ActualScale) { CurrentGraphicsType = GraphicsType.Cross };
             // The price label sits left of the axis at x = 17, the percent label right of the plot
             // at x = 317, and the time label centered under the vertical line.
-            spotGraphicsText.AlignToRight(17);
-            GraphicsText distanceGraphicsText = new GraphicsText(spotText, 317, point.Y - 3, 329, point.Y + 10 - 6,
+            valueGraphicsText.AlignToRight(17);
+            GraphicsText percentGraphicsText = new GraphicsText(percentText, 317, point.Y - 3, 329, point.Y + 10 - 6,
                 DrawingDefines.TextFontForeground, 4.3, CurrentDrawingCanvas.TextFontFamilyName,
                 FontStyles.Normal, FontWeights.Normal, FontStretches.Normal, CurrentDrawingCanvas.ActualScale) { CurrentGraphicsType = GraphicsType.Cross };
-            distanceGraphicsText.AlignToLeft(317);
+            percentGraphicsText.AlignToLeft(317);
             double dateTextTextTopOffset = 244;
             double dateTextTextBottomOffset = dateTextTextTopOffset + 10;
             GraphicsText dateGraphicsText = new GraphicsText(dateTime, point.X, dateTextTextTopOffset, point.X + 10, dateTextTextBottomOffset,
                 DrawingDefines.TextFontForeground, 4.3, CurrentDrawingCanvas.TextFontFamilyName,
                 FontStyles.Normal, FontWeights.Normal, FontStretches.Normal, CurrentDrawingCanvas.ActualScale) { CurrentGraphicsType = GraphicsType.Cross };
             dateGraphicsText.AlignToHorizontalCenter(point.X, 0, true);
-            crossText = Tuple.Create(spotGraphicsText, distanceGraphicsText, dateGraphicsText);
-            CurrentDrawingCanvas.GraphicsList.Add(spotGraphicsText);
-            CurrentDrawingCanvas.GraphicsList.Add(distanceGraphicsText);
+            crossText = Tuple.Create(valueGraphicsText, percentGraphicsText, dateGraphicsText);
+            CurrentDrawingCanvas.GraphicsList.Add(valueGraphicsText);
+            CurrentDrawingCanvas.GraphicsList.Add(percentGraphicsText);
             CurrentDrawingCanvas.GraphicsList.Add(dateGraphicsText);
             DrawTimeSharingMarkText(0);
             DrawSideMarketDetailData();
@@ -562,12 +562,12 @@ namespace Privovex.KLine.Lib
             float previousClose = GetTimeSharingByIndex(screenFirstIndex - 1).LastClosedPrice;
             //垂直坐标线显示的信息。
             float currentValue = indexValue == null ? spot.LastValue : indexValue.YPriceValue;
-            string distanceText = CommonFuntions.TrimDecimal(currentValue).ToString();
-            string rangeText = string.Format("{0:P2}", (currentValue - previousClose) / previousClose);
-            crossText.Item1.Text = distanceText;
+            string valueText = CommonFuntions.TrimDecimal(currentValue).ToString();
+            string percentText = string.Format("{0:P2}", (currentValue - previousClose) / previousClose);
+            crossText.Item1.Text = valueText;
             // The right label shows the percent change in the price area and the raw value in the
             // volume area.
-            crossText.Item2.Text = isInMainChart ? rangeText : distanceText;
+            crossText.Item2.Text = isInMainChart ? percentText : valueText;
             crossText.Item3.Text = dateTime;
             crossText.Item1.Move(0, point.Y - crossText.Item1.Top - 3);
             crossText.Item2.Move(0, point.Y - crossText.Item2.Top - 3);
