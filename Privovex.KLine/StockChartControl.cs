@@ -439,10 +439,10 @@ namespace Privovex.KLine
             {
                 foreach (var item in cachedData)
                 {
-                    RealtimeTimeSharingData data2 = item as RealtimeTimeSharingData;
-                    if (data2 != null)
+                    RealtimeTimeSharingData realtimeData = item as RealtimeTimeSharingData;
+                    if (realtimeData != null)
                     {
-                        OnReceiveRealtimeTimeSharingData(this, new GenericEventArgs<RealtimeTimeSharingData>(data2));
+                        OnReceiveRealtimeTimeSharingData(this, new GenericEventArgs<RealtimeTimeSharingData>(realtimeData));
                     }
                 }
 
@@ -660,7 +660,7 @@ namespace Privovex.KLine
         /// </summary>
         private int RequestKLineData(string code, KLinePeriod period, long time, int count, bool isForward = true)
         {
-            var exchange = new KLineRequest
+            var request = new KLineRequest
             {
                 KType = (byte)period,
                 KNumber = count,
@@ -671,7 +671,7 @@ namespace Privovex.KLine
                 Flag = CurrentBroadcastState == BroadcastState.ListenerWithNewPackage ? 0 : 1,
             };
 
-            return RequestData.GetInstance.RequestKLine(exchange);
+            return RequestData.GetInstance.RequestKLine(request);
         }
 
         /// <summary>
@@ -680,7 +680,7 @@ namespace Privovex.KLine
         /// </summary>
         private int RequestTimeSharingData(string code, long time, int count)
         {
-            var exchange = new TimeSharingDataRequest
+            var request = new TimeSharingDataRequest
                 {
                     Code = code,
                     StartTime = time,
@@ -689,7 +689,7 @@ namespace Privovex.KLine
                     ReceiveRealtimeData = (short)(CurrentBroadcastState == BroadcastState.ListenerWithNewPackage ? 0 : 1),
                 };
 
-            return RequestData.GetInstance.RequestTimeSharing(exchange);
+            return RequestData.GetInstance.RequestTimeSharing(request);
         }
 
         /// <summary>
