@@ -119,7 +119,7 @@ namespace Privovex.KLine.Utilities
             Close();
         }
 
-        private void SummitButton_OnClick(object sender, RoutedEventArgs e)
+        private void SubmitButton_OnClick(object sender, RoutedEventArgs e)
         {
             //删除文本换行符
             string text = NoticeTextBox.Text.RemoveNewLine(true);
@@ -142,7 +142,7 @@ namespace Privovex.KLine.Utilities
             if (fontSize > MaxFontSize)
                 fontSize = MaxFontSize;
 
-            // The notice keeps the stored size, as SummitButton_OnClick sets it.
+            // The notice keeps the stored size, as SubmitButton_OnClick sets it.
             Notice.FontSize = fontSize - OffsetFontSize;
             NoticeTextBox.FontSize = fontSize;
         }
