@@ -15,7 +15,7 @@ namespace Privovex.KLine.Utilities
     public class TimeSharingState : SynchronizationStateBase
     {
         /// <summary>
-        /// Neither [NonSerialized] nor DataMember, so no serializer saves it; deserialization skips
+        /// [NonSerialized] and not a DataMember, so no serializer saves it; deserialization skips
         /// the constructor, leaving Data null until it is recreated.
         /// </summary>
         [NonSerialized]
