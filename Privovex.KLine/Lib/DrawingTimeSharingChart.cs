@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Media;
 using Privovex.Utilities.Common;
 using Privovex.KLine.Utilities;
-using TimeSharingDatetimeTextTuple = System.Tuple<System.Collections.Generic.List<Privovex.KLine.GraphicsText>, System.Collections.Generic.List<Privovex.KLine.GraphicsText>>;
+using TimeSharingMarkTextTuple = System.Tuple<System.Collections.Generic.List<Privovex.KLine.GraphicsText>, System.Collections.Generic.List<Privovex.KLine.GraphicsText>>;
 using Privovex.Models.GlobalDefines;
 using Privovex.Models.Market;
 using Privovex.Models;
@@ -1209,7 +1209,7 @@ namespace Privovex.KLine.Lib
         {
             int screenFirstIndex = CurrentState.ScreenFirstIndex;
             int longitudinalLineCount = 4;
-            TimeSharingDatetimeTextTuple textTuple = CurrentDrawingCoordinates.TimeSharingMarkTextTuple;
+            TimeSharingMarkTextTuple textTuple = CurrentDrawingCoordinates.TimeSharingMarkTextTuple;
             float lastClose = GetTimeSharingByIndex(screenFirstIndex - 1).LastClosedPrice;
             // Five steps from the reference close up to the top, e.g. close 10 and top 10.5 give a
             // step of 0.1.
