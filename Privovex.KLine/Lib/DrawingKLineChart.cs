@@ -19,7 +19,7 @@ namespace Privovex.KLine.Lib
         /// </summary>
         public float CurrentColumnWidth = 3;
 
-        public float CurrentColumnMargin = (float)0.5;
+        public float CurrentColumnMargin = 0.5f;
 
         /// <summary>
         /// Bottom of the main price pane in canvas units; Y grows downward, so it is larger than
@@ -827,7 +827,7 @@ namespace Privovex.KLine.Lib
             // index 198..243. The gaps between panes are not valid.
             bool isValid =
                 (
-                    ((point.Y >= kLineValidChartTop) && (point.Y <= 127))
+                    ((point.Y >= kLineValidChartTop) && (point.Y <= kLineValidChartBottom))
                     ||
                     ((point.Y >= 143) && (point.Y <= 188))
                     ||
@@ -1517,7 +1517,7 @@ namespace Privovex.KLine.Lib
 
             // Pixels per price unit, negative because Y grows downward. With Max 20 and Min 10 it
             // is 113 / -10 = -11.3, so price 15 maps to 14 + 5 * 11.3 = 70.5.
-            float resultK = (127 - kLineValidChartTop) / (MinStockValue - MaxStockValue);
+            float resultK = (kLineValidChartBottom - kLineValidChartTop) / (MinStockValue - MaxStockValue);
 
             // Bars sit at column centres 17 + width * (i + 0.5), the same X that
             // GetNearestElementPoint computes for the crosshair.
@@ -1693,7 +1693,7 @@ namespace Privovex.KLine.Lib
                 graphicsTextList[1].Text = Time.GetTimeString(lastTimeStamp);
 
                 // The second label is centred on the right edge of the last drawn bar.
-                float lastTextX = (float)(CanvasKLineCount * CurrentColumnWidth + 17);
+                float lastTextX = CanvasKLineCount * CurrentColumnWidth + 17;
                 graphicsTextList[1].AlignToHorizontalCenter(lastTextX, graphicsTextList[0].Right, false);
             }
             catch (Exception)
@@ -2033,7 +2033,7 @@ namespace Privovex.KLine.Lib
             {
                 // Maps ranks 1..25 linearly onto widths 1..8: rank 1 gives 1, the default 7 gives
                 // 2.75, and 25 gives 8.
-                CurrentColumnWidth = (currentRank - 1) * (float)7.0 / 24 + 1;
+                CurrentColumnWidth = (currentRank - 1) * 7f / 24 + 1;
             }
         }
 

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Media;
 using Privovex.Utilities.Common;
 using Privovex.KLine.Utilities;
-using TimeSharingDatetimeTextTuple = System.Tuple<System.Collections.Generic.List<Privovex.KLine.GraphicsText>, System.Collections.Generic.List<Privovex.KLine.GraphicsText>>;
+using TimeSharingMarkTextTuple = System.Tuple<System.Collections.Generic.List<Privovex.KLine.GraphicsText>, System.Collections.Generic.List<Privovex.KLine.GraphicsText>>;
 using Privovex.Models.GlobalDefines;
 using Privovex.Models.Market;
 using Privovex.Models;
@@ -412,8 +412,8 @@ namespace Privovex.KLine.Lib
             float previousClose = GetTimeSharingByIndex(screenFirstIndex - 1).LastClosedPrice;
             float spotValue = indexValue.YPriceValue;
             //垂直坐标线显示的信息。
-            string distanceText = CommonFuntions.TrimDecimal(spotValue).ToString();
-            string spotText = string.Format("{0:P2}", (spotValue - previousClose) / previousClose);
+            string valueText = CommonFuntions.TrimDecimal(spotValue).ToString();
+            string percentText = string.Format("{0:P2}", (spotValue - previousClose) / previousClose);
             //水平坐标线显示的信息。
             string dateTime = Time.GetDateTimeString(spot.Timestamp);
             if (CurrentCrossLine == null)
@@ -433,26 +433,25 @@ namespace Privovex.KLine.Lib
             CurrentDrawingCanvas.GraphicsList.Add(vertical);
             // The three labels are kept in crossText so MoveCrossLine can update them in place.
             crossText = null;
-            GraphicsText spotGraphicsText = new GraphicsText(distanceText, 1, point.Y - 3, 16, point.Y + 10 - 6,
+            GraphicsText valueGraphicsText = new GraphicsText(valueText, 1, point.Y - 3, 16, point.Y + 10 - 6,
                 DrawingDefines.TextFontForeground, 4.3, CurrentDrawingCanvas.TextFontFamilyName,
                 FontStyles.Normal, FontWeights.Normal, FontStretches.Normal, CurrentDrawingCanvas.ActualScale) { CurrentGraphicsType = GraphicsType.Cross };
             // The price label sits left of the axis at x = 17, the percent label right of the plot
             // at x = 317, and the time label centered under the vertical line.
-            spotGraphicsText.AlignToRight(17);
-            GraphicsText distanceGraphicsText = new GraphicsText(spotText, 317, point.Y - 3, 329, point.Y + 10 - 6,
+            valueGraphicsText.AlignToRight(17);
+            GraphicsText percentGraphicsText = new GraphicsText(percentText, 317, point.Y - 3, 329, point.Y + 10 - 6,
                 DrawingDefines.TextFontForeground, 4.3, CurrentDrawingCanvas.TextFontFamilyName,
                 FontStyles.Normal, FontWeights.Normal, FontStretches.Normal, CurrentDrawingCanvas.ActualScale) { CurrentGraphicsType = GraphicsType.Cross };
-            distanceGraphicsText.AlignToLeft(317);
+            percentGraphicsText.AlignToLeft(317);
             double dateTextTextTopOffset = 244;
             double dateTextTextBottomOffset = dateTextTextTopOffset + 10;
-            var t = point.X;
-            GraphicsText dateGraphicsText = new GraphicsText(dateTime, t, dateTextTextTopOffset, t + 10, dateTextTextBottomOffset,
+            GraphicsText dateGraphicsText = new GraphicsText(dateTime, point.X, dateTextTextTopOffset, point.X + 10, dateTextTextBottomOffset,
                 DrawingDefines.TextFontForeground, 4.3, CurrentDrawingCanvas.TextFontFamilyName,
                 FontStyles.Normal, FontWeights.Normal, FontStretches.Normal, CurrentDrawingCanvas.ActualScale) { CurrentGraphicsType = GraphicsType.Cross };
-            dateGraphicsText.AlignToHorizontalCenter(t, 0, true);
-            crossText = Tuple.Create(spotGraphicsText, distanceGraphicsText, dateGraphicsText);
-            CurrentDrawingCanvas.GraphicsList.Add(spotGraphicsText);
-            CurrentDrawingCanvas.GraphicsList.Add(distanceGraphicsText);
+            dateGraphicsText.AlignToHorizontalCenter(point.X, 0, true);
+            crossText = Tuple.Create(valueGraphicsText, percentGraphicsText, dateGraphicsText);
+            CurrentDrawingCanvas.GraphicsList.Add(valueGraphicsText);
+            CurrentDrawingCanvas.GraphicsList.Add(percentGraphicsText);
             CurrentDrawingCanvas.GraphicsList.Add(dateGraphicsText);
             DrawTimeSharingMarkText(0);
             DrawSideMarketDetailData();
@@ -563,12 +562,12 @@ namespace Privovex.KLine.Lib
             float previousClose = GetTimeSharingByIndex(screenFirstIndex - 1).LastClosedPrice;
             //垂直坐标线显示的信息。
             float currentValue = indexValue == null ? spot.LastValue : indexValue.YPriceValue;
-            string distanceText = CommonFuntions.TrimDecimal(currentValue).ToString();
-            string rangeText = string.Format("{0:P2}", (currentValue - previousClose) / previousClose);
-            crossText.Item1.Text = distanceText;
+            string valueText = CommonFuntions.TrimDecimal(currentValue).ToString();
+            string percentText = string.Format("{0:P2}", (currentValue - previousClose) / previousClose);
+            crossText.Item1.Text = valueText;
             // The right label shows the percent change in the price area and the raw value in the
             // volume area.
-            crossText.Item2.Text = isInMainChart ? rangeText : distanceText;
+            crossText.Item2.Text = isInMainChart ? percentText : valueText;
             crossText.Item3.Text = dateTime;
             crossText.Item1.Move(0, point.Y - crossText.Item1.Top - 3);
             crossText.Item2.Move(0, point.Y - crossText.Item2.Top - 3);
@@ -714,7 +713,7 @@ namespace Privovex.KLine.Lib
             int screenFirstIndex = CurrentState.ScreenFirstIndex;
             // Width of one minute: 300 px split over the days on screen and 242 minutes per day,
             // e.g. 300 / 1 / 242 ≈ 1.24 px for one day.
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0) / 242.0;
+            double singleSpotSpan = 300.0 / screenFirstIndex / 242.0;
             int spotIndex;
             if (originalPoint.X >= 17)
             {
@@ -790,13 +789,11 @@ namespace Privovex.KLine.Lib
             {
                 return state;
             }
-            foreach (var item in data)
+            foreach (var info in data)
             {
-                TimeSharingBaseInfo info = item;
                 // Each day's JSON detail is parsed into DetailList. A null result becomes an empty
                 // list.
-                var info1 = Privovex.Utilities.Common.HandleJson.DeserializeJson<List<TimeSharingDetail>>(info.Detail) ?? new List<TimeSharingDetail>();
-                info.DetailList = info1;
+                info.DetailList = HandleJson.DeserializeJson<List<TimeSharingDetail>>(info.Detail) ?? new List<TimeSharingDetail>();
             }
             int previousCount = WholeTimeSharingInfos.Count;
             switch (position)
@@ -847,7 +844,7 @@ namespace Privovex.KLine.Lib
         protected override Point ConvertIndexToPoint(PointToIndex indexValue)
         {
             int screenFirstIndex = CurrentState.ScreenFirstIndex;
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0) / 242.0;
+            double singleSpotSpan = 300.0 / screenFirstIndex / 242.0;
             float previousClose = GetTimeSharingByIndex(screenFirstIndex - 1).LastClosedPrice;
             double previousClosePos = (TimeSharingChartBottom + 8) / 2;
             // Inverse of ConvertPointToIndex. Section ScreenFirstIndex starts at x = 17, each
@@ -960,7 +957,7 @@ namespace Privovex.KLine.Lib
         {
             int screenFirstIndex = CurrentState.ScreenFirstIndex;
             // Width of one minute in pixels.
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0) / 242.0;
+            double singleSpotSpan = 300.0 / screenFirstIndex / 242.0;
             //pos表示相对于起始数据坐标(x=17)的天数
             int pos = (int)Math.Floor((xPosition - 17) / 300);
             // An exact multiple, such as x = 317, stays with the width to its left.
@@ -1108,7 +1105,7 @@ namespace Privovex.KLine.Lib
             Color textColor = DrawingDefines.RiseColor;
             double currentPosition = 17;
             // Width of one day on screen, e.g. 150 px for two days.
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0); //横坐标的间隔线
+            double singleSpotSpan = 300.0 / screenFirstIndex; //横坐标的间隔线
             //绘制X分割线
             for (int i = 0; i < screenFirstIndex - 1; i++)
             {
@@ -1212,7 +1209,7 @@ namespace Privovex.KLine.Lib
         {
             int screenFirstIndex = CurrentState.ScreenFirstIndex;
             int longitudinalLineCount = 4;
-            TimeSharingDatetimeTextTuple textTuple = CurrentDrawingCoordinates.TimeSharingMarkTextTuple;
+            TimeSharingMarkTextTuple textTuple = CurrentDrawingCoordinates.TimeSharingMarkTextTuple;
             float lastClose = GetTimeSharingByIndex(screenFirstIndex - 1).LastClosedPrice;
             // Five steps from the reference close up to the top, e.g. close 10 and top 10.5 give a
             // step of 0.1.
@@ -1265,11 +1262,11 @@ namespace Privovex.KLine.Lib
             double upDownMultiple = ((TimeSharingChartBottom - 8) / 2) / (lastClose - CurrentMaxStockValue);
             // Also negative, so bars grow upward from y = 243, and the max volume reaches the
             // price area bottom.
-            double volumeRange = ((TimeSharingChartBottom - 243) / CurrentMaxVolumeValue) + 0.0;
+            double volumeRange = (TimeSharingChartBottom - 243) / CurrentMaxVolumeValue;
             //传说中的参考线（即前一日的收盘价）
             double previousClosePos = (TimeSharingChartBottom + 8) / 2;
             //横坐标的间隔线
-            double singleSpotSpan = 300.0 / (screenFirstIndex + 0.0);
+            double singleSpotSpan = 300.0 / screenFirstIndex;
             double singleMinuteSpan = singleSpotSpan / 242.0;
             double currentPosition = 17; //每天进行画线的起始坐标
             // The cache is rebuilt from scratch, keyed by day index. Cross line lookups read the

@@ -78,7 +78,7 @@ namespace Privovex.KLine.Utilities{
             DrawnGraphicsList = new Dictionary<int, GraphicsBase>();
             SynchronousGraphicsList = new Dictionary<int, IGraphicsBase>();
             UpdateGraphicsFromSynchronousData(CreateLineList());
-            UpdateGraphicsFromSynchronousData(CreateTestList());
+            UpdateGraphicsFromSynchronousData(CreateTextList());
         }
 
         private void UpdateGraphicsFromSynchronousData(Dictionary<ChartChangeMode, List<ISynchronousGraphics>> graphicsList) {
@@ -94,7 +94,7 @@ namespace Privovex.KLine.Utilities{
                     var element = ele.CreateGraphics();
                     
                     DrawnGraphicsList[element.Id] = element;
-                    SynchronousGraphicsList[element.Id] = (IGraphicsBase)ele;
+                    SynchronousGraphicsList[element.Id] = ele;
                 }
             }
         }
@@ -111,7 +111,7 @@ namespace Privovex.KLine.Utilities{
             };
         }
 
-        private Dictionary<ChartChangeMode, List<ISynchronousGraphics>> CreateTestList() {
+        private Dictionary<ChartChangeMode, List<ISynchronousGraphics>> CreateTextList() {
             return new Dictionary<ChartChangeMode, List<ISynchronousGraphics>> {
                 { ChartChangeMode.DrawText, TextList != null ? new List<ISynchronousGraphics>(TextList) : null },
             };
