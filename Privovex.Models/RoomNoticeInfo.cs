@@ -6,10 +6,10 @@ namespace Privovex.Models
     public struct RoomNoticeInfo
     {
         /// <summary>
-        /// Property names don't follow the keys: AnalystId reads noticeId and LiveId reads roomId.
+        /// Property names don't follow the keys: LiveId reads roomId.
         /// </summary>
         [DataMember(Name = "noticeId")]
-        public int AnalystId;
+        public int NoticeId;
 
         [DataMember(Name = "content")]
         public string Content;
