@@ -65,6 +65,6 @@ namespace Privovex.Models.Dashboard
         /// 创建者Id
         /// </summary>
         [DataMember(Name = "markerid")]
-        public int MarkerId { get; set; }
+        public int MakerId { get; set; }
     }
 }

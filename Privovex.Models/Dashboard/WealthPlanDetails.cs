@@ -67,7 +67,7 @@ namespace Privovex.Models.Dashboard
         /// 分析师生成者信息
         /// </summary>
         [DataMember(Name = "markerinfo")]
-        public List<UserInfoOfPlan> MarkerInfo { get; set; }
+        public List<UserInfoOfPlan> MakerInfo { get; set; }
 
         /// <summary>
         /// 房间信息

@@ -31,6 +31,6 @@ namespace Privovex.Models.Dashboard
         /// 分析师生成者信息
         /// </summary>
         [DataMember(Name = "markerinfo")]
-        public List<UserInfoOfPlan> MarkerInfo { get; set; }
+        public List<UserInfoOfPlan> MakerInfo { get; set; }
     }
 }

@@ -30,7 +30,7 @@ namespace Privovex.Tests
             WealthPlanManager.UpdateWealthPlan(new WealthPlanBaseInfo
             {
                 Title = title, StartDay = Time.DateTimeToUnixLong(DateTime.Now.Date), Periods = 30, Property = property, Price = price,
-                Stocks = "600001,000001", Reasons = "低估", ExpectProfit = 12, MarkerId = userId
+                Stocks = "600001,000001", Reasons = "低估", ExpectProfit = 12, MakerId = userId
             });
             int total;
             return WealthPlanManager.GetMyWealthPlans(new QueryUserCondition { UserId = userId }, out total).First(p => p.Title == title);

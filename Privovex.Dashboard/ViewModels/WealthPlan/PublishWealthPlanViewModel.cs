@@ -315,7 +315,7 @@ namespace Privovex.Dashboard.ViewModels.WealthPlan
                     Price = ChargeType == ChargeType.收费 ? actualPrice : 0,
                     Stocks = Stocks,
                     Reasons = Reasons,
-                    MarkerId = CurrentUser.GetInstance.UserId
+                    MakerId = CurrentUser.GetInstance.UserId
                 };
                 WealthPlanManager.UpdateWealthPlan(command);
                 // A fresh info object with only StartDay set puts Id, title, stocks and the rest
