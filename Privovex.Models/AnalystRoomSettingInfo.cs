@@ -42,7 +42,7 @@ namespace Privovex.Models
         /// 直播室原始Ico
         /// </summary>
         [DataMember(Name = "OrgRoomIco")]
-        public string OrginalRoomIco;
+        public string OriginalRoomIco;
         /// <summary>
         /// 开启房间密码cookies传"assistantToken":cookies
         /// </summary>

@@ -7,10 +7,10 @@ namespace Privovex.Models
     {
 
         /// <summary>
-        /// KickedPlayId is bound to the key bybooterid.
+        /// KickedPlayerId is bound to the key bybooterid.
         /// </summary>
         [DataMember(Name = "bybooterid")]
-        public int KickedPlayId;
+        public int KickedPlayerId;
 
         [DataMember(Name = "lecturerid")]
         public int LecturerId;

@@ -13,7 +13,7 @@ namespace Privovex.Models
         /// <summary>
         /// 账户类型
         /// </summary>
-        public int AccoundType = 0;
+        public int AccountType = 0;
 
         /// <summary>
         /// 设备编号

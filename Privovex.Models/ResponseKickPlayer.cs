@@ -15,7 +15,7 @@ namespace Privovex.Models
         public int KickResult;
 
         [DataMember(Name = "bybooterid")]
-        public int KickedPlayId;
+        public int KickedPlayerId;
 
         [DataMember(Name = "lecturerid")]
         public int LecturerId;

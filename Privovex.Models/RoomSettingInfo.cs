@@ -15,7 +15,7 @@ namespace Privovex.Models
 
         // 房间原始头像
         [DataMember(Name = "OrgRoomIco")]
-        public int OrginalRoomIco;
+        public int OriginalRoomIco;
 
         // 云帮手口令
         [DataMember(Name = "assistantToken")]

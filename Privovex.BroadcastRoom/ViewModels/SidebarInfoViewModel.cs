@@ -147,7 +147,7 @@ namespace Privovex.BroadcastRoom.ViewModels
             try {
                 // First throws when no item has the kicked account. The catch then ends the
                 // handler with the list unchanged.
-                RoomUserViewModel item = Items.First(n => n.Account == e.Data.KickedPlayId);
+                RoomUserViewModel item = Items.First(n => n.Account == e.Data.KickedPlayerId);
 
                 var deleteItems = new List<RoomUserViewModel> {item};
                 UpdateItems(deleteItems, OperationType.Delete);

@@ -63,7 +63,7 @@ namespace Privovex.Finance.ViewModels
         /// <param name="state"></param>
         public void Activated(object state)
         {
-            CardInfo = new RequestBankCardInfo { UserId = CurrentUser.GetInstance.UserId, Indentity = CredentialsType.身份证 };
+            CardInfo = new RequestBankCardInfo { UserId = CurrentUser.GetInstance.UserId, Identity = CredentialsType.身份证 };
             if (Banks.Count > 0)
             {
                 return;
@@ -93,7 +93,7 @@ namespace Privovex.Finance.ViewModels
         {
             var info = CardInfo;
             if (string.IsNullOrWhiteSpace(info.CardHolder) || string.IsNullOrWhiteSpace(info.CardNumber)
-                || string.IsNullOrWhiteSpace(info.IndentityNumber) || info.CityId == 0 || info.BankId == 0)
+                || string.IsNullOrWhiteSpace(info.IdentityNumber) || info.CityId == 0 || info.BankId == 0)
             {
                 MessageBox.Show("请完整填写银行卡信息。");
                 return;

@@ -79,7 +79,7 @@ namespace Privovex.Models.Dashboard
         /// 方案关注标志：默认false 不关注  true为关注
         /// </summary>
         [DataMember(Name = "followflog")]
-        public bool FollowFlog { get; set; }
+        public bool FollowFlag { get; set; }
 
         /// <summary>
         /// 股票信息

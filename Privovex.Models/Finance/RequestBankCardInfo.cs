@@ -18,7 +18,7 @@ namespace Privovex.Models.Finance
         /// 省编号
         /// </summary>
         [DataMember(Name = "proviceid")]
-        public int ProviceId { get; set; }
+        public int ProvinceId { get; set; }
 
         /// <summary>
         /// 市编号
@@ -48,12 +48,12 @@ namespace Privovex.Models.Finance
         /// 身份
         /// </summary>
         [DataMember(Name = "indentity")]
-        public CredentialsType Indentity { get; set; }
+        public CredentialsType Identity { get; set; }
 
         /// <summary>
         /// 证件号码
         /// </summary>
         [DataMember(Name = "indentityno")]
-        public string IndentityNumber { get; set; }
+        public string IdentityNumber { get; set; }
     }
 }

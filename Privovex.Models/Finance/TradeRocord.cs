@@ -18,7 +18,7 @@ namespace Privovex.Models.Finance
         /// 类目串
         /// </summary>
         [DataMember(Name = "categoryitmes")]
-        public string CategoryItmes { get; set; }
+        public string CategoryItems { get; set; }
 
         /// <summary>
         /// 方向

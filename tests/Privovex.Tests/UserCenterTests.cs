@@ -38,8 +38,8 @@ namespace Privovex.Tests
                 CityId = CommonApi.GetCityInfo(new IdInfo()).First().Id,
                 CardHolder = "钱七",
                 CardNumber = "6222" + account,
-                Indentity = CredentialsType.身份证,
-                IndentityNumber = "110101199001011234"
+                Identity = CredentialsType.身份证,
+                IdentityNumber = "110101199001011234"
             });
             return Cards().Single();
         }
