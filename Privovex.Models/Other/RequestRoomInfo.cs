@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace Privovex.Models.Other
 {
     /// <summary>
-    /// 公查询共条件
+    /// 公共查询条件
     /// </summary>
     [DataContract]
     public class RequestRoomInfo : QueryBaseCondition
