@@ -149,10 +149,9 @@ namespace Privovex.BroadcastRoom.ViewModels
         {
             get
             {
-                // Both commands are enabled only while CurrentRoomInfo reports IsMyRoom as false,
-                // because IsMyRoom() returns its negation.
+                // Both commands are enabled only in a room that is not the user's own.
                 return praiseCommand ?? (praiseCommand = new RelayCommand(OnPraise,
-                                                                         p => IsMyRoom()));
+                                                                         p => IsNotMyRoom()));
             }
         }
 
@@ -161,7 +160,7 @@ namespace Privovex.BroadcastRoom.ViewModels
             get
             {
                 return subscribeRoomCommand ?? (subscribeRoomCommand = new RelayCommand(OnSubscribeRoom,
-                                                                         p => IsMyRoom()));
+                                                                         p => IsNotMyRoom()));
             }
         }
 
@@ -295,9 +294,9 @@ namespace Privovex.BroadcastRoom.ViewModels
 
         #endregion
 
-        #region IsMyRoom
+        #region IsNotMyRoom
 
-        private bool IsMyRoom()
+        private bool IsNotMyRoom()
         {
             return !DataHub.Broadcast.CurrentRoomInfo.GetInstance.IsMyRoom;
         }
