@@ -50,8 +50,8 @@ namespace Privovex.BroadcastRoom.Common
 
         public static  void UpdateRoom(object data, ObservableCollection<RoomDetail> list, bool deleteMode = false)
         {
-            var roomRetail = data as RoomDetail;
-            if (roomRetail == null || list == null)
+            var roomDetail = data as RoomDetail;
+            if (roomDetail == null || list == null)
             {
                 return;
             }
@@ -65,7 +65,7 @@ namespace Privovex.BroadcastRoom.Common
                 {
                     // Matches by Id, so the list's own instance is removed even when data is a
                     // different RoomDetail object.
-                    var room = list.FirstOrDefault(r => r.Id == roomRetail.Id);
+                    var room = list.FirstOrDefault(r => r.Id == roomDetail.Id);
                     if (room == null)
                     {
                         return;
@@ -77,7 +77,7 @@ namespace Privovex.BroadcastRoom.Common
                         return;
                     }
                     //判断是否删除
-                    if (BroadcastRoomService.IsSubscribedRoom(roomRetail.Id))//订阅
+                    if (BroadcastRoomService.IsSubscribedRoom(roomDetail.Id))//订阅
                     {
                         return;
                     }
