@@ -78,8 +78,8 @@ namespace Privovex.BroadcastRoom.ViewModels
             if (player == null) {
                 return;
             }
-            int plyerId = (int)player.Account;
-            if (plyerId == DataHub.User.CurrentUser.GetInstance.UserId) {
+            int playerId = (int)player.Account;
+            if (playerId == DataHub.User.CurrentUser.GetInstance.UserId) {
                 System.Windows.MessageBox.Show("不能剔自己本人。");
                 return;
             }
@@ -89,7 +89,7 @@ namespace Privovex.BroadcastRoom.ViewModels
                 return;
             }
 
-            RequestDataLive.GetInstance.RequestKickPlayer(plyerId);
+            RequestDataLive.GetInstance.RequestKickPlayer(playerId);
         }
 
         private void OnSendMessage(object obj)
@@ -116,9 +116,9 @@ namespace Privovex.BroadcastRoom.ViewModels
 
             var addList = new List<RoomUserViewModel>();
             var deleteList = new List<RoomUserViewModel>();
-            RoomUserViewModel room;
+            RoomUserViewModel user;
             foreach (AudienceUserInfo info in users.line_users) {
-                room = new RoomUserViewModel {
+                user = new RoomUserViewModel {
                     HeadImage = info.headimg,
                     Account = info.account,
                     Nickname = info.nickname,
@@ -129,10 +129,10 @@ namespace Privovex.BroadcastRoom.ViewModels
                 // Status 101 adds the user and 107 or 110 removes them. Any other status is
                 // skipped.
                 if (info.status == 101) {
-                    addList.Add(room);
+                    addList.Add(user);
                 }
                 else if (info.status == 107 || info.status == 110) {
-                    deleteList.Add(room);
+                    deleteList.Add(user);
                 }
             }
 
