@@ -265,15 +265,15 @@ namespace Privovex.BroadcastRoom.Views
         #region 直播指令处理，包括启动音频，关闭音频，更新时间等
         public void OnPlayControl(object sender, GenericEventArgs<LiveSessionManagement> e)
         {
-            var zhiBoEventArgs = e.Data;
+            var liveMessage = e.Data;
             // A non-zero Code means the server refused. Any pending replay start is failed and the
             // message is shown.
-            if(zhiBoEventArgs.Code!=0)
+            if(liveMessage.Code!=0)
             {
                 playbackViewModel.FailToStart();
-                Log4NetLogger.GetInstance.Logger.Error(zhiBoEventArgs.Msg);
+                Log4NetLogger.GetInstance.Logger.Error(liveMessage.Msg);
 
-                MessageBox.Show(zhiBoEventArgs.Msg);
+                MessageBox.Show(liveMessage.Msg);
                 return;
             }
 
@@ -284,7 +284,7 @@ namespace Privovex.BroadcastRoom.Views
                 return;
             }
 
-            ResponseOperateLive operateLive = HandleJson.DeserializeJson<ResponseOperateLive>(zhiBoEventArgs.Json);
+            ResponseOperateLive operateLive = HandleJson.DeserializeJson<ResponseOperateLive>(liveMessage.Json);
 
             // Decides every branch below: the operator is either this user, who speaks, or anyone
             // else, whose client listens.
