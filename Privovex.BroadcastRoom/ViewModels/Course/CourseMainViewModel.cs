@@ -17,7 +17,7 @@ namespace Privovex.BroadcastRoom.ViewModels.Course
         /// <summary>
         /// An empty default handler means raising the event never needs a null check.
         /// </summary>
-        public event EventHandler<GenericEventArgs<CourseViewModel>> RequestClosedWindow = (param0, param1) => { };
+        public event EventHandler<GenericEventArgs<CourseViewModel>> RequestClosedWindow = (sender, e) => { };
 
         public CourseMainViewModel(CourseViewModel ongoingCourseViewModel)
         {
