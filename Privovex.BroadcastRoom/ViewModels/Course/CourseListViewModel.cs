@@ -407,12 +407,12 @@ namespace Privovex.BroadcastRoom.ViewModels.Course
                     // Items hold one page at a time and are replaced, not appended. If
                     // GetCourseList throws, the previous page stays.
                     this.Items.Clear();
-                    var desData = courses.Select(courseDetail => new CourseViewModel(courseDetail)).ToList();
-                    this.Items.AddRange(desData);
+                    var courseViewModels = courses.Select(courseDetail => new CourseViewModel(courseDetail)).ToList();
+                    this.Items.AddRange(courseViewModels);
 
                     this.OnPropertyChanged("ShowAddCourseArea");
 
-                    return new ThreadableItem<List<CourseViewModel>>(desData);
+                    return new ThreadableItem<List<CourseViewModel>>(courseViewModels);
                 }
                 catch (Exception excp)
                 {

@@ -190,11 +190,11 @@ namespace Privovex.BroadcastRoom.ViewModels.Course
 
         public void Activated(object state)
         {
-            var csvm = state as CourseViewModel;
-            this.IsNewMode = csvm == null;
+            var courseViewModel = state as CourseViewModel;
+            this.IsNewMode = courseViewModel == null;
             // A passed course is edited on a copy, so Cancel or a failed OK leaves it unchanged. A
             // new course is free, belongs to the active room, and starts and ends at the current time.
-            this.CurrentCourseViewModel = csvm != null ? new CourseViewModel(csvm.CurrentCourseInfo.DeepCopy()) :
+            this.CurrentCourseViewModel = courseViewModel != null ? new CourseViewModel(courseViewModel.CurrentCourseInfo.DeepCopy()) :
                 new CourseViewModel(new CourseInfo
                 {
                     UserId = CurrentUser.GetInstance.UserId,
