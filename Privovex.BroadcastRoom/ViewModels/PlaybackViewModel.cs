@@ -320,8 +320,8 @@ namespace Privovex.BroadcastRoom.ViewModels
                 {
                     // The audio file's folder holds the whole recording. Deleting it recursively
                     // also removes the .ind and .dat files.
-                    string returnPath = Path.GetDirectoryName(recordFile.AudioFilePath);
-                    Directory.Delete(returnPath, true);
+                    string recordingDirectory = Path.GetDirectoryName(recordFile.AudioFilePath);
+                    Directory.Delete(recordingDirectory, true);
                     // The entry leaves the list only if the folder delete succeeded.
                     RecordedFiles.Remove(recordFile);
                 }
@@ -495,31 +495,31 @@ namespace Privovex.BroadcastRoom.ViewModels
             // For a folder "abc", the checked paths are PlaybackDirectory\abc\abc.ind, then
             // abc.dat, then abc plus AudioFormat. The first missing file ends the check.
             string filePath = Path.Combine(Path.Combine(PlaybackFileSaverService.GetInstance.PlaybackDirectory, fileName),fileName);
-            string fileExtion = filePath + ".ind";
+            string checkedPath = filePath + ".ind";
             recordedFile.FileName = fileName;
-            if (File.Exists(fileExtion))
+            if (File.Exists(checkedPath))
             {
-                recordedFile.IndexFilePath = fileExtion;
+                recordedFile.IndexFilePath = checkedPath;
             }
             else
             {
                 return false;
             }
 
-            fileExtion = filePath + ".dat";
-            if (File.Exists(fileExtion))
+            checkedPath = filePath + ".dat";
+            if (File.Exists(checkedPath))
             {
-                recordedFile.DataFilePath = fileExtion;
+                recordedFile.DataFilePath = checkedPath;
             }
             else
             {
                 return false;
             }
 
-            fileExtion = filePath + PlaybackFileSaverService.GetInstance.AudioFormat;
-            if (File.Exists(fileExtion))
+            checkedPath = filePath + PlaybackFileSaverService.GetInstance.AudioFormat;
+            if (File.Exists(checkedPath))
             {
-                recordedFile.AudioFilePath = fileExtion;
+                recordedFile.AudioFilePath = checkedPath;
             }
             else
             {
