@@ -269,9 +269,8 @@ namespace Privovex.BroadcastRoom.ViewModels
 
         public void OnRaisePraise(object sender, GenericEventArgs<RaisePraise> e)
         {
-            var raisePraise = e.Data;
             // Replaces the count with the total carried by the event, not adding to it.
-            PraiseCount = raisePraise.Count;
+            PraiseCount = e.Data.Count;
         }
 
         #endregion

@@ -460,8 +460,7 @@ namespace Privovex.BroadcastRoom.ViewModels
                     {
                         using (var file = new Mp3FileReader(recordedFile.AudioFilePath))
                         {
-                            var duration = file.TotalTime;
-                            recordedFile.Duration = duration;
+                            recordedFile.Duration = file.TotalTime;
                         }
                     }
                     catch (Exception ex)
