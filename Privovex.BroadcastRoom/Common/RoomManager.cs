@@ -48,7 +48,7 @@ namespace Privovex.BroadcastRoom.Common
 		/// </summary>
 		private bool IsInRoom { get; set; }
         /// <summary>
-        /// 是否首次进入直播间
+        /// 是否从另一个直播间切换过来
         /// </summary>
         public bool IsSwitchRoom { get; set; }
 		/// <summary>

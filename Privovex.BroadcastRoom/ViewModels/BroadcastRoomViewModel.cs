@@ -173,7 +173,7 @@ namespace Privovex.BroadcastRoom.ViewModels
            
         }
 
-        #region 检测测试
+        #region 获取用户认证信息
 
         /// <summary>
         /// Runs on a ThreadableItemViewModel task. The flag is reset first, so an empty or failed
