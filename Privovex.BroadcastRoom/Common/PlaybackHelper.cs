@@ -93,7 +93,7 @@ namespace Privovex.BroadcastRoom.Common
             fileReader.Dispose();
         }
 
-        private void WorkerThread(object isOnce)
+        private void WorkerThread(object state)
         {
             var drift = new TimeSpan(0);
             while (stopEvent.WaitOne(0, false) == false)
