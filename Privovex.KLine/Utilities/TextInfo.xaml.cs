@@ -1,4 +1,3 @@
-using Privovex.Controls.Others.SmithHtmlEditor.Toolbar;
 using Privovex.DataHub;
 using System.Windows;
 using System.Windows.Media;
