@@ -213,23 +213,23 @@ namespace Privovex.AsyncTcp
             exception = "";
             var du = new PacketDataUntil(readedData, index);
 
-            var s = du.PacketGetInt8();
-            if (s != 0)
+            var state = du.PacketGetInt8();
+            if (state != 0)
             {
-                int l = du.PacketGetInt32();
+                int length = du.PacketGetInt32();
 
                 // The text must fit in what follows the state byte and the length field. With 30
                 // bytes and index 15, at most 30 - 15 - 1 - 4 = 10 bytes are allowed.
-                if (l < 0 || readedData.Length - index - 1 - 4 < l)
+                if (length < 0 || readedData.Length - index - 1 - 4 < length)
                 {
                     throw new ArgumentOutOfRangeException("表示业务包错误提示信息的数据包长度不够。");
                 }
 
-                byte[] e = du.PacketGetBuf(l);
-                exception = System.Text.Encoding.UTF8.GetString(e);
+                byte[] message = du.PacketGetBuf(length);
+                exception = System.Text.Encoding.UTF8.GetString(message);
             }
 
-            return s;
+            return state;
         }
 
         /// <summary>
@@ -311,13 +311,13 @@ namespace Privovex.AsyncTcp
             // The body is the IsReceive byte, the 4-byte KindNumber, then the stock entries with
             // no count of their own. One stock with a 6-byte code gives 4 + 2 + 6 = 12 entry bytes
             // and a 17-byte body.
-            var r = new byte[1 + 4 + result.Count];
-            var d = new PacketDataUntil(r, 0);
-            d.PacketSetInt8(market.IsReceive);
-            d.PacketSetInt32(market.KindNumber);
-            d.PacketSetBuf(result.ToArray());
+            var body = new byte[1 + 4 + result.Count];
+            var writer = new PacketDataUntil(body, 0);
+            writer.PacketSetInt8(market.IsReceive);
+            writer.PacketSetInt32(market.KindNumber);
+            writer.PacketSetBuf(result.ToArray());
 
-            return r;
+            return body;
         }
         #endregion
 
