@@ -91,10 +91,10 @@ namespace Privovex.Forecast.Views
                         try
                         {
                             // 查找股票代码 $股票名称(股票代码)^ 格式
-                            var m = Regex.Matches(content, SearchRegExp);
+                            var matches = Regex.Matches(content, SearchRegExp);
                             // Codes come from the raw editor text, since the published Content is
                             // URL-encoded. Duplicates are kept; two tags give e.g. "1234,5678".
-                            var stocks = m.Cast<Match>().Where(match => match.Groups.Count > 1)
+                            var stocks = matches.Cast<Match>().Where(match => match.Groups.Count > 1)
                                 .Select(match => match.Groups[2].ToString()).ToList();
 
                             // 显示在控件中的时候，是原始字符
