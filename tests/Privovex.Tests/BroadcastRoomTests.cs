@@ -181,12 +181,13 @@ namespace Privovex.Tests
                 var finished = new ManualResetEventSlim();
                 var helper = new PlaybackHelper(file);
                 helper.PlayingFinished += (s, e) => finished.Set();
+                var began = DateTime.Now;
                 helper.Start();
 
                 Assert.Equal(new[] { 1, 2, 3 }, new[] { LinkTests.Next(received), LinkTests.Next(received), LinkTests.Next(received) });
-                // 记录间隔相同，回放的间隔也都接近它
-                var at = times.ToArray();
-                Assert.All(new[] { at[1] - at[0], at[2] - at[1] }, gap => Assert.True(gap > TimeSpan.FromMilliseconds(150), gap.ToString()));
+                // 记录用了约 900 毫秒，回放不会早于记录的时刻发出（落后时才追赶）
+                var last = times.ToArray()[2] - began;
+                Assert.True(last > TimeSpan.FromMilliseconds(750), last.ToString());
                 Assert.True(finished.Wait(10000));
                 var stopped = new PlaybackHelper(file);
                 stopped.Start();
